@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class CarRimsAsset : ScriptableObject
+{
+	[SerializeField]
+	private MaterialSetuperAsset _materialSetuperAsset;
+
+	[SerializeField]
+	private CarCompactMesh _compactMesh;
+
+	private CarRimsData _carRimsData;
+
+	public void Init(MaterialSetuperAsset materialSetuperAsset, CarCompactMesh compactMesh)
+	{
+		_materialSetuperAsset = materialSetuperAsset;
+		_compactMesh = compactMesh;
+	}
+
+	public CarRimsData rimsData
+	{
+		get { return _carRimsData; }
+	}
+
+    /// <summary>
+    /// Readable data must be requested before the mesh is first decoded, because ApplyRimsData
+    /// reads its vertices, normals, uv and triangles.
+    /// </summary>
+    void OnEnable()
+	{
+        _compactMesh.PreserveMeshDataForRead();
+
+        _carRimsData = new CarRimsData();
+        _carRimsData.mesh = _compactMesh.mesh;
+        _carRimsData.materialSettingsAsset = _materialSetuperAsset;
+	}
+}

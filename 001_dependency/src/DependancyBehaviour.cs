@@ -1,0 +1,13 @@
+using UnityEngine;
+using dependency;
+
+public class DependancyBehaviour : MonoBehaviour {
+    public DependancyBehaviour() {
+        // Registers under the runtime type while the object is being constructed.
+        this.RegisterDependency(GetType());
+    }
+
+    void Destroy() {
+        this.UnregisterDependency<DependancyBehaviour>();
+    }
+}

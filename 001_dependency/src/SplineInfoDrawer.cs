@@ -1,0 +1,30 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class SplineInfoDrawer : MonoBehaviour {
+	public CachedSpline spline;
+	public Vector3 position, tan;
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (!spline) {
+			return;
+		}
+		float percent;
+		// Runs in edit mode too, so dragging the object snaps it back onto the spline every frame.
+		spline.GetPositionOnSpline (transform.position, out percent, out position, out tan);
+		transform.position = position;
+	}
+
+	void OnDrawGizmos(){
+		Gizmos.color = Color.cyan;
+		Gizmos.DrawCube (position, Vector3.one * 1);
+		Gizmos.DrawLine (position, position + tan);
+		Gizmos.color = Color.blue;
+		Gizmos.DrawSphere(position + tan, 0.5f);
+	}
+}

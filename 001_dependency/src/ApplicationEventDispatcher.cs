@@ -129,8 +129,9 @@ public class ApplicationEventDispatcher {
             switch (Application.platform) {
             case RuntimePlatform.IPhonePlayer:
             case RuntimePlatform.Android:
-                if (pause && dispatcher.OnSuspend0 != null) {
-                    dispatcher.OnSuspend0();
+                if (pause) {
+                    if (dispatcher.OnSuspend0 != null)
+                        dispatcher.OnSuspend0();
                 } else if (dispatcher.OnResume0 != null) {
                     dispatcher.OnResume0();
                 }

@@ -15,7 +15,7 @@ public class StartMarker : MonoBehaviour
 
 	void OnDestroy()
 	{
-		DependencyInjectionExt.UnregisterDependency<StartMarker>(this,string.Empty);
+		DependencyInjectionExt.UnregisterDependency<StartMarker>(this,markerName);
 	}
 	
 

@@ -35,7 +35,7 @@ namespace dependency
 
         /// <summary>
         /// Shared by every container. Holds the types on the current fill path and is emptied after
-        /// each top-level Resolve.
+        /// each top-level Resolve, also when it throws.
         /// </summary>
         private static HashSet<Type> _historyScratch = new HashSet<Type>();
         /// <summary>
@@ -124,8 +124,11 @@ namespace dependency
         /// <param name="dependent"></param>
         public void Resolve(object dependent)
         {
-            ResolveFields(dependent, dependent.GetType(), _historyScratch);
-            _historyScratch.Clear();
+            try {
+                ResolveFields(dependent, dependent.GetType(), _historyScratch);
+            } finally {
+                _historyScratch.Clear();
+            }
         }
         
         /// <summary>
@@ -136,9 +139,11 @@ namespace dependency
         /// <returns></returns>
         public T Resolve<T>(string name = "", bool allowNull = false)
         {
-            var instance = Resolve(typeof(T), name, typeof(T), _historyScratch, allowNull);
-            _historyScratch.Clear();
-            return (T)instance;
+            try {
+                return (T)Resolve(typeof(T), name, typeof(T), _historyScratch, allowNull);
+            } finally {
+                _historyScratch.Clear();
+            }
         }
         
         /// <summary>

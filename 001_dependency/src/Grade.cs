@@ -1,0 +1,8 @@
+public enum Grade
+{
+    NA,
+    BAD,
+    GOOD,
+    PERFECT,
+    WARN
+}

@@ -1,0 +1,7 @@
+namespace PelvaLix
+{
+    public enum SuspensionType
+    {
+        Mcferson
+    }
+}

@@ -1,0 +1,10 @@
+namespace PelvaLix
+{
+    public enum TyreType
+    {
+        Dry,
+        Semi,
+        Wet,
+        Sport
+    }
+}

@@ -7,6 +7,9 @@ namespace UnityEngine
     {
         public static bool isDebugBuild => true;
 
+        public static readonly Logger logger = new Logger();
+        public static Logger unityLogger => logger;
+
         public static void Log(object message) => Write(message, LogType.Log, null);
         public static void Log(object message, Object context) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
@@ -49,6 +52,8 @@ namespace UnityEngine
 
         static void Write(object message, LogType type, string stackTrace)
         {
+            if (!logger.logEnabled || (type != LogType.Exception && type > logger.filterLogType))
+                return;
             var text = message == null ? "Null" : message.ToString();
             if (type == LogType.Log)
                 Console.Out.WriteLine(text);
@@ -56,6 +61,12 @@ namespace UnityEngine
                 Console.Error.WriteLine(type + ": " + text);
             Application.Raise(text, stackTrace ?? string.Empty, type);
         }
+    }
+
+    public class Logger
+    {
+        public bool logEnabled = true;
+        public LogType filterLogType = LogType.Log;
     }
 
     public enum LogType

@@ -95,6 +95,8 @@ namespace UnityEngine
             timers.Clear();
             endOfFrame.Clear();
             operations.Clear();
+            Debug.logger.logEnabled = true;
+            Debug.logger.filterLogType = LogType.Log;
         }
 
         static void Each(Func<MonoBehaviour, bool> filter, Action<MonoBehaviour> action)

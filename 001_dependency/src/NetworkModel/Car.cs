@@ -89,6 +89,34 @@ namespace NetworkModel
       }
     }
 
+    private double _ratingQ;
+    public double RatingQ
+    {
+      get
+      {
+        return _ratingQ;
+      }
+      set
+      {
+        __isset.ratingQ = true;
+        this._ratingQ = value;
+      }
+    }
+
+    private List<BoosterInfo> _boosters;
+    public List<BoosterInfo> Boosters
+    {
+      get
+      {
+        return _boosters;
+      }
+      set
+      {
+        __isset.boosters = true;
+        this._boosters = value;
+      }
+    }
+
 
 		/// <summary>
 		/// Holds one flag per optional field. This class never clears a flag, so to stop sending a
@@ -101,6 +129,8 @@ namespace NetworkModel
 			public bool customWheelPaint;
 			public bool customPresetInfo;
 			public bool customDecals;
+			public bool ratingQ;
+			public bool boosters;
 		}
 
     public Car() {
@@ -227,6 +257,30 @@ namespace NetworkModel
               TProtocolUtil.Skip(iprot, field.Type);
             }
             break;
+          case 10:
+            if (field.Type == TType.Double) {
+              RatingQ = iprot.ReadDouble();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 11:
+            if (field.Type == TType.List) {
+              {
+                Boosters = new List<BoosterInfo>();
+                TList _list16 = iprot.ReadListBegin();
+                for( int _i17 = 0; _i17 < _list16.Count; ++_i17)
+                {
+                  BoosterInfo _elem18 = new BoosterInfo();
+                  _elem18.Read(iprot);
+                  Boosters.Add(_elem18);
+                }
+                iprot.ReadListEnd();
+              }
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
           // Unknown IDs are skipped, so a message from a peer with extra fields still parses.
           default: 
             TProtocolUtil.Skip(iprot, field.Type);
@@ -328,6 +382,27 @@ namespace NetworkModel
         CustomDecals.Write(oprot);
         oprot.WriteFieldEnd();
       }
+      if (__isset.ratingQ) {
+        field.Name = "ratingQ";
+        field.Type = TType.Double;
+        field.ID = 10;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteDouble(RatingQ);
+        oprot.WriteFieldEnd();
+      }
+      if (Boosters != null && __isset.boosters) {
+        field.Name = "boosters";
+        field.Type = TType.List;
+        field.ID = 11;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteListBegin(new TList(TType.Struct, Boosters.Count));
+        foreach (BoosterInfo _iter19 in Boosters)
+        {
+          _iter19.Write(oprot);
+        }
+        oprot.WriteListEnd();
+        oprot.WriteFieldEnd();
+      }
       oprot.WriteFieldStop();
       oprot.WriteStructEnd();
     }
@@ -359,6 +434,14 @@ namespace NetworkModel
       if (CustomDecals != null && __isset.customDecals) {
         __sb.Append(", CustomDecals: ");
         __sb.Append(CustomDecals== null ? "<null>" : CustomDecals.ToString());
+      }
+      if (__isset.ratingQ) {
+        __sb.Append(", RatingQ: ");
+        __sb.Append(RatingQ);
+      }
+      if (Boosters != null && __isset.boosters) {
+        __sb.Append(", Boosters: ");
+        __sb.Append(Boosters);
       }
       __sb.Append(")");
       return __sb.ToString();

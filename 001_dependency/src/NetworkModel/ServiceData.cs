@@ -1,0 +1,230 @@
+using System;
+using System.Text;
+using Thrift.Protocol;
+
+namespace NetworkModel
+{
+  [Serializable]
+  public class ServiceData : TAbstractBase, TBase
+  {
+
+    private string _requestId;
+    public string RequestId
+    {
+      get
+      {
+        return _requestId;
+      }
+      set
+      {
+        __isset.requestId = true;
+        this._requestId = value;
+      }
+    }
+
+    private long _requestTime;
+    public long RequestTime
+    {
+      get
+      {
+        return _requestTime;
+      }
+      set
+      {
+        __isset.requestTime = true;
+        this._requestTime = value;
+      }
+    }
+
+    private bool _profileCheck;
+    public bool ProfileCheck
+    {
+      get
+      {
+        return _profileCheck;
+      }
+      set
+      {
+        __isset.profileCheck = true;
+        this._profileCheck = value;
+      }
+    }
+
+    private AdInfo _adInfo;
+    public AdInfo AdInfo
+    {
+      get
+      {
+        return _adInfo;
+      }
+      set
+      {
+        __isset.adInfo = true;
+        this._adInfo = value;
+      }
+    }
+
+    private bool _adIdRegistred;
+    public bool AdIdRegistred
+    {
+      get
+      {
+        return _adIdRegistred;
+      }
+      set
+      {
+        __isset.adIdRegistred = true;
+        this._adIdRegistred = value;
+      }
+    }
+
+
+    public Isset __isset;
+    [Serializable]
+    public struct Isset
+    {
+      public bool requestId;
+      public bool requestTime;
+      public bool profileCheck;
+      public bool adInfo;
+      public bool adIdRegistred;
+    }
+
+    public ServiceData()
+    {
+    }
+
+    public void Read (TProtocol iprot)
+    {
+      TField field;
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        field = iprot.ReadFieldBegin();
+        if (field.Type == TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == TType.String) {
+              RequestId = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.I64) {
+              RequestTime = iprot.ReadI64();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.Bool) {
+              ProfileCheck = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.Struct) {
+              AdInfo = new AdInfo();
+              AdInfo.Read(iprot);
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 5:
+            if (field.Type == TType.Bool) {
+              AdIdRegistred = iprot.ReadBool();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(TProtocol oprot) {
+      TStruct struc = new TStruct("ServiceData");
+      oprot.WriteStructBegin(struc);
+      TField field = new TField();
+      if (RequestId != null && __isset.requestId) {
+        field.Name = "requestId";
+        field.Type = TType.String;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(RequestId);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.requestTime) {
+        field.Name = "requestTime";
+        field.Type = TType.I64;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI64(RequestTime);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.profileCheck) {
+        field.Name = "profileCheck";
+        field.Type = TType.Bool;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(ProfileCheck);
+        oprot.WriteFieldEnd();
+      }
+      if (AdInfo != null && __isset.adInfo) {
+        field.Name = "adInfo";
+        field.Type = TType.Struct;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        AdInfo.Write(oprot);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.adIdRegistred) {
+        field.Name = "adIdRegistred";
+        field.Type = TType.Bool;
+        field.ID = 5;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteBool(AdIdRegistred);
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+    public override string ToString() {
+      StringBuilder __sb = new StringBuilder("ServiceData(");
+      if (RequestId != null && __isset.requestId) {
+        __sb.Append(", RequestId: ");
+        __sb.Append(RequestId);
+      }
+      if (__isset.requestTime) {
+        __sb.Append(", RequestTime: ");
+        __sb.Append(RequestTime);
+      }
+      if (__isset.profileCheck) {
+        __sb.Append(", ProfileCheck: ");
+        __sb.Append(ProfileCheck);
+      }
+      if (AdInfo != null && __isset.adInfo) {
+        __sb.Append(", AdInfo: ");
+        __sb.Append(AdInfo== null ? "<null>" : AdInfo.ToString());
+      }
+      if (__isset.adIdRegistred) {
+        __sb.Append(", AdIdRegistred: ");
+        __sb.Append(AdIdRegistred);
+      }
+      __sb.Append(")");
+      return __sb.ToString();
+    }
+
+  }
+
+}

@@ -131,7 +131,7 @@ public class CarRating : MonoBehaviour
         }
         
         // Each call takes a new request id. A later call makes ProcessSwitches stop at its next
-        // setting, and only the latest request clears IsRatingUpdating in the finally block.
+        // setting; the request that set IsRatingUpdating clears it in the finally block.
         var rid = ++requestId;
         var waitLimit = 0.9f;
         // Waits at most about 0.9 s of unscaled time for a running update. After that it gives up
@@ -168,7 +168,7 @@ public class CarRating : MonoBehaviour
             // Parsed as (A && B) || C. The rating is simulated when there is no forced value and
             // the stored rating is NaN or 0, or when the forced value is not above the stored one.
             // Otherwise the forced value is copied into both ratings.
-            if ((forcedRaiting < 0) && (float.IsNaN(carModel.Rating) || ((carModel.Rating == 0))) ||
+            if ((forcedRaiting < 0) && (double.IsNaN(carModel.Rating) || ((carModel.Rating == 0))) ||
                 (forcedRaiting <= carModel.Rating))
             {
                 // check if all needed info is here
@@ -286,16 +286,10 @@ public class CarRating : MonoBehaviour
         }
         finally
         {
-            // A superseded request leaves the flag to the newer request that owns it.
-            if (rid == requestId)
-            {
-                IsRatingUpdating = false;
-                Log("FINALLY");
-            }
-            else
-            {
-                Log("FINALLY INTERUPTED");
-            }
+            // Only the request that set the flag gets here (a newer one is still waiting above),
+            // so it always clears it and the waiting request can run.
+            IsRatingUpdating = false;
+            Log(rid == requestId ? "FINALLY" : "FINALLY INTERUPTED");
         }
     }
 
@@ -404,9 +398,9 @@ public class CarRating : MonoBehaviour
         var maxUpgCount = raceMod ? UpgradeData2.UpgradeList.maxRaceUpgrades : UpgradeData2.UpgradeList.maxDefaultUpgrades;
         var mainGrade = (UpgradeData2.UpgradeGrade)resData.upgradeGrade;
         var secondGrade = (UpgradeData2.UpgradeGrade)Mathf.Max(0, resData.upgradeGrade - 1);
-        // Walks every category from Engine up to, but not including, Null, so this depends on the
+        // Walks every category from Engine up to, but not including, Last, so this depends on the
         // enum order.
-        for (var upgCat = UpgradeData2.UpgradeCategory.Engine; upgCat < UpgradeData2.UpgradeCategory.Null;
+        for (var upgCat = UpgradeData2.UpgradeCategory.Engine; upgCat < UpgradeData2.UpgradeCategory.Last;
             ++upgCat)
         {
             for (var i = 0; i < maxUpgCount; ++i)

@@ -402,7 +402,7 @@ public class GameEvents : MonoBehaviour
         AddCash = 145,
         AddMoneyPack_1T = 146,
         AddMoneyPack_2T = 147,
-        АddMoneyPackFail = 148,
+        AddMoneyPackFail = 148,
         BankGoldTabOpen = 149,
         BankGoldPackTap = 150,
         BankCashTabOpen = 151,

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Threading;
 using System.Net.Sockets;
 using System;
-using RVA;
 using System.Collections.Generic;
 using com.selsario.analytics;
 using Thrift.Transport;
@@ -20,7 +19,7 @@ public class JAnalytics : MonoBehaviour
     /// messages.
     /// </summary>
     const int queueSize = 16;
-    const int TCP_PORT = 159;
+    static int TCP_PORT { get { return int.TryParse(Environment.GetEnvironmentVariable("ANALYTICS_PORT"), out int port) ? port : 159; } }
     public bool cheatInetOff = false;
 
 	enum State
@@ -341,7 +340,8 @@ public class JAnalytics : MonoBehaviour
         Instance = this;
 		state = State.Offline;
         // put is called from the main thread only, while this thread only consumes.
-        oThread = new Thread(() => SendWorker("analytics-server.example"));
+        oThread = new Thread(() => SendWorker(Environment.GetEnvironmentVariable("ANALYTICS_HOST") ?? "analytics-server.example"));
+        oThread.IsBackground = true;
         oThread.Start();
 
 		_SendProfile(true);
@@ -487,11 +487,13 @@ public class JAnalytics : MonoBehaviour
 		if (Instance.state != State.Online)
 		{
 			var storage = Settings.Instance.profile.Analytics;
-            storage.LastAction = wrap(evt, parms);
             if (isMoneyEvt(evt))
             {
-                storage.MonetizationAction.Add(storage.LastAction);
-                storage.LastAction = null;
+                storage.MonetizationAction.Add(wrap(evt, parms));
+            }
+            else
+            {
+                storage.LastAction = wrap(evt, parms);
             }
 			return;
 		}

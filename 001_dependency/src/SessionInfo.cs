@@ -23,12 +23,12 @@ public class SessionInfo : MonoBehaviour
 
     public string ServiceAddr
     {
-        get { return serviceAddr; }
+        get { return Environment.GetEnvironmentVariable("GAME_SERVICE_ADDR") ?? serviceAddr; }
     }
 
     public int ServicePort
     {
-        get { return servicePort; }
+        get { return int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVICE_PORT"), out int port) ? port : servicePort; }
     }
 
     private static SessionInfo _instance;

@@ -201,24 +201,17 @@ public class TrafficPool : MonoBehaviour {
 		internal bool ReplaceAsFree(Instance inst)
 		{
 			// Works only while a free entry exists. inst then takes over the sub-part of the entry
-			// at index used.
+			// at index used, and that entry is dropped.
 			if(used == instancies.Count) {
 				return false;
 			}
 
-			if(inst.Item != instancies.Count - 1)
-			{
-				instancies[inst.Item] = instancies[instancies.Count-1];
-				instancies[inst.Item].Item = inst.Item;
-			}
-
-			instancies.RemoveAt(instancies.Count-1);
 			var old = instancies[used];
+			instancies[used] = instancies[instancies.Count-1];
+			instancies[used].Item = used;
+			instancies.RemoveAt(instancies.Count-1);
 
 			inst.Data = old.Data;
-			inst.Item = used;
-			instancies[used] = inst;
-			used++;
 
 			return true;
 		}
@@ -324,6 +317,7 @@ public class TrafficPool : MonoBehaviour {
 				get {return _sub;}
 				internal set {
 					_sub = value;
+					_loaded = true;
 					UpdateSub();
 				}
 			}

@@ -659,7 +659,8 @@ public static class UpgradeData2
 	public static Dictionary<TyreType,float> tyreCoeff = new Dictionary<TyreType,float>{
         {TyreType.Dry, 1f}, 
 		{TyreType.Semi, 1.045f}, 
-		{TyreType.Wet, 1.085f}};
+		{TyreType.Wet, 1.085f},
+		{TyreType.Sport, 1f}};
 
 	//Абсолютное сцепление
 	public static float AbsoluteGrip(float tyreWidth, float tyreProfile, float discDiam, TyreType tyreType)

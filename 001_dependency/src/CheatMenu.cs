@@ -1,0 +1,4 @@
+public static class CheatMenu
+{
+	public static bool unlockAll;
+}

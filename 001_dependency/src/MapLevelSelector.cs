@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapLevelSelector : MonoBehaviour
+{
+	public MapPin currentPin;
+}

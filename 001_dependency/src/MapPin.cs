@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MapPin : MonoBehaviour
+{
+	public enum GameMode
+	{
+		Story,
+		Slalom,
+		UpgradeShop,
+		OnlineLadder
+	}
+
+	public GameMode gameMode;
+	public Transform locator;
+}

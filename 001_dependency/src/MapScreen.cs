@@ -1,0 +1,4 @@
+public class MapScreen : IScreen
+{
+	public MapSelector mapSelector;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapSelector : MonoBehaviour
+{
+	public MapLevelSelector currentMap;
+}

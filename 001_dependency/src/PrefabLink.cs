@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PrefabLink : MonoBehaviour
+{
+	public static bool ForcedDisabledRefs;
+}

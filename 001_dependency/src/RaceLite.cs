@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class RaceLite
+{
+	public static GameObject OpponentsView;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RedesignPartSelection : MonoBehaviour
+{
+	public static float CalcPercentage;
+}

@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ScreenController : MonoBehaviour
+{
+	public static ScreenController instance { get; private set; }
+
+	readonly List<IScreen> stack = new List<IScreen>();
+
+	public IScreen current
+	{
+		get { return stack.Count > 0 ? stack[stack.Count - 1] : null; }
+	}
+
+	public string currentScreen
+	{
+		get { return current ? current.name : null; }
+	}
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+			instance = null;
+	}
+
+	public static Object Resources_Load(string name)
+	{
+		return ResourcesLoader.Load(name, false, true);
+	}
+
+	public T GetScreen<T>(bool load = false) where T : IScreen
+	{
+		var screen = GetComponentInChildren<T>(true);
+		if (screen == null && load)
+			screen = Load(typeof(T).Name) as T;
+		return screen;
+	}
+
+	IScreen FindScreen(string screenName, bool load)
+	{
+		foreach (var screen in GetComponentsInChildren<IScreen>(true))
+			if (screen.name == screenName)
+				return screen;
+		return load ? Load(screenName) : null;
+	}
+
+	IScreen Load(string screenName)
+	{
+		var prefab = Resources_Load(screenName) as GameObject;
+		if (prefab == null)
+			return null;
+		// Loaded hidden, so the screen wakes up only when it is pushed.
+		bool wasActive = prefab.activeSelf;
+		prefab.SetActive(false);
+		var go = Instantiate(prefab, transform);
+		prefab.SetActive(wasActive);
+		go.name = screenName;
+		return go.GetComponent<IScreen>();
+	}
+
+	public IScreen PushScreen(string screenName, bool load = false, bool popup = false)
+	{
+		var screen = FindScreen(screenName, load);
+		if (screen == null)
+		{
+			Debug.LogError("ScreenController.PushScreen : no screen " + screenName);
+			return null;
+		}
+		var top = current;
+		if (top == screen)
+			return screen;
+		if (top != null)
+		{
+			top.OnDeactivate();
+			// A popup keeps the screen under it on view.
+			if (!popup)
+				top.gameObject.SetActive(false);
+		}
+		stack.Remove(screen);
+		stack.Add(screen);
+		screen.gameObject.SetActive(true);
+		screen.OnPush();
+		screen.Activate();
+		return screen;
+	}
+
+	public void PopScreen(int count = 1)
+	{
+		for (int i = 0; i < count && stack.Count > 0; i++)
+		{
+			var top = current;
+			stack.RemoveAt(stack.Count - 1);
+			top.OnDeactivate();
+			top.OnPop();
+			top.gameObject.SetActive(false);
+		}
+		var next = current;
+		if (next != null)
+		{
+			next.gameObject.SetActive(true);
+			next.Activate();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum TimerEvents
+{
+	DoubleDrop,
+	OnlineLadder
+}

@@ -1,0 +1,4 @@
+public static class UnitySystemInfo
+{
+	public static bool IsLargeHeap = true;
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Text;
+using Thrift.Protocol;
+
+namespace com.selsario.analytics
+{
+	[Serializable]
+	public class SpendInfo : TAbstractBase, TBase
+	{
+
+		public SpendInfo()
+		{
+		}
+
+		public void Read (TProtocol iprot)
+		{
+			TField field;
+			iprot.ReadStructBegin();
+			while (true)
+			{
+				field = iprot.ReadFieldBegin();
+				if (field.Type == TType.Stop) {
+					break;
+				}
+				switch (field.ID)
+				{
+					default:
+						TProtocolUtil.Skip(iprot, field.Type);
+						break;
+				}
+				iprot.ReadFieldEnd();
+			}
+			iprot.ReadStructEnd();
+		}
+
+		public void Write(TProtocol oprot) {
+			TStruct struc = new TStruct("SpendInfo");
+			oprot.WriteStructBegin(struc);
+			TField field = new TField();
+			oprot.WriteFieldStop();
+			oprot.WriteStructEnd();
+		}
+
+		public override string ToString() {
+			StringBuilder __sb = new StringBuilder("SpendInfo(");
+			__sb.Append(")");
+			return __sb.ToString();
+		}
+
+	}
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Text;
+using Thrift.Protocol;
+using com.selsario.analytics;
+
+namespace com.selsario.polymer.model
+{
+	[Serializable]
+	public class MessageWrap : TAbstractBase, TBase
+	{
+		private UserAction _action;
+		public UserAction Action
+		{
+			get { return _action; }
+			set { __isset.action = true; this._action = value; }
+		}
+
+		private UserProfile _profile;
+		public UserProfile Profile
+		{
+			get { return _profile; }
+			set { __isset.profile = true; this._profile = value; }
+		}
+
+		public Isset __isset;
+		[Serializable]
+		public struct Isset
+		{
+			public bool action;
+			public bool profile;
+		}
+
+		public MessageWrap()
+		{
+		}
+
+		public void Read (TProtocol iprot)
+		{
+			TField field;
+			iprot.ReadStructBegin();
+			while (true)
+			{
+				field = iprot.ReadFieldBegin();
+				if (field.Type == TType.Stop) {
+					break;
+				}
+				switch (field.ID)
+				{
+					case 1:
+						if (field.Type == TType.Struct) {
+							Action = new UserAction();
+							Action.Read(iprot);
+						} else {
+							TProtocolUtil.Skip(iprot, field.Type);
+						}
+						break;
+					case 2:
+						if (field.Type == TType.Struct) {
+							Profile = new UserProfile();
+							Profile.Read(iprot);
+						} else {
+							TProtocolUtil.Skip(iprot, field.Type);
+						}
+						break;
+					default:
+						TProtocolUtil.Skip(iprot, field.Type);
+						break;
+				}
+				iprot.ReadFieldEnd();
+			}
+			iprot.ReadStructEnd();
+		}
+
+		public void Write(TProtocol oprot) {
+			TStruct struc = new TStruct("MessageWrap");
+			oprot.WriteStructBegin(struc);
+			TField field = new TField();
+			if (Action != null && __isset.action) {
+				field.Name = "action";
+				field.Type = TType.Struct;
+				field.ID = 1;
+				oprot.WriteFieldBegin(field);
+				Action.Write(oprot);
+				oprot.WriteFieldEnd();
+			}
+			if (Profile != null && __isset.profile) {
+				field.Name = "profile";
+				field.Type = TType.Struct;
+				field.ID = 2;
+				oprot.WriteFieldBegin(field);
+				Profile.Write(oprot);
+				oprot.WriteFieldEnd();
+			}
+			oprot.WriteFieldStop();
+			oprot.WriteStructEnd();
+		}
+
+		public override string ToString() {
+			StringBuilder __sb = new StringBuilder("MessageWrap(");
+			if (Action != null && __isset.action) {
+				__sb.Append(", Action: ");
+				__sb.Append(Action== null ? "<null>" : Action.ToString());
+			}
+			if (Profile != null && __isset.profile) {
+				__sb.Append(", Profile: ");
+				__sb.Append(Profile== null ? "<null>" : Profile.ToString());
+			}
+			__sb.Append(")");
+			return __sb.ToString();
+		}
+
+	}
+}

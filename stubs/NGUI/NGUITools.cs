@@ -1,0 +1,34 @@
+// Stand-in for NGUI's NGUITools: child creation, activation, sound volume and widget depth.
+using UnityEngine;
+
+public static class NGUITools
+{
+    public static float soundVolume = 1f;
+
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        var go = Object.Instantiate(prefab, parent.transform);
+        go.layer = parent.layer;
+        return go;
+    }
+
+    public static void SetActive(GameObject go, bool state)
+    {
+        if (go)
+            go.SetActive(state);
+    }
+
+    public static void BringForward(GameObject go)
+    {
+        int top = 0;
+        foreach (var w in Object.FindObjectsOfType<UIWidget>())
+            if (!w.transform.IsChildOf(go.transform))
+                top = Mathf.Max(top, w.depth);
+        var widgets = go.GetComponentsInChildren<UIWidget>(true);
+        int min = int.MaxValue;
+        foreach (var w in widgets)
+            min = Mathf.Min(min, w.depth);
+        foreach (var w in widgets)
+            w.depth += top + 1 - min;
+    }
+}

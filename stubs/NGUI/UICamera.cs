@@ -1,0 +1,33 @@
+// Stand-in for NGUI's input side: UICamera's selection, UIEventListener's click delegate and
+// UIKeyNavigation's key focus.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    public static GameObject selectedObject;
+}
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    public VoidDelegate onClick;
+
+    void OnClick()
+    {
+        onClick?.Invoke(gameObject);
+    }
+
+    public static UIEventListener Get(GameObject go)
+    {
+        return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
+    }
+}
+
+public class UIKeyNavigation : MonoBehaviour
+{
+    public static void SelectKeyNavigation(UIKeyNavigation nav)
+    {
+        UICamera.selectedObject = nav ? nav.gameObject : null;
+    }
+}

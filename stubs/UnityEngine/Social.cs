@@ -1,0 +1,35 @@
+// Stand-in for the Unity engine's Social API (UnityEngine.Social, SocialPlatforms.ILocalUser): no
+// game network is reachable, so signing in always fails.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static ILocalUser localUser { get; } = new LocalUser();
+
+        class LocalUser : ILocalUser
+        {
+            public bool authenticated => false;
+            public string id => "0";
+            public string userName => "";
+
+            public void Authenticate(Action<bool> callback)
+            {
+                callback?.Invoke(false);
+            }
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        string id { get; }
+        string userName { get; }
+        void Authenticate(Action<bool> callback);
+    }
+}

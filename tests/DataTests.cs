@@ -174,5 +174,24 @@ public class DataTests : EngineTest
         Assert.True(answer.list.turboCharged);
         Assert.Equal(5, answer.list.Count(UpgradeData2.UpgradeCategory.Nitro, UpgradeData2.UpgradeGrade.Uncommon));
     }
+
+    [Fact]
+    public void J16_OverlappingRatingUpdatesBothFinish()
+    {
+        LoadCommon();
+        UpgradeData2.ReloadTables();
+        var rating = Make<CarRating>();
+        var first = Settings.Instance.profile.Cars[0];
+        var second = new NetworkModel.Car("golf_gti", 1, UpgradeData2.UpgradeList.CreateUpgrades(), new List<NetworkModel.DragTime>(), 0);
+        rating.StartCoroutine(rating.UpdateRatingAsync(first, Settings.TimeType.Basic, -1));
+        rating.StartCoroutine(rating.UpdateRatingAsync(second, Settings.TimeType.Basic, -1));
+        for (int i = 0; i < 10; i++)
+            EngineLoop.Frame();
+
+        Assert.False(rating.IsRatingUpdating);
+        Assert.True(first.Rating > 0);
+        Assert.True(second.Rating > 0);
+        Assert.Equal(Opponents.Distance.Lengths.Length, second.DragTimes.Count);
+    }
 #endif
 }

@@ -1459,6 +1459,11 @@ public class Settings : MonoBehaviour
 		BoostFuel,
 		BoostNitro,
 		BoostFuelNitro,
-		Last
+		Last,
+		Half,
+		Quart,
+		Full,
+		Q1,
+		Q2
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for NGUI's input side: UICamera's selection, UIEventListener's click delegate and
-// UIKeyNavigation's key focus.
+// Stand-in for NGUI's UICamera selection, UIEventListener clicks and UIKeyNavigation key focus.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour

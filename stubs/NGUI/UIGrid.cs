@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UIGrid, UICenterOnChild, UICenterOnClick and SpringPanel's callback: a grid lays
-// out its active children in cells; centering on a child names it and runs onStart, then onFinished.
+// Stand-in for NGUI's UIGrid layout, UICenterOnChild/UICenterOnClick centering and SpringPanel's callback.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour

@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UIToggle: a checkbox whose value change runs its onChange delegates; toggles
-// of one group (group != 0) are exclusive, and a click turns a grouped toggle on.
+// Stand-in for NGUI's UIToggle: a click flips the value (exclusive within a group) and runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's analytics server (JAnalytics): it reads the MessageWraps of user actions
-// and profiles and keeps them in Received, answering nothing, as JAnalytics expects. Start() points
-// the game's setting (ANALYTICS_HOST/PORT) at it.
+// and profiles and keeps them in Received, answering nothing, as JAnalytics expects. Start() runs one
+// for the process and points the game's setting (ANALYTICS_HOST/PORT) at it.
 using System;
 using System.Collections.Concurrent;
 
@@ -10,12 +10,17 @@ namespace Servers
     {
         public readonly ConcurrentQueue<object> Received = new ConcurrentQueue<object>();
 
+        static AnalyticsServer running;
+
         public static AnalyticsServer Start()
         {
-            var server = new AnalyticsServer();
-            Environment.SetEnvironmentVariable("ANALYTICS_HOST", "127.0.0.1");
-            Environment.SetEnvironmentVariable("ANALYTICS_PORT", server.Port.ToString());
-            return server;
+            if (running == null)
+            {
+                running = new AnalyticsServer();
+                Environment.SetEnvironmentVariable("ANALYTICS_HOST", "127.0.0.1");
+                Environment.SetEnvironmentVariable("ANALYTICS_PORT", running.Port.ToString());
+            }
+            return running;
         }
 
         protected override byte[] Answer(byte[] request)

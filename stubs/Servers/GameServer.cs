@@ -3,11 +3,13 @@
 // from it: an advertising id is acknowledged with itself, a support request or status check gets a
 // request id made from the player's uid (the session id, decrypted with the private RSA key), and a
 // solution check gets the solution queued in Solutions for that request id, encrypted with the AES
-// key the game sent. Start() points the game's setting (GAME_SERVICE_ADDR/PORT) at it.
+// key the game sent. Start() runs one for the process and points the game's setting
+// (GAME_SERVICE_ADDR/PORT) at it.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using Thrift.Protocol;
 using Thrift.Transport;
@@ -27,23 +29,25 @@ namespace Servers
             rsa.FromXmlString(File.ReadAllText(KeyPath()));
         }
 
+        static GameServer running;
+
         public static GameServer Start()
         {
-            var server = new GameServer();
-            Environment.SetEnvironmentVariable("GAME_SERVICE_ADDR", "127.0.0.1");
-            Environment.SetEnvironmentVariable("GAME_SERVICE_PORT", server.Port.ToString());
-            return server;
+            if (running == null)
+            {
+                running = new GameServer();
+                Environment.SetEnvironmentVariable("GAME_SERVICE_ADDR", "127.0.0.1");
+                Environment.SetEnvironmentVariable("GAME_SERVICE_PORT", running.Port.ToString());
+            }
+            return running;
         }
 
-        static string KeyPath()
+        static string KeyPath([CallerFilePath] string source = "")
         {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                var path = Path.Combine(dir.FullName, "stubs", "Servers", "private_rsa.xml");
-                if (File.Exists(path))
-                    return path;
-            }
-            throw new FileNotFoundException("stubs/Servers/private_rsa.xml");
+            var path = Path.Combine(Path.GetDirectoryName(source), "private_rsa.xml");
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); !File.Exists(path) && dir != null; dir = dir.Parent)
+                path = Path.Combine(dir.FullName, "stubs", "Servers", "private_rsa.xml");
+            return path;
         }
 
         protected override byte[] Answer(byte[] request)

@@ -1,0 +1,166 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Threading;
+using Servers;
+using Thrift.Transport;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ServiceTests : EngineTest
+{
+    static bool Wait(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineLoop.Frame();
+            Thread.Sleep(1);
+        }
+        return done();
+    }
+
+    static IEnumerator Count(int[] steps)
+    {
+        while (true)
+        {
+            steps[0]++;
+            yield return null;
+        }
+    }
+
+    [Fact]
+    public void CoroutineStarterRunsRequestsAcrossSceneLoads()
+    {
+        var steps = new int[1];
+        CoroutineStarter.StartCoroutine(Count(steps));
+        EngineLoop.Frame();
+        SceneManager.LoadScene("Garage");
+        EngineLoop.Frames(2);
+
+        Assert.Equal(4, steps[0]);
+    }
+
+    [Fact]
+    public void SupportTimeoutClockFollowsTheUnbiasedOffset()
+    {
+        var before = UnbiasedTime.Instance.Now();
+        UnbiasedTime.Instance.timeOffset = -3600;
+
+        var minutes = UnbiasedTime.Instance.Now().Subtract(before).TotalMinutes;
+        Assert.InRange(minutes, 59.9, 60.5);
+    }
+
+    [Fact]
+    public void GameNetworkSignInFailsAndLeavesNoSocialId()
+    {
+        var social = Make<SocialHelper>();
+        social.AssociateWithGameNetwork();
+        EngineLoop.Frame();
+
+        Assert.Same(social, SocialHelper.instance);
+        Assert.False(social.busy);
+        Assert.False(social.isSignIn);
+        Assert.Null(social.userId);
+        Assert.False(string.IsNullOrEmpty(social.deviceId));
+
+        UnityEngine.Object.Destroy(social.gameObject);
+        Assert.Null(SocialHelper.instance);
+    }
+
+    [Fact]
+    public void ClickSoundPlaysOnlyWhileSoundIsOn()
+    {
+        var click = Make<PlaySound2>(setup: p => p.audioClip = new AudioClip());
+        PlaySound2.disableSound = true;
+        click.OnPress(true);
+        Assert.Null(click.GetComponent<AudioSource>());
+
+        PlaySound2.disableSound = false;
+        click.OnPress(false);
+        click.OnPress(true);
+        Assert.Equal(new[] { click.audioClip }, click.GetComponent<AudioSource>().oneShots);
+    }
+
+    [Fact]
+    public void CountdownShowsHoursAndStopsWhenTheOfferEnds()
+    {
+        var timer = Make<TimerContainer>(setup: t => t.label = t.gameObject.AddComponent<UILabel>());
+        int left = 90061;
+        timer.StartTimer(() =>
+        {
+            if (left <= 0)
+                timer.StopAllCoroutines();
+            return left;
+        });
+        Assert.Equal("25:01:01", timer.label.text);
+
+        left = -5;
+        EngineLoop.Frames(51);
+        Assert.Equal("00:00:00", timer.label.text);
+        left = 30;
+        EngineLoop.Frames(51);
+        Assert.Equal("00:00:00", timer.label.text);
+    }
+
+#if SETTINGS
+    [Fact]
+    public void J51_AdvertisingIdIsRegisteredAtSessionStart()
+    {
+        GameServer.Start();
+        var service = Settings.Instance.profile.ServiceData;
+
+        Assert.True(Wait(() => service.AdIdRegistred));
+        Assert.Equal(AndroidDevice.advertisingId, service.AdInfo.Id);
+    }
+
+    [Fact]
+    public void J50_SupportCodeArrivesAndAStaleSolutionClearsIt()
+    {
+        var server = GameServer.Start();
+        var service = Settings.Instance.profile.ServiceData;
+        SupportRequest.OnSendRequestNoParams();
+        Assert.True(Wait(() => service.RequestId != null));
+
+        var solution = new NetworkModel.Support.Solution();
+        solution.RequestUid = "another";
+        server.Solutions[service.RequestId] = TMemoryBuffer.SerializeCompact(solution);
+        SupportRequest.CheckForSolution();
+        Assert.True(Wait(() => service.RequestId == null));
+    }
+
+    [Fact]
+    public void J52_PushedEventIsCountedAndReachesTheAnalyticsServer()
+    {
+        var server = AnalyticsServer.Start();
+        var profile = Settings.Instance.profile;
+        Assert.True(Wait(() => server.Received.Any(m => ((dynamic)m).Profile != null)));
+
+        GameEvents.Push(GameEvents.Event.BuyCar, "car", "ford_focus_rs");
+        Assert.True(Wait(() => server.Received.Any(m => ((dynamic)m).Action?.Action == (int)GameEvents.Event.BuyCar)));
+        Assert.Equal(1, profile.ProgressEvents.Tutorial[(int)GameEvents.Event.BuyCar]);
+    }
+
+    [Fact]
+    public void J52_OfflineMoneyEventKeepsTheLastAction()
+    {
+        AnalyticsServer.Start();
+        var storage = Settings.Instance.profile.Analytics;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            EngineLoop.Frames(3);
+            JAnalytics.SendEvent(GameEvents.Event.HardwareInfo);
+            JAnalytics.SendEvent(GameEvents.Event.SpendGold);
+
+            Assert.Equal((int)GameEvents.Event.HardwareInfo, storage.LastAction.Action);
+            Assert.Equal((int)GameEvents.Event.SpendGold, storage.MonetizationAction.Last().Action);
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+    }
+#endif
+}

@@ -162,5 +162,31 @@ public class ServiceTests : EngineTest
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
+    [Fact]
+    public void J30_RaceVibrationOnlyWhileVibrationIsEnabled()
+    {
+        AndroidDevice.vibraState = 2;
+        AndroidDevice.vibrations.Clear();
+        try
+        {
+            var settings = Settings.Instance;
+            if (!HapticIntegration.Instance)
+                Make<HapticIntegration>();
+            var api = new HapticIntegration.VehicleVibrationApi();
+            settings.vibraEnabled = true;
+            api.vibrate(15);
+            EngineLoop.Frame();
+            settings.vibraEnabled = false;
+            api.vibrate(20);
+            HapticIntegration.PlayUpgradeEffect();
+            EngineLoop.Frames(2);
+
+            Assert.Equal(new[] { "vibrate 15" }, AndroidDevice.vibrations);
+        }
+        finally
+        {
+            AndroidDevice.vibraState = 0;
+        }
+    }
 #endif
 }

@@ -29,6 +29,19 @@ public static class ObjectExtensions
 		return list;
 	}
 
+	public static Transform GetFirstChildByName(Transform root, string name, bool recursive)
+	{
+		foreach (Transform child in root)
+		{
+			if (child.name == name)
+				return child;
+			var found = recursive ? GetFirstChildByName(child, name, true) : null;
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
 	public static string CodeToHex(byte[] code)
 	{
 		if (code == null)

@@ -4,8 +4,6 @@ using PelvaLix;
 using UnityEngine;
 using Xunit;
 
-// Tests under DATA_WITH_SETTINGS reach files that compile only together with Settings
-// (UpgradeData2, LevelsSequence, CarRating, InfoCarData); drop the #if once Settings is in.
 public class DataTests : EngineTest
 {
     static Xml2Table.XmlData Shipped() => Xml2Table.LoadXmlFromResources("UpgradeDataXml");
@@ -63,7 +61,6 @@ public class DataTests : EngineTest
         Assert.False(pool.LoadOnce());
     }
 
-#if DATA_WITH_SETTINGS
     static LevelData Level(string name) => new GameObject(name).AddComponent<LevelData>();
 
     static void Won(string level, bool won = true) =>
@@ -74,6 +71,7 @@ public class DataTests : EngineTest
     [Fact]
     public void J14_LevelOpensOnceThePreviousOneIsWon()
     {
+        StartSettings();
         var l1 = Level("Ladder1_1");
         var l2 = Level("Ladder1_2");
         var l3 = Level("Ladder1_3");
@@ -93,6 +91,7 @@ public class DataTests : EngineTest
     [Fact]
     public void J14_ChapterNeedsEveryEarlierLevelWonAndStaysOpenOncePlayed()
     {
+        StartSettings();
         var l1 = Level("A1");
         var l2 = Level("A2");
         var first = Make<LevelsSequence>("A", s => s.levelsSequence.AddRange(new[] { l1, l2 }));
@@ -117,6 +116,7 @@ public class DataTests : EngineTest
     [Fact]
     public void J15_PriceAndUpgradedCarComeFromShippedTable()
     {
+        StartSettings();
         LoadCommon();
         UpgradeData2.ReloadTables();
         var grade = UpgradeData2.UpgradeGrade.Common;
@@ -166,6 +166,7 @@ public class DataTests : EngineTest
     [Fact]
     public void J16_UpgradesLikeTheBestCarOfTheClass()
     {
+        StartSettings();
         LoadCommon();
         Assert.Null(CarRating.GetUpgradesLikeBestCar("golf_gti", false));
         Settings.Instance.profile.Cars[0].Rating = 0.015;
@@ -178,6 +179,7 @@ public class DataTests : EngineTest
     [Fact]
     public void J16_OverlappingRatingUpdatesBothFinish()
     {
+        StartSettings();
         LoadCommon();
         UpgradeData2.ReloadTables();
         var rating = Make<CarRating>();
@@ -193,5 +195,4 @@ public class DataTests : EngineTest
         Assert.True(second.Rating > 0);
         Assert.Equal(Opponents.Distance.Lengths.Length, second.DragTimes.Count);
     }
-#endif
 }

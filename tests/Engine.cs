@@ -13,12 +13,20 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+        Servers.GameServer.Start();
+        Servers.AnalyticsServer.Start();
         EngineLoop.Reset();
     }
 
     public virtual void Dispose()
     {
         EngineLoop.Reset();
+    }
+
+    // The Settings object of the first scene, as the start builds it.
+    protected static Settings StartSettings()
+    {
+        return new GameObject("Settings").AddComponent<Settings>();
     }
 
     protected static T Make<T>(string name = null, Action<T> setup = null) where T : Component

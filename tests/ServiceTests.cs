@@ -104,10 +104,10 @@ public class ServiceTests : EngineTest
         Assert.Equal("00:00:00", timer.label.text);
     }
 
-#if SETTINGS
     [Fact]
     public void J51_AdvertisingIdIsRegisteredAtSessionStart()
     {
+        StartSettings();
         GameServer.Start();
         var service = Settings.Instance.profile.ServiceData;
 
@@ -118,6 +118,7 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J50_SupportCodeArrivesAndAStaleSolutionClearsIt()
     {
+        StartSettings();
         var server = GameServer.Start();
         var service = Settings.Instance.profile.ServiceData;
         SupportRequest.OnSendRequestNoParams();
@@ -133,9 +134,10 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J52_PushedEventIsCountedAndReachesTheAnalyticsServer()
     {
+        StartSettings();
         var server = AnalyticsServer.Start();
         var profile = Settings.Instance.profile;
-        Assert.True(Wait(() => server.Received.Any(m => ((dynamic)m).Profile != null)));
+        Assert.True(Wait(() => server.Received.Any(m => ((dynamic)m).Profile?.StrId == profile.Version.StrId)));
 
         GameEvents.Push(GameEvents.Event.BuyCar, "car", "ford_focus_rs");
         Assert.True(Wait(() => server.Received.Any(m => ((dynamic)m).Action?.Action == (int)GameEvents.Event.BuyCar)));
@@ -145,6 +147,7 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J52_OfflineMoneyEventKeepsTheLastAction()
     {
+        StartSettings();
         AnalyticsServer.Start();
         var storage = Settings.Instance.profile.Analytics;
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -165,6 +168,7 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J30_RaceVibrationOnlyWhileVibrationIsEnabled()
     {
+        StartSettings();
         AndroidDevice.vibraState = 2;
         AndroidDevice.vibrations.Clear();
         try
@@ -188,5 +192,4 @@ public class ServiceTests : EngineTest
             AndroidDevice.vibraState = 0;
         }
     }
-#endif
 }

@@ -57,7 +57,7 @@ public partial class HapticIntegration : MonoBehaviour
 			}
 
 			vibraProxy = AndroidJNI.FindClass("com/selsario/vibra/Proxy");
-			AndroidJNI.NewGlobalRef(vibraProxy);
+			vibraProxy = AndroidJNI.NewGlobalRef(vibraProxy);
 
 			j_vibrate = AndroidJNI.GetStaticMethodID(vibraProxy, "vibrate", "(I)V");
 			j_stopVibrate = AndroidJNI.GetStaticMethodID(vibraProxy, "stopVibrate", "()V");
@@ -1006,7 +1006,7 @@ public partial class HapticIntegration : MonoBehaviour
 
 	public static void UpdateVehicleSpining(bool state)
 	{
-		if (_instance.vehicle != null)
+		if (_instance && _instance.vehicle != null)
 			_instance.vehicle.UpdateSpining(state);
 	}
 

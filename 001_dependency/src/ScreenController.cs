@@ -89,6 +89,21 @@ public class ScreenController : MonoBehaviour
 		return screen;
 	}
 
+	public T PushScreen<T>(bool load = false, bool popup = false) where T : IScreen
+	{
+		return PushScreen(typeof(T).Name, load, popup) as T;
+	}
+
+	public T PushPopup<T>() where T : IScreen
+	{
+		return PushScreen<T>(true, true);
+	}
+
+	public bool ScreenIsActive<T>() where T : IScreen
+	{
+		return current is T;
+	}
+
 	public void PopScreen(int count = 1)
 	{
 		for (int i = 0; i < count && stack.Count > 0; i++)

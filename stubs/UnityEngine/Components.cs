@@ -16,6 +16,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
+        internal readonly System.Collections.Generic.List<string> triggers = new System.Collections.Generic.List<string>();
+
+        public void SetTrigger(string name) => triggers.Add(name);
     }
 
     public static class Gizmos

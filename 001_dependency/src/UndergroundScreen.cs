@@ -1,0 +1,6 @@
+public class UndergroundScreen : IScreen
+{
+	public void RepaintBoosters()
+	{
+	}
+}

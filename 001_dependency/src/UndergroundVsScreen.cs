@@ -1,0 +1,6 @@
+public class UndergroundVsScreen : IScreen
+{
+	public void RepaintBoosters()
+	{
+	}
+}

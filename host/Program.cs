@@ -1,5 +1,6 @@
 // The start: does the engine's part. It builds the first scene's objects that nothing in the game
-// creates, runs frames with EngineLoop and lets the game's log print to the console.
+// creates, runs frames with EngineLoop and lets the game's log print to the console (until Settings
+// turns the game's logging off, as it does on every build; the start's own lines go to the console).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -14,7 +15,9 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
-        SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene loaded: " + scene.name);
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name);
+        Servers.GameServer.Start();
+        Servers.AnalyticsServer.Start();
 
         // The resource bundle comes from a local download server, sent slowly so the progress shows.
         using (var server = new ContentServer { chunks = 20, chunkDelayMs = 100 })
@@ -31,8 +34,12 @@ public static class Program
             {
                 int percent = (int)(progress.value * 10f) * 10;
                 if (percent != shown && progress.gameObject.activeInHierarchy)
-                    Debug.Log("Download progress " + (shown = percent) + "%");
+                    Console.WriteLine("Download progress " + (shown = percent) + "%");
             }));
+            bool saved = File.Exists(Path.Combine(Application.persistentDataPath, "data", "files", Settings.saveName + ".bin"));
+            var settings = new GameObject("Settings").AddComponent<Settings>();
+            Console.WriteLine((saved ? "Profile loaded" : "New profile created") + ", session " + settings.profile.TryGetInfo("Session", 0)
+                + ", car " + settings.currentCar.Model + ", saved in " + Settings.dirName);
             var dispatcher = new ApplicationEventDispatcher();
             dispatcher.RegisterDependency();
             int updates = 0;
@@ -46,7 +53,7 @@ public static class Program
 
             EngineLoop.Frames(frames);
             EngineLoop.ApplicationQuit();
-            Debug.Log("Ran " + updates + " frames, game time " + Time.time.ToString("0.00") + " s");
+            Console.WriteLine("Ran " + updates + " frames, game time " + Time.time.ToString("0.00") + " s");
         }
         return 0;
     }

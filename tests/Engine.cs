@@ -24,8 +24,11 @@ public abstract class EngineTest : IDisposable
     }
 
     // The Settings object of the first scene, as the start builds it.
+    // A new run of the game: the process-wide flags a run starts with are cleared first.
     protected static Settings StartSettings()
     {
+        foreach (var flag in new[] { "_unsopportedSave", "_wasConverted", "_showLegacyWarning" })
+            typeof(Settings).GetField(flag, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
         return new GameObject("Settings").AddComponent<Settings>();
     }
 

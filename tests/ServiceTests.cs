@@ -168,14 +168,11 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J30_RaceVibrationOnlyWhileVibrationIsEnabled()
     {
-        StartSettings();
         AndroidDevice.vibraState = 2;
         AndroidDevice.vibrations.Clear();
         try
         {
-            var settings = Settings.Instance;
-            if (!HapticIntegration.Instance)
-                Make<HapticIntegration>();
+            var settings = StartSettings();
             var api = new HapticIntegration.VehicleVibrationApi();
             settings.vibraEnabled = true;
             api.vibrate(15);

@@ -104,6 +104,23 @@ public class ScreenController : MonoBehaviour
 		return current is T;
 	}
 
+	public bool ScreenInStack<T>() where T : IScreen
+	{
+		return stack.Exists(screen => screen is T);
+	}
+
+	public static void UpdatePlatformFilterComponents(IScreen screen)
+	{
+	}
+
+	public static class ScreenInput
+	{
+		public static void SetColliderInput(Collider collider, bool accept)
+		{
+			collider.enabled = accept;
+		}
+	}
+
 	public void PopScreen(int count = 1)
 	{
 		for (int i = 0; i < count && stack.Count > 0; i++)

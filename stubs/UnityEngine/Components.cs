@@ -19,6 +19,7 @@ namespace UnityEngine
         internal readonly System.Collections.Generic.List<string> triggers = new System.Collections.Generic.List<string>();
 
         public void SetTrigger(string name) => triggers.Add(name);
+        public void ResetTrigger(string name) => triggers.Remove(name);
     }
 
     public static class Gizmos

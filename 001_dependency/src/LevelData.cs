@@ -13,6 +13,20 @@ public class LevelData : MonoBehaviour
 	}
 
 	[Serializable]
+	public class Comics
+	{
+		public enum PersonList
+		{
+			Bully,
+			CustomComics,
+			FettyWap,
+			JustinCarr,
+			Monty,
+			UNDERGROUND
+		}
+	}
+
+	[Serializable]
 	public class OpponentCar
 	{
 		public string id;

@@ -16,6 +16,7 @@ public abstract class EngineTest : IDisposable
         Servers.GameServer.Start();
         Servers.AnalyticsServer.Start();
         EngineLoop.Reset();
+        typeof(MusicPlayer).GetField("_exiting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
     }
 
     public virtual void Dispose()

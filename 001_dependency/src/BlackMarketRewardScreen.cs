@@ -198,7 +198,7 @@ public class BlackMarketRewardScreen : IScreen
 	{
 		// The first half of the rewards is the upper row. With 10 rewards, box i opens together
 		// with box i+5.
-		var delimeter = rewards.Count / 2;
+		var delimeter = (rewards.Count + 1) / 2;
 
 		for (var i = 0; i < delimeter; i++)
 		{
@@ -213,7 +213,8 @@ public class BlackMarketRewardScreen : IScreen
 				boxList[nextRowIndex].Open();
 			}
 			yield return new WaitForSeconds(animTime);
-			yield return StartCoroutine(ShowBlueprintPopUp(boxList[nextRowIndex].reward, false));
+			if (nextRowIndex < rewards.Count)
+				yield return StartCoroutine(ShowBlueprintPopUp(boxList[nextRowIndex].reward, false));
 		}
 	}
 

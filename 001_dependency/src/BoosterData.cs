@@ -43,6 +43,25 @@ public static class BoosterData
 					boosters.Add(new Booster { reid = info.Id, info = info });
 		}
 
+		public bool Contains(Type type)
+		{
+			return Amount(type) > 0;
+		}
+
+		public int Amount(Type type)
+		{
+			return boosters.FindAll(b => GetBoosterConfig(b.reid).type == type).Count;
+		}
+
+		public bool Use(Type type)
+		{
+			int i = boosters.FindIndex(b => GetBoosterConfig(b.reid).type == type);
+			if (i < 0)
+				return false;
+			boosters.RemoveAt(i);
+			return true;
+		}
+
 		public bool CheckForExpire(Type type)
 		{
 			long now = Notifications.GetGlobalTime();

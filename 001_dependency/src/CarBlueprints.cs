@@ -30,10 +30,31 @@ public static class CarBlueprints
 		return info != null ? (int)info.blueprintCount : 0;
 	}
 
+	public static InfoCarData.CarModification CarModification(string carName)
+	{
+		return Settings.Instance.HasCar(carName) ? InfoCarData.CarModification.Race : InfoCarData.CarModification.Street;
+	}
+
 	public static int GetBlueprintPartsCollected(string carName)
 	{
 		var bp = Get(carName, false);
-		return bp != null ? bp.RaceParts : 0;
+		if (bp == null)
+			return 0;
+		return CarModification(carName) == InfoCarData.CarModification.Race ? bp.RaceParts : bp.StreetParts;
+	}
+
+	public static bool IsAllPartsCollected(string carName)
+	{
+		return GetBlueprintPartsCollected(carName) >= PartsNeeded(carName);
+	}
+
+	public static void AddBlueprintPart(string carName, int count)
+	{
+		var bp = Get(carName, true);
+		if (CarModification(carName) == InfoCarData.CarModification.Race)
+			bp.RaceParts += count;
+		else
+			bp.StreetParts += count;
 	}
 
 	public static void FillAllBlueprintParts(string carName)

@@ -56,7 +56,7 @@ public class CarColorList : ToggleSelector
             {
                 foreach(var preset in paintData.Presets)
                 {
-                    if(preset.RaceOnly == race || preset.Special == useOnlySpecialPaints)
+                    if(preset.RaceOnly == race && preset.Special == useOnlySpecialPaints)
                         list.Add(preset);
                 }
             }

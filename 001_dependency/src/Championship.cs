@@ -9,6 +9,13 @@ public class Championship : MonoBehaviour
 	public string bonusCar;
 	public com.cyrevex.dragracing.protocol.championship.ChampionshipResult LastResult;
 
+	public int racesWon;
+
+	public void OnRaceWin()
+	{
+		racesWon++;
+	}
+
 	void Awake()
 	{
 		Instance = this;

@@ -9,6 +9,13 @@ public class Fame
 		get { return Settings.Instance.profile.CareerData.Fame; }
 	}
 
+	public void UpdateFame(System.Collections.Generic.List<RaceStats.CarStats> stats, LevelData level)
+	{
+		var player = stats.Find(s => s.name == "player");
+		if (player != null && player.success)
+			Settings.Instance.profile.CareerData.Fame += 10 * (1 + (level ? (int)level.difficulty : 0));
+	}
+
 	public int level
 	{
 		get

@@ -1,12 +1,17 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class GarageInitializer : MonoBehaviour
 {
 	public static GarageInitializer Instance { get; private set; }
+	public static List<GameObject> destroyOnLoad = new List<GameObject>();
 
 	void Awake()
 	{
 		Instance = this;
+		foreach (var go in destroyOnLoad)
+			Destroy(go);
+		destroyOnLoad.Clear();
 	}
 
 	void OnDestroy()

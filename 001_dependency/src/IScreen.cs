@@ -17,4 +17,14 @@ public class IScreen : MonoBehaviour
 	public virtual void OnDeactivate()
 	{
 	}
+
+	public virtual void OnLoseFocus()
+	{
+	}
+
+	public void PopMe()
+	{
+		if (ScreenController.instance && ScreenController.instance.current == this)
+			ScreenController.instance.PopScreen();
+	}
 }

@@ -17,8 +17,14 @@ public class InfoCarData : MonoBehaviour
 		Last
 	}
 
+	public enum CarModification
+	{
+		Street,
+		Race
+	}
+
 	[Serializable]
-	public class CarInfo
+	public class CarInfo : IComparable<CarInfo>
 	{
 		[Serializable]
 		public class Raiting
@@ -32,17 +38,34 @@ public class InfoCarData : MonoBehaviour
 		}
 
 		public string name;
+		public string fullName;
 		public CarClass carClass;
+		public float priceCommon;
+		public float pricePremium;
 		public float blueprintCount;
 		public bool blueprintsOnly;
 		public Raiting defaultRaiting = new Raiting();
 		public Raiting raceRaiting = new Raiting();
+
+		public string id
+		{
+			get { return name; }
+		}
+
+		// Cars are listed by class, then by price.
+		public int CompareTo(CarInfo other)
+		{
+			int order = carClass.CompareTo(other.carClass);
+			return order != 0 ? order : priceCommon.CompareTo(other.priceCommon);
+		}
 	}
 
 	public static InfoCarData instance;
 
 	public List<CarInfo> cars = new List<CarInfo>();
 	public GasData gasData = new GasData();
+	[NonSerialized]
+	public CarThumbnails carThumbnails = new CarThumbnails();
 
 	void Awake()
 	{

@@ -747,7 +747,7 @@ public class LadderInit : IScreen
         }
         catch (Exception e)
         {
-            result.message += "OnlineLadderService: Prepare throws " + e;
+            result.message += "OnlineLadderService: Purchase throws " + e;
         }
 
         return result;

@@ -12,9 +12,43 @@ public class LevelData : MonoBehaviour
 		Hard
 	}
 
+	public enum RaceType
+	{
+		Drag,
+		Slalom,
+		Tutorial,
+		Custom
+	}
+
+	public enum Style
+	{
+		Default,
+		Underground
+	}
+
 	[Serializable]
 	public class Comics
 	{
+		[Serializable]
+		public class Phrase
+		{
+			public enum PhraseAction
+			{
+				Nothing,
+				AddRewards
+			}
+
+			public PersonList person;
+			public string text;
+			public PhraseAction action;
+			public List<Reward> additionalRewards = new List<Reward>();
+			public string customComicsName;
+		}
+
+		public Style style;
+		public List<Phrase> phrases = new List<Phrase>();
+		public bool showLastButton;
+
 		public enum PersonList
 		{
 			Bully,
@@ -34,7 +68,9 @@ public class LevelData : MonoBehaviour
 		public string playerName;
 		public bool DefinePaint;
 		public int PresetId;
-		public float RuntimeRating;
+		public double RuntimeRating;
+		public float Time;
+		public NetworkModel.Car customBodyPaintHolder;
 		[NonSerialized]
 		public UpgradeData2.UpgradeList upgrades;
 
@@ -50,7 +86,28 @@ public class LevelData : MonoBehaviour
 		}
 	}
 
+	public enum StartType
+	{
+		Countdown,
+		Launch
+	}
+
+	public static void ApplyRewards(List<Reward> rewards)
+	{
+		bool doubleDrop = Settings.Instance.IsDoubleDrop();
+		foreach (var reward in rewards)
+			reward.Apply(doubleDrop);
+		Settings.Instance.SaveProfile();
+	}
+
 	public Difficulty difficulty = Difficulty.Nothing;
+	public StartType startType = StartType.Countdown;
+	public string sceneName;
+	public GameObject nextSubmenu;
+	public Comics comics = new Comics();
+	public Comics comicsOnWin;
+	public RaceType raceType = RaceType.Drag;
+	public InfoCarData.CarClass carClass;
 	public bool SplitScreen;
 	public LevelsSequence levelsSequence;
 	public List<OpponentCar> opponentData = new List<OpponentCar>();

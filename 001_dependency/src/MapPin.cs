@@ -12,4 +12,10 @@ public class MapPin : MonoBehaviour
 
 	public GameMode gameMode;
 	public Transform locator;
+	public LevelsSequence levels;
+
+	public bool isAvailable
+	{
+		get { return !levels || levels.ChapterIsAvailable(); }
+	}
 }

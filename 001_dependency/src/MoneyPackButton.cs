@@ -140,7 +140,7 @@ public class MoneyPackButton : MonoBehaviour {
 		// without store assets.
 		EventDelegate.Execute(onClick);
 		if (moneyPack) {
-			GameEvents.Push(moneyPack.currencyType == Money.Type.Premium ? GameEvents.Event.BankPremiumSteFinish : GameEvents.Event.BankCashFinish);
+			GameEvents.Push(moneyPack.currencyType == Money.Type.Premium ? GameEvents.Event.BankGoldPackTap : GameEvents.Event.BankCashPackTap);
 		} else if (product) {
 			GameEvents.Push(GameEvents.Event.BankMegaPackTap);
 		}	

@@ -27,11 +27,6 @@ public class MsgBox : IScreen
         }
     }
 
-    public static void ShowMsgBox(string text, EventDelegate.Callback callback)
-    {
-        ShowMsgBox(text, new EventDelegate(callback));
-    }
-
     public static IScreen ShowMsgBox(string text, EventDelegate del = null)
 	{
 		if (ScreenController.instance == null)

@@ -344,8 +344,8 @@ public class OfferUpgradeCarLure : MonoBehaviour
             for (int cardIdx = 0; cardIdx < cardsList.Count; ++cardIdx)
             {
                 var grade = (UpgradeData2.UpgradeGrade)cardsList[cardIdx].Grade;
-                // Sport9 and above are priced as platinum, lower grades as iron.
-                if (grade >= UpgradeData2.UpgradeGrade.Sport9)
+                // Race and above are priced as platinum, lower grades as iron.
+                if (grade >= UpgradeData2.UpgradeGrade.Race)
                     effCount++;
                 else if (grade > UpgradeData2.UpgradeGrade.Nothing)
                     subCount++;

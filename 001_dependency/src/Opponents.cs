@@ -55,6 +55,12 @@ public class Opponents : MonoBehaviour
 			Instance = this;
 	}
 
+	public float GetBaseRating(string carName)
+	{
+		var data = CarsData.Find(c => c.name == carName);
+		return data != null ? data.baseRating : 0f;
+	}
+
 	void OnDestroy()
 	{
 		if (Instance == this)

@@ -101,6 +101,7 @@ public class QteAction : TableItem
 		this.callback = src.callback;
 		this.repeatInfo = (src.repeatInfo == null) ? new List<RepeatInfo>() : new List<RepeatInfo>(src.repeatInfo);
 		this.finishVolume = src.finishVolume;
+		this.longPressureTime = src.longPressureTime;
 	}
 		
 	float timer, pressTimer;

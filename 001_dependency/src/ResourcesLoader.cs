@@ -108,6 +108,11 @@ public class ResourcesLoader
 		return null;
 	}
 
+	public static void UnloadUnpacked()
+	{
+		instance.bundleAssets.Clear();
+	}
+
 	public static void UnloadAsset(Object asset)
 	{
 		foreach (var pair in new List<KeyValuePair<string, Object>>(instance.bundleAssets))

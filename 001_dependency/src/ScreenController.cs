@@ -5,7 +5,22 @@ public class ScreenController : MonoBehaviour
 {
 	public static ScreenController instance { get; private set; }
 
+	public enum Transition2Bank
+	{
+		FalseStartRelaunch,
+		RestoreInterupted,
+		OfferUpgradeCarLikeBestCar,
+		CustomizationCustom,
+		LadderRefresh,
+		LadderBuyOne,
+		LadderBuyPack
+	}
+
+	public const string BankScreenName = "Bank";
+
 	readonly List<IScreen> stack = new List<IScreen>();
+
+	public List<EventDelegate> onScreenStackChanged = new List<EventDelegate>();
 
 	public IScreen current
 	{
@@ -15,6 +30,11 @@ public class ScreenController : MonoBehaviour
 	public string currentScreen
 	{
 		get { return current ? current.name : null; }
+	}
+
+	public string previousScreen
+	{
+		get { return stack.Count > 1 ? stack[stack.Count - 2].name : null; }
 	}
 
 	void Awake()
@@ -71,12 +91,18 @@ public class ScreenController : MonoBehaviour
 			Debug.LogError("ScreenController.PushScreen : no screen " + screenName);
 			return null;
 		}
+		return PushScreen(screen, load, popup);
+	}
+
+	public IScreen PushScreen(IScreen screen, bool load, bool popup)
+	{
 		var top = current;
 		if (top == screen)
 			return screen;
 		if (top != null)
 		{
 			top.OnDeactivate();
+			top.OnLoseFocus();
 			// A popup keeps the screen under it on view.
 			if (!popup)
 				top.gameObject.SetActive(false);
@@ -86,6 +112,7 @@ public class ScreenController : MonoBehaviour
 		screen.gameObject.SetActive(true);
 		screen.OnPush();
 		screen.Activate();
+		EventDelegate.Execute(onScreenStackChanged);
 		return screen;
 	}
 
@@ -99,9 +126,36 @@ public class ScreenController : MonoBehaviour
 		return PushScreen<T>(true, true);
 	}
 
+	public IScreen PushPopup(IScreen screen)
+	{
+		return PushScreen(screen, false, true);
+	}
+
+	// The bank opens on the tab of the given currency; the transition names where it was opened from.
+	public BankScreen ShowBank(string transition, Money.Type type)
+	{
+		BankScreen.Transition = transition;
+		var bank = PushScreen(BankScreenName, true) as BankScreen;
+		if (bank)
+			bank.moneyType = type;
+		return bank;
+	}
+
+	public BankScreen ShowBank(Transition2Bank transition, Money price)
+	{
+		return ShowBank(transition.ToString(), price.premium > Money.Balance().premium ? Money.Type.Premium : Money.Type.Common);
+	}
+
 	public bool ScreenIsActive<T>() where T : IScreen
 	{
 		return current is T;
+	}
+
+	public void PopScreenTo<T>() where T : IScreen
+	{
+		int index = stack.FindLastIndex(screen => screen is T);
+		if (index >= 0 && index < stack.Count - 1)
+			PopScreen(stack.Count - 1 - index);
 	}
 
 	public bool ScreenInStack<T>() where T : IScreen
@@ -113,11 +167,48 @@ public class ScreenController : MonoBehaviour
 	{
 	}
 
-	public static class ScreenInput
+	public class ScreenInput : MonoBehaviour
 	{
+		public bool inputAccept = true;
+
+		public static ScreenInput Of(Component screen)
+		{
+			var input = screen.GetComponent<ScreenInput>();
+			return input ? input : screen.gameObject.AddComponent<ScreenInput>();
+		}
+
 		public static void SetColliderInput(Collider collider, bool accept)
 		{
 			collider.enabled = accept;
+		}
+
+		public static void SetInput(GameObject target, bool accept)
+		{
+			foreach (var collider in target.GetComponentsInChildren<Collider>(true))
+				SetColliderInput(collider, accept);
+		}
+	}
+
+	public void SetScreenInputAccept(IScreen screen, bool accept)
+	{
+		ScreenInput.Of(screen).inputAccept = accept;
+	}
+
+	public void RemoveScreenFromStack(string screenName)
+	{
+		int index = stack.FindLastIndex(screen => screen.name == screenName);
+		if (index < 0)
+			return;
+		if (index == stack.Count - 1)
+			PopScreen();
+		else
+		{
+			var screen = stack[index];
+			stack.RemoveAt(index);
+			screen.OnDeactivate();
+			screen.OnPop();
+			screen.gameObject.SetActive(false);
+			EventDelegate.Execute(onScreenStackChanged);
 		}
 	}
 
@@ -137,5 +228,6 @@ public class ScreenController : MonoBehaviour
 			next.gameObject.SetActive(true);
 			next.Activate();
 		}
+		EventDelegate.Execute(onScreenStackChanged);
 	}
 }

@@ -5,6 +5,8 @@ public class SocialHelper : MonoBehaviour
 	public static SocialHelper instance;
 
 	public bool busy { get; private set; }
+	public Texture avatar;
+	public string avatarUrl;
 
 	public bool isSignIn
 	{

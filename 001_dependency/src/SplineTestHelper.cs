@@ -47,7 +47,7 @@ public class SplineTestHelper : MonoBehaviour {
 					Gizmos.DrawCube(nextPoint, Vector3.one);
 					Gizmos.DrawLine(nextPoint, transform.position);
 					foreach (var nWhich in track.AvailableTracks(which.trackId, nP.globalPosition, speed(which.trackId), TrackControl.Arrangement.Both, 0.5f, 1)) {
-						Gizmos.color = which.available ? Color.black : Color.green;
+						Gizmos.color = nWhich.available ? Color.black : Color.green;
 						track.GetTrackInfo(transform.position, nWhich.trackId, out tPercent, out nextPoint, out nextTangent);
 						Gizmos.DrawCube (nextPoint, Vector3.one * 0.5f);
 						Gizmos.DrawLine (nextPoint, transform.position);

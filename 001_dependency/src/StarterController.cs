@@ -9,7 +9,7 @@ public class StarterController : CarController
     public override void SetActive(bool state)
     {
         base.SetActive(state);
-        if (state) StartCoroutine(Starter());
+        if (state) StartCoroutine("Starter");
         else StopCoroutine("Starter");
     }
 

@@ -122,10 +122,10 @@ public class TournamentData : MonoBehaviour
                 if ( crw.reward.type == Reward.Type.UpgradeCardRandom )
                 {
                     var r = new Reward(Reward.Type.UpgradeCardRandom) {
-                        carClass = crw.reward.carClass,
-                        priority = crw.priority
-                    };
-                    result.Add(r.randomUpgradeCard);
+                        carClass = crw.reward.carClass
+                    }.randomUpgradeCard;
+                    r.priority = crw.priority;
+                    result.Add(r);
                 } 
                 else if ( crw.reward.type == Reward.Type.UpgradeCardRandomCategory )
                 {

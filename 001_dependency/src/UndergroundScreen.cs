@@ -1,5 +1,12 @@
 public class UndergroundScreen : IScreen
 {
+	[System.Serializable]
+	public class BoosterIcon
+	{
+		public UISprite icon;
+		public BoosterData.Type type;
+	}
+
 	public void RepaintBoosters()
 	{
 	}

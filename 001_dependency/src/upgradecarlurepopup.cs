@@ -36,9 +36,8 @@ public class UpgradeCarLurePopup : IScreen {
 		gold.text = data.addMoney.ToStringPremium (true);
 
 		int modCount = 0;
-		// Counts race-grade mods in the categories from Engine up to, but not including,
-		// SwitchableParts.
-		for (var i = UpgradeData2.UpgradeCategory.Engine; i < UpgradeData2.UpgradeCategory.SwitchableParts; i++) {
+		// Counts race-grade mods in every category.
+		for (var i = UpgradeData2.UpgradeCategory.Engine; i < UpgradeData2.UpgradeCategory.Last; i++) {
 			modCount += data.modsList.Count (i, UpgradeData2.UpgradeGrade.Race);
 		}
 		upgradeNum.text = "x" + modCount;

@@ -1,9 +1,23 @@
-// Stand-in for NGUI's NGUITools: child creation, activation, sound volume and widget depth.
+// Stand-in for NGUI's NGUITools: child creation, activation, sound volume and playing, widget depth.
 using UnityEngine;
 
 public static class NGUITools
 {
     public static float soundVolume = 1f;
+
+    public static AudioSource PlaySound(AudioClip clip, float volume = 1f, float pitch = 1f)
+    {
+        volume *= soundVolume;
+        var listener = System.Array.Find(Object.FindObjectsOfType<AudioListener>(), l => l.enabled);
+        if (clip == null || volume <= 0.01f || listener == null)
+            return null;
+        var source = listener.GetComponent<AudioSource>();
+        if (source == null)
+            source = listener.gameObject.AddComponent<AudioSource>();
+        source.pitch = pitch;
+        source.PlayOneShot(clip, volume);
+        return source;
+    }
 
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {

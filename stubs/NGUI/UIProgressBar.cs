@@ -7,6 +7,7 @@ public class UIProgressBar : MonoBehaviour
     public static UIProgressBar current;
 
     public Transform thumb;
+    public UIWidget backgroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField]

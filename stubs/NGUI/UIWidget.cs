@@ -10,6 +10,9 @@ public class UIWidget : UIRect
 
     public Color color = Color.white;
     public int depth;
+    UIDrawCall mDrawCall;
+
+    public UIDrawCall drawCall => mDrawCall ?? (mDrawCall = new UIDrawCall());
 
     public int width
     {

@@ -69,7 +69,7 @@ namespace Servers
             }
         }
 
-        static byte[] ReadExact(Stream stream, int count)
+        protected static byte[] ReadExact(Stream stream, int count)
         {
             var buffer = new byte[count];
             for (int read = 0, n; read < count; read += n)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's physics queries: a ray hits only box colliders that a test places.
+// Stand-in for the Unity engine's physics queries and contact records: a ray hits only box colliders
+// that a test places; a collision is whatever a test sends.
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -8,6 +9,24 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Vector2 textureCoord;
+        public Vector2 textureCoord2;
+        public Transform transform => collider ? collider.transform : null;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+        public Vector3 normal;
+        public Collider thisCollider;
+        public Collider otherCollider;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts = new ContactPoint[0];
+        public GameObject gameObject => collider ? collider.gameObject : null;
         public Transform transform => collider ? collider.transform : null;
     }
 
@@ -36,6 +55,18 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+        }
+
+        internal static bool RaycastOne(Collider collider, Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default(RaycastHit);
+            float d;
+            Vector3 n;
+            var box = collider as BoxCollider;
+            if (!box || !box.enabled || !HitBox(ray, box, out d, out n) || d > maxDistance)
+                return false;
+            hitInfo = new RaycastHit { collider = box, distance = d, point = ray.GetPoint(d), normal = n };
+            return true;
         }
 
         static bool HitBox(Ray ray, BoxCollider box, out float distance, out Vector3 normal)

@@ -107,7 +107,8 @@ namespace UnityEngine
             }
             if (type == typeof(TextAsset) && v.ValueKind == JsonValueKind.String)
                 return Resources.Load<TextAsset>(v.GetString());
-            var obj = Activator.CreateInstance(type, true);
+            var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (var p in v.EnumerateObject())
             {
                 var f = type.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

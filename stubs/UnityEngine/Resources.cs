@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Resources: reads the project's Resources/ folder (copied beside the
-// program). "<path>.prefab.json" is a prefab (see Prefab.cs); any other file is a TextAsset.
+// program). "<path>.prefab.json" is a prefab (see Prefab.cs), a ".png" a Texture2D; any other file is a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +43,12 @@ namespace UnityEngine
             var file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault();
             if (file == null)
                 return null;
+            if (file.EndsWith(".png"))
+            {
+                var texture = new Texture2D(1, 1) { name = Path.GetFileName(path) };
+                texture.LoadImage(File.ReadAllBytes(file));
+                return texture;
+            }
             return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
         }
 

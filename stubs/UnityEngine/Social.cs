@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Social API (UnityEngine.Social, SocialPlatforms.ILocalUser): no
-// game network is reachable, so signing in always fails.
+// game network is reachable, so signing in fails; only a test's own signedInForTest makes the player signed in.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -8,16 +8,17 @@ namespace UnityEngine
     public static class Social
     {
         public static ILocalUser localUser { get; } = new LocalUser();
+        public static bool signedInForTest;
 
         class LocalUser : ILocalUser
         {
-            public bool authenticated => false;
+            public bool authenticated => signedInForTest;
             public string id => "0";
             public string userName => "";
 
             public void Authenticate(Action<bool> callback)
             {
-                callback?.Invoke(false);
+                callback?.Invoke(signedInForTest);
             }
         }
     }

@@ -96,7 +96,7 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public float progress => isDone ? 1f : Mathf.Min(progressSource != null ? progressSource() : 0f, allowSceneActivation ? 1f : 0.9f);
+        public float progress => isDone ? 1f : Mathf.Min(progressSource != null ? progressSource() : 1f, allowSceneActivation ? 1f : 0.9f);
 
         public bool isDone
         {

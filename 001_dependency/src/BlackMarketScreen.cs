@@ -1,0 +1,10 @@
+public class BlackMarketScreen : IScreen
+{
+	public enum PackType
+	{
+		IronPack,
+		PlatinumPack
+	}
+
+	public static PackType selectPackOnStart;
+}

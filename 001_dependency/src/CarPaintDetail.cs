@@ -1,0 +1,7 @@
+public enum CarPaintDetail
+{
+	Body,
+	Stripes,
+	Details,
+	Count
+}

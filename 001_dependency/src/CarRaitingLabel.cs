@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CarRaitingLabel : MonoBehaviour
+{
+	public UILabel label;
+
+	double _rating;
+
+	public double rating
+	{
+		get { return _rating; }
+		set
+		{
+			_rating = value;
+			label.text = Mathf.RoundToInt((float)value).ToString();
+		}
+	}
+}

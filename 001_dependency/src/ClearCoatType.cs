@@ -1,0 +1,8 @@
+public enum ClearCoatType
+{
+	Gloss,
+	Metallic,
+	Matte,
+	Pearl,
+	Chrome
+}

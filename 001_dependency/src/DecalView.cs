@@ -1,0 +1,6 @@
+public enum DecalView
+{
+	LEFT,
+	TOP,
+	RIGHT
+}

@@ -1,0 +1,6 @@
+public enum EventIds
+{
+	GAS,
+	LAUNCH,
+	TURBO,
+}

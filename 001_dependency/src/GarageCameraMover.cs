@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GarageCameraMover : MonoBehaviour
+{
+	public delegate void OnMoverFinished();
+}

@@ -1,0 +1,4 @@
+public interface ICopyConstructible<T>
+{
+	void CopyFrom(T source);
+}

@@ -1,0 +1,8 @@
+public interface IRewardedVideoProvider
+{
+	void WarmUp();
+
+	bool IsVideoAvailable { get; }
+
+	bool ShowVideo(OnRewardedVideoFinished onVideoFinished);
+}

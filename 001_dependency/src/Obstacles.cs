@@ -1,0 +1,8 @@
+public static class Obstacles
+{
+	public enum ObstacleDirection
+	{
+		Same,
+		Oncoming
+	}
+}

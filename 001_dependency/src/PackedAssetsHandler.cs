@@ -1,0 +1,7 @@
+public static class PackedAssetsHandler
+{
+	public static void ForceUnload()
+	{
+		ResourcesLoader.UnloadUnpacked();
+	}
+}

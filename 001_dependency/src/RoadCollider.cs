@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoadCollider : MonoBehaviour
+{
+	public MeshRenderer meshRenderer;
+}

@@ -1,0 +1,5 @@
+public enum TrackDirection
+{
+	FORWARD,
+	BACKWARD
+}

@@ -1,0 +1,10 @@
+namespace PelvaLix
+{
+    public enum WheelIndex
+    {
+        FL,
+        FR,
+        RL,
+        RR
+    }
+}

@@ -1,0 +1,182 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LookTests : EngineTest
+{
+    const string CarJson = @"{ ""name"": ""car"", ""components"": [{ ""type"": ""CarVisual"", ""_carPaint"": ""#body"", ""_carWindows"": ""#windows"", ""_carWheels"": ""#wheels"" }],
+      ""children"": [
+        { ""name"": ""body"", ""components"": [{ ""type"": ""MeshRenderer"", ""sharedMaterials"": [{}] }, { ""type"": ""CarStaticPaintMap"" },
+            { ""type"": ""CarPaint"", ""_staticPaintMap"": ""#body"", ""_carPaintFillMeshCompact"": {}, ""_decalFillMeshCompact"": {} }] },
+        { ""name"": ""windows"", ""components"": [{ ""type"": ""CarWindows"" }] },
+        { ""name"": ""wheels"", ""components"": [{ ""type"": ""CarWheels"" }] } ] }";
+
+    // Stock preset 1 paints red; race preset 2 paints blue on sport rims.
+    static CarVisualSettings Looks(string car)
+    {
+        var looks = CarVisualSettings.LoadSettingsByCarName(car, true);
+        looks.Paints[0].palette[0] = Color.red;
+        looks.Paints[1].palette[0] = Color.blue;
+        looks.WheelPaints.Add(new CarWheelPaintDesc { Id = 3, RimId = "sport", Color = Color.black });
+        looks.Presets[1].WheelPaintId = 3;
+        return looks;
+    }
+
+    static CarVisual Car(CarVisualSettings looks)
+    {
+        var visual = ((GameObject)Object.Instantiate(Prefab.Read(CarJson))).GetComponent<CarVisual>();
+        visual.settings = looks;
+        return visual;
+    }
+
+    static bool Near(Color a, Color b) => Mathf.Abs(a.r - b.r) + Mathf.Abs(a.g - b.g) + Mathf.Abs(a.b - b.b) < 1e-3f;
+
+    static CarVisual Garage(Settings settings, out ScreenController screens)
+    {
+        var visual = Car(Looks(settings.currentCar.Model));
+        visual.gameObject.AddComponent<CarShower>().carVisual = visual;
+        screens = new GameObject("UI").AddComponent<ScreenController>();
+        EngineLoop.Frame();
+        return visual;
+    }
+
+    [Fact]
+    public void J23_CustomPaintIsPreviewedChargedAndKeptInTheProfile()
+    {
+        var settings = StartSettings();
+        var visual = Garage(settings, out var screens);
+        Money.AddIt(new Money(1000, 0));
+        var before = Money.Balance().common;
+        var screen = screens.PushScreen<CustomizationCustomScreen>(true);
+        EngineLoop.Frame();
+        Assert.False(screen.buyButton.isEnabled);
+        Assert.Equal("500", screen.commonPriceLabel.text);
+
+        screen.materialSelector.currentMaterial = ClearCoatType.Metallic;
+        screen.colorPicker.color = Color.green;
+        EngineLoop.Frame();
+        Assert.True(screen.buyButton.isEnabled);
+        Assert.Equal("700", screen.commonPriceLabel.text);
+        Assert.Equal(Settings.customPresetId, visual.settings.PaintId);
+        Assert.True(Near(Color.green, visual.settings.Paint.palette[0]));
+
+        screen.buyButton.SendMessage("OnClick");
+        var car = settings.currentCar;
+        Assert.Equal(before - 700, Money.Balance().common);
+        Assert.Equal(Settings.customPresetId, car.PaintId);
+        Assert.Equal((int)ClearCoatType.Metallic, car.CustomPaint.Material);
+        Assert.Equal(Settings.customPresetId, car.CustomPresetInfo.PaintId);
+        Assert.Equal(1, car.CustomPresetInfo.OriginalPresetId);
+        Assert.False(screens.ScreenInStack<CustomizationCustomScreen>());
+        Assert.True(Near(Color.green, visual.settings.Paint.palette[0]));
+
+        var again = Car(CarVisualSettings.LoadSettingsByCarName("other", true));
+        again.settings.InitCustomForCar(car.Model);
+        again.ApplyPreset(car.PaintId);
+        Assert.True(Near(Color.green, again.settings.Paint.palette[0]));
+        Assert.Equal(ClearCoatType.Metallic, again.carPaint.clearCoatType);
+    }
+
+    [Fact]
+    public void J23_ClosingRestoresTheCarAndShortOfMoneyTheBankOpens()
+    {
+        var settings = StartSettings();
+        var visual = Garage(settings, out var screens);
+        Money.ResetBalance(0, 0, 0, 0);
+        var screen = screens.PushScreen<CustomizationCustomScreen>(true);
+        EngineLoop.Frame();
+        screen.colorPicker.color = Color.green;
+        EngineLoop.Frame();
+        screens.PopScreen();
+        Assert.Equal(1, visual.settings.PaintId);
+        Assert.Equal(Color.red, visual.settings.Paint.palette[0]);
+
+        screen = screens.PushScreen<CustomizationCustomScreen>(true);
+        screen.colorPicker.color = Color.green;
+        EngineLoop.Frame();
+        screen.buyButton.SendMessage("OnClick");
+        Assert.IsType<BankScreen>(screens.current);
+        Assert.Equal(1, settings.currentCar.PaintId);
+        Assert.Null(settings.currentCar.CustomPaint);
+    }
+
+    [Fact]
+    public void J24_PresetPicksPaintAndRimsOnTheCarsOwnCopyOfItsLooks()
+    {
+        var looks = Looks("car_a");
+        var visual = Car(looks);
+        Assert.NotSame(looks, visual.settings);
+        EngineLoop.Frame();
+        Assert.Equal(Color.red, visual.settings.Paint.palette[0]);
+        Assert.NotNull(visual.carPaint.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_PaintMap"));
+
+        visual.ApplyPreset(2);
+        Assert.Equal(Color.blue, visual.settings.Paint.palette[0]);
+        Assert.Equal("sport", visual.carWheels.rimId);
+        Assert.Equal(Color.black, visual.carWheels.color);
+        Assert.Equal(1, looks.PaintId);
+
+        visual.ApplyPreset(77);
+        Assert.Equal(2, visual.settings.PaintId);
+        visual.ApplyCustomWheels();
+        Assert.Equal(Settings.customPresetId, visual.settings.WheelPaintId);
+        Assert.Equal("", visual.carWheels.rimId);
+    }
+
+    [Fact]
+    public void J24_ColorListShowsOnlyThePresetsOfItsKind()
+    {
+        Looks("car_b");
+        var list = Make<CarColorList>("colors", l =>
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                var t = new GameObject("swatch" + i);
+                t.AddComponent<UISprite>();
+                t.AddComponent<AnimatedColor>();
+                l.toggles.Add(t.AddComponent<UIToggle>());
+            }
+            l.presetType = CarColorList.PresetType.Race;
+        });
+        list.carName = "car_b";
+
+        Assert.Equal(new[] { 2 }, list.presets.Select(p => p.Id));
+        Assert.Equal(Color.blue, list.toggles[0].GetComponent<AnimatedColor>().color);
+        Assert.False(list.toggles[1].gameObject.activeSelf);
+        list.presetType = CarColorList.PresetType.Stock;
+        Assert.Equal(new[] { 1 }, list.presets.Select(p => p.Id));
+    }
+
+    [Fact]
+    public void J44_PlacerFixesTheGarageCameraOnItsFirstPointUntilDisabled()
+    {
+        var cam = new GameObject("cam") { tag = "CameraController" }.AddComponent<GarageFreeViewCameraController>();
+        var go = Prefab.Read(@"{ ""components"": [{ ""type"": ""CameraPlacer"", ""cameraPoints"": [
+            { ""Distance"": 5, ""Polar"": 90, ""Azimuth"": 0, ""Position"": { ""x"": 1, ""y"": 0, ""z"": 0 } }, { ""Distance"": 9 } ] }] }");
+        var placer = ((GameObject)Object.Instantiate(go)).GetComponent<CameraPlacer>();
+
+        Assert.True(cam.isFixed);
+        Assert.Equal(5f, cam.distance);
+        Assert.True(Vector3.Distance(new Vector3(1, 0, 5), cam.transform.position) < 1e-4f);
+        placer.gameObject.SetActive(false);
+        Assert.False(cam.isFixed);
+    }
+
+    [Fact]
+    public void J25_ShadowsMergeIntoOneMeshWithTheirStrengthInU()
+    {
+        CarAOManager.Init();
+        var shadow = new GameObject("shadow");
+        shadow.transform.position = new Vector3(0, 0, 10);
+        shadow.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward }, uv = new[] { Vector2.zero, new Vector2(1, 0), new Vector2(0, 1) }, triangles = new[] { 0, 1, 2 } };
+        shadow.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(4, 4) };
+        shadow.AddComponent<ProjectOnRoad>().Alpha = 0.57f;
+        EngineLoop.Frame();
+
+        var mesh = Object.FindObjectOfType<CarAOManager>().GetComponent<MeshFilter>().sharedMesh;
+        Assert.False(shadow.GetComponent<Renderer>().enabled);
+        Assert.Equal(new Vector3(1, 0, 10), mesh.vertices[1]);
+        Assert.Equal(57, Mathf.FloorToInt(mesh.uv[1].x));
+        Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
+    }
+}

@@ -1,0 +1,435 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Thrift.Transport;
+using UnityEngine;
+using Xunit;
+
+public class ProgressTests : EngineTest
+{
+    static T Child<T>(Component parent, string name, bool active = true) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        if (parent)
+            go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    static void Click(Component c) => c.gameObject.SendMessage("OnClick");
+
+    static IScreen Screen(ScreenController screens, string name) => Child<IScreen>(screens, name, false);
+
+    static ScreenController Screens() => new GameObject("UI").AddComponent<ScreenController>();
+
+    static Reward Money(float common) => new Reward(Reward.Type.Money) { money = common };
+
+    static UIButton Button(Component parent, string name)
+    {
+        var button = Child<UIButton>(parent, name);
+        button.gameObject.AddComponent<BoxCollider>();
+        return button;
+    }
+
+    static MapScreen Map(ScreenController screens, params LevelsSequence[] chapters)
+    {
+        var map = Child<MapScreen>(screens, "MapScreen", false);
+        map.mapSelector = map.gameObject.AddComponent<MapSelector>();
+        foreach (var chapter in chapters)
+        {
+            var page = Child<MapLevelSelector>(map, "Map" + chapter.chapter);
+            var pin = Child<MapPin>(page, "Story");
+            pin.levels = chapter;
+            page.pins.Add(pin);
+            map.mapSelector.maps.Add(page);
+        }
+        return map;
+    }
+
+    static LevelsSequence Chapter(int number, LevelsSequence previous, params string[] levels)
+    {
+        var sequence = Child<LevelsSequence>(null, "Chapter" + number);
+        sequence.chapter = number;
+        foreach (var level in levels)
+            sequence.levelsSequence.Add(Child<LevelData>(sequence, level));
+        if (previous)
+            sequence.previousSequences.Add(previous);
+        return sequence;
+    }
+
+    static void Win(Settings settings, string level) => settings.profile.Stats[level] = new NetworkModel.LevelStats { IsWon = true };
+
+    [Fact]
+    public void J45_TwoPickedPrizeCardsPayTheirRewardsAndCloseTwoScreens()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        Screen(screens, "Garage");
+        Screen(screens, "RaceResult");
+        var screen = Child<PrizeCardScreen>(screens, "PrizeCardScreen", false);
+        screen.title = Child<UILabel>(screen, "Title");
+        screen.nextBtn = Button(screen, "Next");
+        var prizes = new[] { Money(100), new Reward(Reward.Type.Premium) { premium = 5 }, Money(1000) };
+        foreach (var prize in prizes)
+        {
+            var card = Child<PrizeCard>(screen, "Card", false);
+            card.cover = Button(card, "Cover");
+            card.label = Child<UILabel>(card, "Label");
+            card.rewards = new List<Reward> { prize };
+            card.gameObject.AddComponent<Animation>();
+            card.gameObject.SetActive(true);
+            screen.prizeCards.Add(card);
+        }
+        screens.PushScreen("Garage");
+        screens.PushScreen("RaceResult");
+        screens.PushScreen("PrizeCardScreen");
+        var before = global::Money.Balance();
+
+        Assert.Equal("Premium 5\n", screen.prizeCards[1].label.text);
+        Assert.Equal("Please, select 2 cards...", screen.title.text);
+        Click(screen.prizeCards[0].cover);
+        EngineLoop.Frame();
+        Assert.Equal("Please, select 1 card...", screen.title.text);
+        Assert.False(screen.nextBtn.gameObject.activeSelf);
+        Click(screen.prizeCards[1].cover);
+        EngineLoop.Frame();
+        Click(screen.prizeCards[2].cover);
+        Assert.True(screen.prizeCards[0].GetComponent<Animation>().isPlaying);
+        Assert.False(screen.prizeCards[2].seleted);
+        Assert.True(screen.nextBtn.gameObject.activeSelf);
+        Click(screen.nextBtn);
+
+        Assert.Equal(before + new global::Money(100, 5), global::Money.Balance());
+        Assert.Equal("Garage", screens.currentScreen);
+    }
+
+    static UndegroundPrizeBox Box(Component parent)
+    {
+        var box = Child<UndegroundPrizeBox>(parent, "Box", false);
+        box.animator = box.gameObject.AddComponent<Animator>();
+        box.upgradePart = Child<UpgradePart>(box, "Part");
+        box.upgradePart.label = Child<UILabel>(box.upgradePart, "Label");
+        box.moneyLabel = Child<UILabel>(box, "Money");
+        box.premiumLabel = Child<UILabel>(box, "Premium");
+        box.gameObject.SetActive(true);
+        return box;
+    }
+
+    static BlackMarketRewardScreen RewardScreen(ScreenController screens, params int[] layouts)
+    {
+        var screen = Child<BlackMarketRewardScreen>(screens, "BlackMarketRewardScreen", false);
+        foreach (var size in layouts)
+        {
+            var root = Child<UIWidget>(screen, "Layout" + size);
+            var list = new BlackMarketRewardScreen.RewardList { root = root.gameObject, boxList = new List<UndegroundPrizeBox>() };
+            for (int i = 0; i < size; i++)
+                list.boxList.Add(Box(root));
+            screen.rewardList.Add(list);
+        }
+        screen.groupBlackMarket = new List<UIWidget> { Child<UIWidget>(screen, "Market") };
+        screen.groupQuestReward = new List<UIWidget> { Child<UIWidget>(screen, "Quest") };
+        screen.moneyTxt = Child<UILabel>(screen, "Price");
+        screen.moneyTxtGold = Child<UILabel>(screen, "PriceGold");
+        screen.countAgainTxt = Child<UILabel>(screen, "Again");
+        screen.countBoxTxt = Child<UILabel>(screen, "Boxes");
+        screen.questDescription = Child<UILabel>(screen, "Quest");
+        screen.questProgress = Child<UILabel>(screen, "Progress");
+        screen.btnAgain = Button(screen, "BuyAgain");
+        screen.btnComplete = Button(screen, "Complete");
+        return screen;
+    }
+
+    static bool RunUntil(Func<bool> done, int frames = 2000)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+            EngineLoop.Frame();
+        return done();
+    }
+
+    [Fact]
+    public void J46_BlackMarketRevealOpensEveryBoxThenBuysAgainOrGoesToUpgrades()
+    {
+        StartSettings();
+        var screens = Screens();
+        Map(screens, Chapter(1, null, "Race1_1"));
+        var screen = RewardScreen(screens, 1, 7);
+        screens.PushScreen("MapScreen");
+        screens.PushScreen("BlackMarketRewardScreen");
+        BlackMarketPack again = null;
+        screen.OnAgainBtnClick += pack => again = pack;
+        screen.rewards = Enumerable.Range(1, 7).Select(i => Money(10 * i)).ToList();
+        screen.pack = new BlackMarketPack { priceType = global::Money.Type.Common, price = new global::Money(500, 0), count = 7, showCratesCount = 10 };
+
+        screen.Repaint();
+        Assert.False(screen.btnAgain.isEnabled);
+        Assert.True(RunUntil(() => !screen.isPlaying));
+
+        var boxes = screen.rewardList[1].boxList;
+        Assert.All(boxes, box => Assert.True(box.opened && box.animator.GetBool("opened")));
+        Assert.Equal("$70", boxes[6].moneyLabel.text);
+        Assert.False(screen.rewardList[0].root.activeSelf);
+        Assert.Equal(BlackMarketScreen.PackType.IronPack, BlackMarketScreen.selectPackOnStart);
+        Assert.Equal(new[] { "500", "x10", "x7" }, new[] { screen.moneyTxt.text, screen.countAgainTxt.text, screen.countBoxTxt.text });
+        Click(screen.btnAgain);
+        Assert.Equal(10, again.count);
+        Assert.Equal(7, screen.pack.count);
+
+        Click(screen.btnComplete);
+        Assert.Equal("UpgradeScreen", screens.currentScreen);
+        Assert.Equal("MapScreen", screens.previousScreen);
+    }
+
+    [Fact]
+    public void J46_BlueprintIsShownInItsPopupAndTurnsGoldForAnOwnedCar()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        Map(screens, Chapter(1, null, "Race1_1"));
+        var blueprint = new Reward(Reward.Type.Blueprint);
+        blueprint.Apply();
+        Assert.Equal(("golf_gti", 1, false), (blueprint.carName, blueprint.bluePrintsCollectedCount, blueprint.isGoldBluePrint));
+
+        var screen = RewardScreen(screens, 1);
+        screens.PushScreen("BlackMarketRewardScreen");
+        screen.rewards = new List<Reward> { blueprint };
+        screen.Repaint();
+        Assert.True(RunUntil(() => screens.current is BlackMarketWinPopUp));
+        var popup = (BlackMarketWinPopUp)screens.current;
+        Assert.Equal("golf_gti", popup.carName.text);
+        EngineLoop.Frames(100);
+        Assert.True(screen.isPlaying);
+        Click(popup.okButton);
+        Assert.True(RunUntil(() => !screen.isPlaying));
+        Assert.True(screen.rewardList[0].boxList[0].animator.GetBool("blueprint_silver"));
+
+        settings.AddCar("golf_gti", 1);
+        var part = new Reward(Reward.Type.Blueprint);
+        part.Apply();
+        Assert.Equal(("golf_gti", 1, true), (part.carName, part.bluePrintsCollectedCount, part.isGoldBluePrint));
+        Assert.Equal(InfoCarData.CarClass.Chapter1, part.carClass);
+    }
+
+    [Fact]
+    public void J46_UpgradePartsGoOnlyToClassesOfOpenedMaps()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        var first = Chapter(1, null, "Race1_1", "Race1_2");
+        var second = Chapter(2, first, "Race2_1");
+        var hidden = Chapter(3, second, "Race3_1");
+        hidden.hidden = true;
+        var map = Map(screens, first, second, hidden).mapSelector;
+
+        Assert.Equal(0, map.maxAvailableMap);
+        Assert.Equal(0, BlackMarketInfo.GetWeightForCarClassUpgradeParts(InfoCarData.CarClass.Chapter2));
+        for (int i = 0; i < 20; i++)
+        {
+            var part = new Reward(Reward.Type.UpgradePart) { upgradeGrade = UpgradeData2.UpgradeGrade.Common };
+            part.Apply();
+            Assert.Equal(InfoCarData.CarClass.Chapter1, part.carClass);
+        }
+
+        Win(settings, "Race1_1");
+        Assert.Equal(0, map.maxAvailableMap);
+        Win(settings, "Race1_2");
+        Win(settings, "Race2_1");
+        Assert.Equal(1, map.maxAvailableMap);
+        Assert.Equal(InfoCarData.CarClass.Chapter2, BlackMarketInfo.maxAvailableCarClass);
+        Assert.Equal(60, BlackMarketInfo.GetWeightForCarClassUpgradeParts(InfoCarData.CarClass.Chapter2));
+    }
+
+    [Fact]
+    public void J47_TournamentCardPoolKeepsEachEntrysPriorityAndDrawsWithoutRepeats()
+    {
+        var settings = StartSettings();
+        var data = new GameObject("Tournament").AddComponent<TournamentData>();
+        data.cardRewardSpecial = new TournamentData.UpgradeSpecialCaseRewrads
+        {
+            category = new List<UpgradeData2.UpgradeCategory> { UpgradeData2.UpgradeCategory.Engine, UpgradeData2.UpgradeCategory.Nitro },
+            grade = new List<UpgradeData2.UpgradeGrade> { UpgradeData2.UpgradeGrade.Pro, UpgradeData2.UpgradeGrade.Race },
+            priority = new List<int> { 7 },
+            carClass = InfoCarData.CarClass.Chapter2
+        };
+        data.cardRewards.Add(new TournamentData.CardReward { reward = new Reward(Reward.Type.UpgradeCardRandom) { carClass = InfoCarData.CarClass.Chapter1 }, priority = 3, weight = 2 });
+        data.cardRewards.Add(new TournamentData.CardReward
+        {
+            reward = new Reward(Reward.Type.UpgradeCardRandomCategory) { carClass = InfoCarData.CarClass.Chapter3, upgradeGrade = UpgradeData2.UpgradeGrade.Street },
+            priority = 4,
+            weight = 7
+        });
+        data.cardRewards.Add(new TournamentData.CardReward { reward = Money(100), priority = 1 });
+
+        var all = data.GetRandomCardRewards(12);
+        var special = all.Where(r => r.carClass == InfoCarData.CarClass.Chapter2).OrderByDescending(r => r.priority).ToList();
+        Assert.Equal(new[] { 7, 0 }, special.Select(r => r.priority));
+        Assert.Equal(new[] { UpgradeData2.UpgradeGrade.Pro, UpgradeData2.UpgradeGrade.Race }, special.Select(r => r.upgradeGrade));
+        var random = all.Where(r => r.carClass == InfoCarData.CarClass.Chapter1).ToList();
+        Assert.Equal(2, random.Count);
+        Assert.All(random, r => Assert.Equal((Reward.Type.UpgradeCard, 3), (r.type, r.priority)));
+        var categories = all.Where(r => r.carClass == InfoCarData.CarClass.Chapter3).ToList();
+        Assert.Equal(7, categories.Select(r => r.upgradeCategory).Distinct().Count());
+        Assert.All(categories, r => Assert.Equal((UpgradeData2.UpgradeGrade.Street, 4), (r.upgradeGrade, r.priority)));
+        Assert.Equal(1, all.Single(r => r.type == Reward.Type.Money).priority);
+        Assert.Equal(3, data.GetRandomCardRewards(3).Distinct().Count());
+
+        settings.currentCar.Rating = 350;
+        data.costCoef = 1.5f;
+        Assert.Equal(new global::Money(525, 0), data.GetTournamentPrice());
+    }
+
+    static RestoreFromInterupted RestoreScreen(ScreenController screens)
+    {
+        var screen = Child<RestoreFromInterupted>(screens, "RestoreFromInterupted", false);
+        screen.ok = Button(screen, "Ok");
+        screen.leave = Button(screen, "Leave");
+        screen.priceLabel = Child<UILabel>(screen, "Price");
+        screen.data = Child<TournamentData>(screen, "Tournament");
+        screen.tournamentMusic = Child<MusicController>(screen, "Music", false);
+        return screen;
+    }
+
+    [Fact]
+    public void J47_InterruptedTournamentResumesForItsPriceOrIsDiscarded()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        Screen(screens, "MapScreen");
+        Child<UndergroundScreen>(screens, "UndergroundScreen", false);
+        Screen(screens, ScreenController.BankScreenName);
+        var screen = RestoreScreen(screens);
+        screens.PushScreen("MapScreen");
+        settings.profile.CurrentTournament = new NetworkModel.TournamentProgress();
+        var premium = global::Money.Balance().premium;
+
+        screens.PushScreen("RestoreFromInterupted");
+        Assert.Equal("5", screen.priceLabel.text);
+        if (premium >= 5)
+            new global::Money(0, premium - 4).SpendIt(global::Money.SpendType.Styling);
+        Click(screen.ok);
+        Assert.Null(Tournament.current);
+        Assert.Contains(ScreenController.BankScreenName, screens.currentScreen);
+
+        screens.PopScreenTo<MapScreen>();
+        global::Money.AddIt(new global::Money(0, 5));
+        premium = global::Money.Balance().premium;
+        screens.PushScreen("RestoreFromInterupted");
+        Click(screen.ok);
+        Assert.Equal("UndergroundScreen", screens.currentScreen);
+        Assert.Same(screen.data, Tournament.current.tournamentData);
+        Assert.True(screen.tournamentMusic.gameObject.activeSelf);
+        Assert.Equal(premium - 5, global::Money.Balance().premium, 3);
+
+        screens.PushScreen("RestoreFromInterupted");
+        Click(screen.leave);
+        Assert.Null(settings.profile.CurrentTournament);
+        Assert.Equal("UndergroundScreen", screens.currentScreen);
+    }
+
+    static MsgBox Box(ScreenController screens)
+    {
+        var box = Child<MsgBox>(screens, "MsgBox", false);
+        box.label = Child<UILabel>(box, "Text");
+        box.button = Button(box, "Ok");
+        return box;
+    }
+
+    static LadderInit Ladder(ScreenController screens)
+    {
+        new GameObject("Social").AddComponent<SocialHelper>();
+        var ladder = screens.GetScreen<LadderInit>(true);
+        ladder.gameObject.SetActive(true);
+        ladder.gameObject.SetActive(false);
+        return ladder;
+    }
+
+    static bool Wait(Func<bool> done)
+    {
+        for (int i = 0; i < 2000 && !done(); i++)
+        {
+            EngineLoop.Frame();
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    public override void Dispose()
+    {
+        Social.signedInForTest = false;
+        base.Dispose();
+    }
+
+    [Fact]
+    public void J49_LadderShowsTheServersContextSellsAttemptsAndRacesItsOpponents()
+    {
+        var settings = StartSettings();
+        Social.signedInForTest = true;
+        var server = Servers.GameServer.Start();
+        lock (server.LadderOpponents)
+        {
+            server.LadderOpponents.Clear();
+            server.LadderOpponents.Add((TMemoryBuffer.SerializeCompact(new NetworkModel.OnlineOpponentInfo("Rival", settings.currentCar, "", "")), 12345));
+        }
+        var screens = Screens();
+        Screen(screens, "MapScreen");
+        screens.PushScreen("MapScreen");
+        var ladder = Ladder(screens);
+        var rank = (int)server.LadderPlayer(settings.profile.Version.OnlineUid).Rank;
+
+        ladder.PrepareScreen();
+        Assert.True(Wait(() => screens.current is LadderInit));
+        Assert.Equal("MapScreen", screens.previousScreen);
+        Assert.Equal(rank.ToString(), ladder.place.text);
+        Assert.Equal(("Rival", (rank - 1).ToString()), (ladder.opponents[0].playerName.text, ladder.opponents[0].place.text));
+        Assert.False(ladder.opponents[1].gameObject.activeSelf);
+        Assert.Equal("3", ladder.attemptsLeftLabel.text);
+        var info = settings.profile.ProgressEvents.OnlineLadder;
+        Assert.Equal(rank, info.Selected.Player.Rank);
+
+        global::Money.AddIt(new global::Money(0, 50));
+        var premium = global::Money.Balance().premium;
+        Click(ladder.buyPack);
+        Assert.True(Wait(() => info.Selected.Player.AttemptsLeftThisDay == 6));
+        Assert.Equal(premium - 50, global::Money.Balance().premium, 3);
+        Assert.Equal(1, (int)server.LadderPlayer(settings.profile.Version.OnlineUid).AttemptsPurchasesThisDay);
+        Assert.Equal("LadderInit", screens.currentScreen);
+
+        var level = Child<LevelData>(null, "Ladder1_1");
+        level.sceneName = "Ladder";
+        settings.levelData = level;
+        LadderInit.selectedInfo = new LadderInit.SelectedLevelInfo { selectedLevel = level };
+        var context = info.Selected;
+        Click(ladder.raceButton);
+        Assert.Null(info.Selected);
+        Assert.Same(context, OnlineLadderController.ladderInfo);
+        var opponent = settings.levelData.opponentData.Single();
+        Assert.Equal(("opponent1", "Rival", 12.345f), (opponent.id, opponent.playerName, opponent.Time));
+        Assert.Equal("Ladder", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void J49_LadderIsRefusedToModifiedProfilesAndWithoutSignIn()
+    {
+        var settings = StartSettings();
+        var server = Servers.GameServer.Start();
+        var screens = Screens();
+        var box = Box(screens);
+        Screen(screens, "MapScreen");
+        screens.PushScreen("MapScreen");
+        var ladder = Ladder(screens);
+
+        ladder.PrepareScreen();
+        Assert.True(Wait(() => screens.current == box));
+        Assert.Equal(ladder.errorText, box.label.text);
+        Click(box.button);
+
+        Social.signedInForTest = true;
+        server.LadderPlayer(settings.profile.Version.OnlineUid).Cheater = true;
+        ladder.PrepareScreen();
+        Assert.True(Wait(() => screens.current == box));
+        Assert.Equal(ladder.modifiedSaveText, box.label.text);
+        Assert.Null(settings.profile.ProgressEvents.OnlineLadder.Selected);
+        Click(box.button);
+        Assert.Equal("MapScreen", screens.currentScreen);
+    }
+}

@@ -5,6 +5,8 @@ public class CarInfoDesk : MonoBehaviour
 	public static CarInfoDesk Instance { get; private set; }
 
 	public bool bankButtonEnable;
+	public UIButton bankButton;
+	public UIButton bankCommonButton;
 	public bool backButtonEnable;
 	public UIButton backButton;
 	public bool gasButtonEnable;

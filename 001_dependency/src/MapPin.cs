@@ -18,4 +18,9 @@ public class MapPin : MonoBehaviour
 	{
 		get { return !levels || levels.ChapterIsAvailable(); }
 	}
+
+	public bool isCompleted
+	{
+		get { return levels && levels.ChapterIsCompleted(); }
+	}
 }

@@ -10,4 +10,9 @@ public class MapSelector : MonoBehaviour
 	{
 		get { return Mathf.Max(0, maps.FindLastIndex(map => map.isAvailable)); }
 	}
+
+	public void GotoPage(int page, float time)
+	{
+		currentMap = maps[page];
+	}
 }

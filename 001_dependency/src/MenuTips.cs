@@ -28,11 +28,6 @@ public class MenuTips : IScreen
 
 	IScreen under;
 
-	Transform Tip(TipType tipType)
-	{
-		return tips ? tips.Find(tipType.ToString()) : null;
-	}
-
 	// Each showing adds the tip's name once more: tutorials count the entries.
 	public static void MarkAsShown(TipType tipType)
 	{
@@ -40,41 +35,35 @@ public class MenuTips : IScreen
 		Settings.Instance.SaveProfile();
 	}
 
+	// Every tip is a popup of its own over the current screen, whose input it takes.
 	public static MenuTips ShowMenuTip(TipType tipType)
 	{
 		var controller = ScreenController.instance;
-		var screen = controller.GetScreen<MenuTips>(true);
-		if (!controller.ScreenInStack<MenuTips>())
+		var name = "MenuTips_" + tipType;
+		var screen = controller.FindScreen(name, false) as MenuTips;
+		if (!screen)
 		{
+			screen = controller.FindScreen("MenuTips", true) as MenuTips;
+			screen.name = name;
 			if (screen.tips)
 				foreach (Transform tip in screen.tips)
-					tip.gameObject.SetActive(false);
+					tip.gameObject.SetActive(tip.name == tipType.ToString());
+		}
+		if (controller.current != screen)
+		{
 			screen.under = controller.current;
 			if (screen.under)
 				controller.SetScreenInputAccept(screen.under, false);
+			controller.PushPopup(screen);
 		}
-		var shown = screen.Tip(tipType);
-		if (shown)
-			shown.gameObject.SetActive(true);
-		controller.PushPopup(screen);
 		MarkAsShown(tipType);
 		return screen;
 	}
 
 	public static void HideMenuTip(TipType tipType)
 	{
-		var controller = ScreenController.instance;
-		var screen = controller ? controller.GetScreen<MenuTips>() : null;
-		if (!screen || !controller.ScreenInStack<MenuTips>())
-			return;
-		var shown = screen.Tip(tipType);
-		if (shown)
-			shown.gameObject.SetActive(false);
-		if (screen.tips)
-			foreach (Transform tip in screen.tips)
-				if (tip.gameObject.activeSelf)
-					return;
-		controller.RemoveScreenFromStack(screen.name);
+		if (ScreenController.instance)
+			ScreenController.instance.RemoveScreenFromStack("MenuTips_" + tipType);
 	}
 
 	public override void OnPop()

@@ -8,6 +8,7 @@ public class ResultScreen : IScreen
 	public UILabel resultLabel;
 	public UILabel timeLabel;
 	public UIButton garageButton;
+	public UIButton buttonUpgrade;
 
 	public bool raceResult;
 	public bool activated;

@@ -61,7 +61,7 @@ public class ScreenController : MonoBehaviour
 		return screen;
 	}
 
-	IScreen FindScreen(string screenName, bool load)
+	public IScreen FindScreen(string screenName, bool load)
 	{
 		foreach (var screen in GetComponentsInChildren<IScreen>(true))
 			if (screen.name == screenName)

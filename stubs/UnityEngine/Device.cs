@@ -6,6 +6,12 @@ namespace UnityEngine
         public static string[] GetJoystickNames() => new string[0];
     }
 
+    public enum KeyCode
+    {
+        None = 0,
+        JoystickButton0 = 330
+    }
+
     public static class Screen
     {
         public static int width = 1280;

@@ -95,6 +95,7 @@ namespace UnityEngine
             timers.Clear();
             endOfFrame.Clear();
             operations.Clear();
+            SceneManagement.SceneManager.Reset();
             Debug.logger.logEnabled = true;
             Debug.logger.filterLogType = LogType.Log;
         }

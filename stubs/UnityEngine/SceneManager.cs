@@ -33,6 +33,8 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => active;
 
+        internal static void Reset() => active = new Scene { name = "", buildIndex = 0 };
+
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (EngineLoop.InFrame)

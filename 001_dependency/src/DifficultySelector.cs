@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DifficultySelector : MonoBehaviour
+{
+	public int selected;
+}

@@ -111,22 +111,6 @@ public class TutorialTests : EngineTest
     }
 
     [Fact]
-    public void J56_BurnoutTipShowsInTheWelcomeStageAndCountsHotWheels()
-    {
-        RaceScene(LevelData.StartType.Countdown, 0.8f);
-        Make<TutorialBurnout>("TutorialBurnout");
-        EngineLoop.Frames(3);
-        Assert.Equal("MenuTips_WheelHeating", ui.currentScreen);
-        Assert.True(ui.GetScreen<MenuTips>().tips.Find("WheelHeating").gameObject.activeSelf);
-        Assert.True(hud.input.inputAccept);
-
-        proxy.Send(EventIds.GAS, true);
-        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "HudParts", 200));
-        Assert.Equal(1, Count("WheelBurned"));
-        Assert.Equal(1, Count("WheelHeating"));
-    }
-
-    [Fact]
     public void J56_BurnoutTipSkipsTournamentsAndColdWheelsAndEndsAfterTheAdvisedRaces()
     {
         RaceScene(LevelData.StartType.Countdown);
@@ -141,6 +125,8 @@ public class TutorialTests : EngineTest
         {
             RaceScene(LevelData.StartType.Countdown, race == 0 ? 0.2f : 0.5f);
             Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_WheelHeating", 60));
+            Assert.True(((MenuTips)ui.current).tips.Find("WheelHeating").gameObject.activeSelf);
+            Assert.True(hud.input.inputAccept);
             proxy.Send(EventIds.GAS, true);
             Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "HudParts", 200));
             Assert.Equal(race, Count("WheelBurned"));
@@ -188,5 +174,61 @@ public class TutorialTests : EngineTest
         Assert.Equal(1, Count("LaunchButtonStart"));
         Assert.Equal(1, Count("LaunchButtonCountDown"));
         Assert.Equal(1, Count("LaunchButtonPress"));
+    }
+
+    // A race watched to its race stage: whether any tip showed on the way.
+    bool TipsDuringRace(LevelData.StartType start)
+    {
+        var welcome = RaceScene(start);
+        var shown = EngineLoop.RunUntil(() => ui.current is MenuTips, 60);
+        proxy.Send(EventIds.GAS, true);
+        for (int i = 0; i < 300 && !Running(welcome.next.next); i++)
+        {
+            EngineLoop.Frame();
+            shown |= ui.current is MenuTips;
+        }
+        return shown | EngineLoop.RunUntil(() => ui.current is MenuTips, 40);
+    }
+
+    [Fact]
+    public void J57_LaunchTipsComeOnlyInLaunchRacesAndEndAfterTwoShowings()
+    {
+        StartSettings();
+        Kept(Make<TutorialLaunch>("TutorialLaunch", t => t.blackWhitePostProcess = new PostProcessorParams()));
+        Assert.False(TipsDuringRace(LevelData.StartType.Countdown));
+        Assert.False(Race.Instance.TutorUndergroundLaunch);
+        Assert.Equal(3, Race.Instance.enabledControls.Count);
+
+        for (int race = 1; race <= 2; race++)
+        {
+            Assert.True(TipsDuringRace(LevelData.StartType.Launch));
+            Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "HudParts", 40));
+            foreach (var tip in new[] { "LaunchButtonStart", "LaunchButtonCountDown", "LaunchButtonPress" })
+                Assert.Equal(race, Count(tip));
+        }
+        Assert.False(TutorialLaunch.TipNotCompleted());
+        Assert.False(TipsDuringRace(LevelData.StartType.Launch));
+        Assert.False(Race.Instance.TutorUndergroundLaunch);
+    }
+
+    [Fact]
+    public void J56_FirstRunWaitsForTheStartOrGarageAndIsSkippedForAnUnsupportedSave()
+    {
+        SceneManager.LoadScene("Intro");
+        StartSettings();
+        var level = Kept(Make<LevelData>("Tutorial_1", l => l.sceneName = "Tutorial"));
+        Make<TutorialFirst>("TutorialFirst", t => { t.firstTutorial = level; Object.DontDestroyOnLoad(t.gameObject); });
+        EngineLoop.Frames(3);
+        Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene("Garage");
+        EngineLoop.Frame();
+        Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
+
+        SceneManager.LoadScene("Start");
+        Settings.SetUnsupportedSave();
+        Make<TutorialFirst>("TutorialFirst", t => t.firstTutorial = level);
+        EngineLoop.Frames(2);
+        Assert.Equal("Garage", SceneManager.GetActiveScene().name);
+        Assert.False(Settings.Instance.profile.Stats.ContainsKey(level.name));
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using UnityEngine;
+
 public class BlackMarketScreen : IScreen
 {
 	public enum PackType
@@ -6,5 +9,25 @@ public class BlackMarketScreen : IScreen
 		PlatinumPack
 	}
 
+	[Serializable]
+	public class PackView
+	{
+		public GameObject button;
+	}
+
 	public static PackType selectPackOnStart;
+
+	public PackView ironX1Pack = new PackView();
+	public bool forTutor;
+	public bool timersStarted;
+
+	// The packs' labels are drawn art here: there is nothing to redraw.
+	public void Repaint()
+	{
+	}
+
+	public void StartTimersFromTutor()
+	{
+		timersStarted = true;
+	}
 }

@@ -16,7 +16,8 @@ public class Money {
 		OfferUpgradeCarLikeBestCar,
 		RefreshOnlineLadder,
 		AttempOnlineLadder,
-		SupportSolution
+		SupportSolution,
+		UpgradePack
 	}
 
 	public const string CommonId = "currency_common";

@@ -32,7 +32,7 @@ public class RaceTests : EngineTest
         return Make<T>(typeof(T).Name, c => { c.carName = carName; c.raceController = race; });
     }
 
-    static T Stage<T>(StageBase next, params CarController[] ctrls) where T : StageBase
+    internal static T Stage<T>(StageBase next, params CarController[] ctrls) where T : StageBase
     {
         var stage = Make<T>(typeof(T).Name, s =>
         {

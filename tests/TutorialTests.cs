@@ -23,21 +23,6 @@ public class TutorialTests : EngineTest
 
     static int Count(string tip) => Tips.FindAll(t => t == tip).Count;
 
-    static T Stage<T>(StageBase next, params CarController[] ctrls) where T : StageBase
-    {
-        var stage = Make<T>(typeof(T).Name, s =>
-        {
-            s.next = next;
-            s.controllers = new List<CarController>(ctrls);
-            s.generators = new List<ControllerGenerator>();
-            s.FollowerAccessor = new GameObject("follower").AddComponent<FollowerBase>();
-        });
-        foreach (var c in ctrls)
-            c.transform.parent = stage.transform;
-        stage.gameObject.SetActive(false);
-        return stage;
-    }
-
     // A race scene as the race stages build it: the HUD on screen, the player's car, Welcome (with a
     // camera flyover), Countdown, RaceStage and RaceOver. The race starts on the next frame.
     Welcome RaceScene(LevelData.StartType start, float wheelTerm = 0f)
@@ -65,9 +50,9 @@ public class TutorialTests : EngineTest
         });
         proxy = Make<EventsProxy>("input");
         var starter = Make<StarterController>("starter", c => { c.carName = "player"; c.raceController = true; });
-        var countdown = Stage<Countdown>(Stage<RaceStage>(Stage<RaceOver>(null), starter));
+        var countdown = RaceTests.Stage<Countdown>(RaceTests.Stage<RaceStage>(RaceTests.Stage<RaceOver>(null), starter));
         countdown.counerInitialValue = 3;
-        var welcome = Stage<Welcome>(countdown);
+        var welcome = RaceTests.Stage<Welcome>(countdown);
         welcome.FollowerAccessor.gameObject.AddComponent<CutSceneCameraFlyover>().duration = 0.5f;
         var cam = new GameObject("MainCamera").AddComponent<Camera>();
         Make<Race>("Race", r =>

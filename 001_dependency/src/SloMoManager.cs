@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Slow motion requested by several owners at once: the slowest requested scale is the game's
-/// time scale, and 1 when nobody asks or while force-deactivated.
-/// </summary>
 public static class SloMoManager
 {
 	static readonly Dictionary<object, float> scales = new Dictionary<object, float>();
-	static bool deactivated;
 
 	public static void Set(object owner, float scale, bool smooth = true)
 	{
@@ -28,18 +23,16 @@ public static class SloMoManager
 		Apply();
 	}
 
-	public static void ForceDeactivate(bool state)
+	public static void ForceDeactivate(bool immediately)
 	{
-		deactivated = state;
-		Apply();
+		ResetAll();
 	}
 
 	static void Apply()
 	{
 		float scale = 1f;
-		if (!deactivated)
-			foreach (var s in scales.Values)
-				scale = Mathf.Min(scale, s);
+		foreach (var s in scales.Values)
+			scale = Mathf.Min(scale, s);
 		Time.timeScale = scale;
 	}
 }

@@ -6,12 +6,12 @@ public class HudParts : IScreen
 
 	public ScreenController.ScreenInput input
 	{
-		get { return ScreenController.ScreenInput.Of(this); }
+		get { return this.GetOrCreate<ScreenController.ScreenInput>(); }
 	}
 
 	void Awake()
 	{
-		ScreenController.ScreenInput.Of(this);
+		this.GetOrCreate<ScreenController.ScreenInput>();
 	}
 
 	public void ActivatePause(bool activate)

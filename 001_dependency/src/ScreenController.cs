@@ -171,12 +171,6 @@ public class ScreenController : MonoBehaviour
 	{
 		public bool inputAccept = true;
 
-		public static ScreenInput Of(Component screen)
-		{
-			var input = screen.GetComponent<ScreenInput>();
-			return input ? input : screen.gameObject.AddComponent<ScreenInput>();
-		}
-
 		public static void SetColliderInput(Collider collider, bool accept)
 		{
 			collider.enabled = accept;
@@ -191,7 +185,7 @@ public class ScreenController : MonoBehaviour
 
 	public void SetScreenInputAccept(IScreen screen, bool accept)
 	{
-		ScreenInput.Of(screen).inputAccept = accept;
+		screen.GetOrCreate<ScreenInput>().inputAccept = accept;
 	}
 
 	public void RemoveScreenFromStack(string screenName)
@@ -203,11 +197,7 @@ public class ScreenController : MonoBehaviour
 			PopScreen();
 		else
 		{
-			var screen = stack[index];
-			stack.RemoveAt(index);
-			screen.OnDeactivate();
-			screen.OnPop();
-			screen.gameObject.SetActive(false);
+			Drop(index);
 			EventDelegate.Execute(onScreenStackChanged);
 		}
 	}
@@ -215,13 +205,7 @@ public class ScreenController : MonoBehaviour
 	public void PopScreen(int count = 1)
 	{
 		for (int i = 0; i < count && stack.Count > 0; i++)
-		{
-			var top = current;
-			stack.RemoveAt(stack.Count - 1);
-			top.OnDeactivate();
-			top.OnPop();
-			top.gameObject.SetActive(false);
-		}
+			Drop(stack.Count - 1);
 		var next = current;
 		if (next != null)
 		{
@@ -229,5 +213,14 @@ public class ScreenController : MonoBehaviour
 			next.Activate();
 		}
 		EventDelegate.Execute(onScreenStackChanged);
+	}
+
+	void Drop(int index)
+	{
+		var screen = stack[index];
+		stack.RemoveAt(index);
+		screen.OnDeactivate();
+		screen.OnPop();
+		screen.gameObject.SetActive(false);
 	}
 }

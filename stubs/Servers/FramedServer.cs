@@ -79,19 +79,7 @@ namespace Servers
         }
 
         protected static Type Record(string name, string member) =>
-            AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).First(t => (t.FullName == name || t.Name == name) && t.GetProperty(member) != null);
-
-        static Type[] Types(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null).ToArray();
-            }
-        }
+            UnityEngine.Prefab.LoadedTypes().First(t => (t.FullName == name || t.Name == name) && t.GetProperty(member) != null);
 
         protected static object Read(Type type, byte[] data) =>
             typeof(TMemoryBuffer).GetMethod(nameof(TMemoryBuffer.DeSerializeCompact)).MakeGenericMethod(type).Invoke(null, new object[] { data });

@@ -52,6 +52,11 @@ namespace UnityEngine
 
         internal static Type FindType(string name)
         {
+            return LoadedTypes().FirstOrDefault(x => x.FullName == name || x.Name == name);
+        }
+
+        internal static IEnumerable<Type> LoadedTypes()
+        {
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -63,11 +68,9 @@ namespace UnityEngine
                 {
                     types = ex.Types.Where(t => t != null).ToArray();
                 }
-                var t = types.FirstOrDefault(x => x.FullName == name || x.Name == name);
-                if (t != null)
-                    return t;
+                foreach (var t in types)
+                    yield return t;
             }
-            return null;
         }
 
         static object Convert(JsonElement v, Type type, GameObject root)

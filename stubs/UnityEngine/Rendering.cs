@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectsOfType<Camera>().Length > 0 ? Object.FindObjectsOfType<Camera>()[0] : null;
+        public static Camera main => Object.FindObjectOfType<Camera>();
         public static Camera current => main;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;

@@ -37,7 +37,7 @@ public static class Program
                     Console.WriteLine("Download progress " + (shown = percent) + "%");
             }));
             bool saved = File.Exists(Path.Combine(Application.persistentDataPath, "data", "files", Settings.saveName + ".bin"));
-            var settings = new GameObject("Settings").AddComponent<Settings>();
+            var settings = Settings.Instance;
             Console.WriteLine((saved ? "Profile loaded" : "New profile created") + ", session " + settings.profile.TryGetInfo("Session", 0)
                 + ", car " + settings.currentCar.Model + ", saved in " + Settings.dirName);
             var dispatcher = new ApplicationEventDispatcher();

@@ -125,5 +125,9 @@ public class DependencyTests : EngineTest
     {
         var b = new GameObject("b").AddComponent<Registered>();
         Assert.Same(b, Default.Resolve<Registered>());
+        UnityEngine.Object.Destroy(b);
+        Assert.Null(Default.Resolve<Registered>(string.Empty, true));
+        var next = new GameObject("next").AddComponent<Registered>();
+        Assert.Same(next, Default.Resolve<Registered>());
     }
 }

@@ -28,9 +28,9 @@ public abstract class EngineTest : IDisposable
     // A new run of the game: the process-wide flags a run starts with are cleared first.
     protected static Settings StartSettings()
     {
-        foreach (var flag in new[] { "_unsopportedSave", "_wasConverted", "_showLegacyWarning" })
+        foreach (var flag in new[] { "_unsopportedSave", "_wasConverted", "_showLegacyWarning", "_exiting" })
             typeof(Settings).GetField(flag, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-        return new GameObject("Settings").AddComponent<Settings>();
+        return Settings.Instance;
     }
 
     protected static T Make<T>(string name = null, Action<T> setup = null) where T : Component

@@ -183,6 +183,11 @@ public class ServiceTests : EngineTest
             EngineLoop.Frames(2);
 
             Assert.Equal(new[] { "vibrate 15" }, AndroidDevice.vibrations);
+            settings.vibraEnabled = true;
+            HapticIntegration.RestoreRaceEffects();
+            HapticIntegration.SetEvent(HapticIntegration.GameEvent.Collision, true);
+            EngineLoop.Frames(40);
+            Assert.Equal(new[] { "vibrate 15", "stopVibrate" }, AndroidDevice.vibrations);
         }
         finally
         {

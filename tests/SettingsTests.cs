@@ -45,7 +45,7 @@ public class SettingsTests : EngineTest
         UnityEngine.Object.Destroy(settings.gameObject);
         var newer = File.ReadAllBytes(Saved);
 
-        settings = new GameObject("Settings").AddComponent<Settings>();
+        settings = StartSettings();
         EngineLoop.Frames(2);
 
         Assert.True(Settings.UnsupportedSave);
@@ -142,6 +142,8 @@ public class SettingsTests : EngineTest
             Assert.False(root.transform.Find("metric").GetComponent<BoxCollider>().enabled);
             Assert.Equal(0f, PlayerPrefs.GetFloat("Sound", 1f));
             settings = Restart(settings);
+            Assert.False(settings.soundEnabled || settings.musicEnabled || settings.vibraEnabled);
+            Assert.True(settings.metric);
             Assert.False(settings.profile.Options.SoundEnabled);
             Assert.False(settings.profile.Options.MusicEnabled);
             Assert.False(settings.profile.Options.VibrationEnabled);

@@ -206,7 +206,9 @@ public class ShopTests : EngineTest
         var car = Settings.Instance.GetMyCar("golf_gti");
         Assert.Same(popup, screens.current);
         Assert.Equal(0.02, popup.nextUpgradedRaiting.rating, 5);
-        Assert.Equal((float)car.Rating, popup.currentRaiting.rating, 5);
+        // The offer opens in Update, before the new car's rating run ends later in that frame.
+        Assert.Equal(0f, popup.currentRaiting.rating);
+        Assert.True(car.Rating > 0);
         var price = int.Parse(popup.goodPrince.text);
         Assert.True(price > 0);
         EngineLoop.Frame();

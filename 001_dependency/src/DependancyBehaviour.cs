@@ -7,7 +7,7 @@ public class DependancyBehaviour : MonoBehaviour {
         this.RegisterDependency(GetType());
     }
 
-    void Destroy() {
-        this.UnregisterDependency<DependancyBehaviour>();
+    void OnDestroy() {
+        this.UnregisterDependency(GetType());
     }
 }

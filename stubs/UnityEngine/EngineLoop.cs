@@ -235,7 +235,12 @@ namespace UnityEngine
                 {
                     c.stack.Pop();
                     if (c.stack.Count == 0)
+                    {
                         c.done = true;
+                        foreach (var parent in coroutines.Where(p => !p.done && ReferenceEquals(p.waitFor, c)).ToArray())
+                            if (!parent.owner.destroyed && parent.owner.gameObject.activeInHierarchy)
+                                Step(parent);
+                    }
                     continue;
                 }
                 var current = top.Current;

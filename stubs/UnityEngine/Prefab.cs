@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's prefab assets: a small JSON file becomes a GameObject outside the scene.
 // {"name": "N", "active": true, "components": [{"type": "ClassName", "field": value}], "children": [...]}
 // A string "#path/to/child" names an object of the prefab (the root is "#"); a field of a component
-// type gets that object's component.
+// type gets that object's component; any other string names an asset under Resources/.
+// "<path>.asset.json" is a ScriptableObject asset: {"type": "ClassName", "field": value}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,21 @@ namespace UnityEngine
             foreach (var f in fixups)
                 f(root);
             return root;
+        }
+
+        public static ScriptableObject ReadAsset(string json, string name)
+        {
+            var e = JsonDocument.Parse(json).RootElement;
+            var typeName = e.GetProperty("type").GetString();
+            var type = FindType(typeName) ?? throw new Exception("Asset type not found: " + typeName);
+            var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            asset.name = name;
+            foreach (var p in e.EnumerateObject().Where(p => p.Name != "type"))
+            {
+                var f = Serialization.Fields(type).FirstOrDefault(x => x.Name == p.Name) ?? throw new Exception(typeName + " has no serialized field " + p.Name);
+                f.SetValue(asset, Convert(p.Value, f.FieldType, null));
+            }
+            return ScriptableObject.Enable(asset);
         }
 
         static GameObject Build(JsonElement e, List<Action<GameObject>> fixups)
@@ -108,8 +124,8 @@ namespace UnityEngine
                     list.Add(item);
                 return list;
             }
-            if (type == typeof(TextAsset) && v.ValueKind == JsonValueKind.String)
-                return Resources.Load<TextAsset>(v.GetString());
+            if (typeof(Object).IsAssignableFrom(type) && v.ValueKind == JsonValueKind.String)
+                return Resources.Load(v.GetString(), type);
             var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
                 ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (var p in v.EnumerateObject())

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's rendering types: plain holders of the values set on them; nothing is drawn.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -213,12 +214,26 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
+        public static T CreateInstance<T>() where T : ScriptableObject, new() => Enable(new T());
+
+        internal static T Enable<T>(T asset) where T : ScriptableObject
+        {
+            try
+            {
+                Component.Methods(asset.GetType(), "OnEnable").FirstOrDefault(m => m.GetParameters().Length == 0)?.Invoke(asset, null);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            return asset;
+        }
     }
 
     public static class LayerMask
     {
-        static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // The engine's built-in layers, then the game's own user layers from its project settings.
+        static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "RoadCollision", "JumpTrigger" };
 
         public static int NameToLayer(string name) => layers.IndexOf(name);
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Resources: reads the project's Resources/ folder (copied beside the
-// program). "<path>.prefab.json" is a prefab (see Prefab.cs), a ".png" a Texture2D; any other file is a TextAsset.
+// program). "<path>.prefab.json" is a prefab and "<path>.asset.json" a ScriptableObject (see Prefab.cs),
+// a ".png" a Texture2D; any other file is a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,8 @@ namespace UnityEngine
             var full = Path.Combine(root, path);
             if (File.Exists(full + ".prefab.json"))
                 return Prefab.Read(File.ReadAllText(full + ".prefab.json"));
+            if (File.Exists(full + ".asset.json"))
+                return Prefab.ReadAsset(File.ReadAllText(full + ".asset.json"), Path.GetFileName(path));
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir))
                 return null;

@@ -32,12 +32,26 @@ namespace UnityEngine
         internal static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             foreach (var f in Fields(from.GetType()))
-                f.SetValue(to, Copy(f.GetValue(from), map));
+                f.SetValue(to, Copy(f.GetValue(from), f.FieldType, map, 0));
         }
 
-        static object Copy(object value, Dictionary<object, object> map)
+        // As the engine's serializer, a copy holds no null string, array, List or [Serializable] class
+        // (nested to a depth of 10): they are empty.
+        static object Copy(object value, Type type, Dictionary<object, object> map, int depth)
         {
-            if (value == null || value is string || value.GetType().IsValueType)
+            if (value == null)
+            {
+                if (type == typeof(string))
+                    return "";
+                if (depth > 10 || type.IsAbstract || typeof(Object).IsAssignableFrom(type) || !Serializable(type))
+                    return null;
+                if (type.IsArray)
+                    return Array.CreateInstance(type.GetElementType(), 0);
+                value = New(type);
+                if (value is IList)
+                    return value;
+            }
+            if (value is string || value.GetType().IsValueType)
                 return value;
             if (value is Object o)
             {
@@ -46,25 +60,31 @@ namespace UnityEngine
             }
             if (value is Array a)
             {
-                var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                var et = a.GetType().GetElementType();
+                var copy = Array.CreateInstance(et, a.Length);
                 for (int i = 0; i < a.Length; i++)
-                    copy.SetValue(Copy(a.GetValue(i), map), i);
+                    copy.SetValue(Copy(a.GetValue(i), et, map, depth + 1), i);
                 return copy;
             }
             if (value is IList list)
             {
+                var et = value.GetType().GetGenericArguments()[0];
                 var copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (var item in list)
-                    copy.Add(Copy(item, map));
+                    copy.Add(Copy(item, et, map, depth + 1));
                 return copy;
             }
-            var type = value.GetType();
-            var result = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true)
-                : RuntimeHelpers.GetUninitializedObject(type);
-            foreach (var f in Fields(type))
-                f.SetValue(result, Copy(f.GetValue(value), map));
+            var result = New(value.GetType());
+            foreach (var f in Fields(value.GetType()))
+                f.SetValue(result, Copy(f.GetValue(value), f.FieldType, map, depth + 1));
             return result;
+        }
+
+        static object New(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : RuntimeHelpers.GetUninitializedObject(t);
         }
     }
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random _generator = new System.Random(0);
+        static System.Random _generator = new System.Random();
 
         public static void InitState(int seed) => _generator = new System.Random(seed);
 

@@ -115,6 +115,8 @@ public class RaceTests : EngineTest
         var car = Car("player", true, 1000f);
         var opponent = Car("opponent1", false, 10f);
         var over = Stage<RaceOver>(null);
+        over.failFollower = over.FollowerAccessor;
+        over.FollowerAccessor = null;
         var after = Stage<RaceStage>(over);
         var race = Stage<RaceStage>(after, Ctrl<StarterController>("player"), Ctrl<StarterController>("opponent1"));
         race.gameObject.AddComponent<TimeLimit>().data.timeout = 2f;
@@ -125,6 +127,7 @@ public class RaceTests : EngineTest
         Assert.False(RaceStats.Instance.GetCarStats("player").success);
         Assert.True(RaceStats.Instance.GetCarStats("opponent1").success);
         Assert.False(ui.GetScreen<ResultScreen>().raceResult);
+        Assert.Same(over.failFollower, over.StageFollower(0));
         Assert.True(Time.time - start < 3f);
     }
 
@@ -136,6 +139,8 @@ public class RaceTests : EngineTest
         var car = Car("player", true, 1000f);
         var opponent = Car("opponent1", false, 1000f);
         var over = Stage<RaceOver>(null);
+        over.failFollower = new GameObject("failCamera").AddComponent<FollowerBase>();
+        over.failFollower.enabled = false;
         var race = Stage<RaceStage>(over, Ctrl<StarterController>("player"), Ctrl<StarterController>("opponent1"));
         StartRace(race, car, opponent);
 
@@ -147,6 +152,8 @@ public class RaceTests : EngineTest
         Assert.True(Running(race));
         Assert.True(EngineLoop.RunUntil(() => Running(over), 10));
         Assert.False(RaceStats.Instance.GetCarStats("player").success);
+        Assert.Same(over.failFollower, over.StageFollower(0));
+        Assert.True(over.failFollower.enabled);
     }
 
     [Fact]

@@ -118,6 +118,12 @@ public class StageBase : PhysicsHandler, IControllersHolder
         // here.
         PreActivate();
 
+		if(failFollower != null) {
+            RaceStats raceStats = RaceStats.Instance;
+			if (!raceStats.GetCarStats("player").success)
+				stageFollower = failFollower;
+		}
+
         if (Settings.SplitScreen)
         {
             if (this.stageFollower == null)
@@ -165,12 +171,6 @@ public class StageBase : PhysicsHandler, IControllersHolder
 		if(stageFollower == null && getPreviousFollower) {
 			stageFollower = StagesManager.instance.prevFollower;
 			_stageFollowers = StagesManager.instance.prevFolowers;
-		}
-
-		if(failFollower != null) {
-            RaceStats raceStats = RaceStats.Instance;
-			if (!raceStats.GetCarStats("player").success)
-				stageFollower = failFollower;
 		}
 
 		if(stageFollower != null) {

@@ -374,6 +374,17 @@ public class RaceTests : EngineTest
         Assert.Equal(QteAction.State.Fail, repeat.Update(0.1f));
         Assert.Equal(new[] { true, false }, results);
 
+        var phases = new QteAction { mode = QteAction.Mode.Repeat };
+        phases.repeatInfo = new List<QteAction.RepeatInfo> { new QteAction.RepeatInfo { firstPressIn = 0.5f, duration = 1f, frequency = 2f }, new QteAction.RepeatInfo { duration = 1f, frequency = 8f } };
+        phases.Start(actor);
+        var state = QteAction.State.Active;
+        while (state == QteAction.State.Active)
+        {
+            state = phases.Update(0.3f);
+            phases.ProcessPress(Race.Controls.GAS, true, 1f);
+        }
+        Assert.Equal(QteAction.State.Fail, state);
+
         var hold = new QteAction(new QteAction { mode = QteAction.Mode.LongPress, duration = 5f, longPressureTime = 1f });
         hold.Start(actor);
         Assert.Equal(QteAction.State.Active, hold.Update(0.5f));

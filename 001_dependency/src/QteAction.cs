@@ -109,6 +109,7 @@ public class QteAction : TableItem
 	Collider actor;
 	QteAction next;
 	int itemIdx;
+	float itemEnd;
 	float timeToAction;
 	bool finishedByVolume;
 
@@ -157,6 +158,7 @@ public class QteAction : TableItem
 		if(mode == Mode.Repeat)
 		{
 			itemIdx = 0;
+			itemEnd = repeatInfo[0].duration;
 			// The first press is due by the larger of firstPressIn and one period. For example,
 			// 0.5 s and frequency 4 give max(0.5, 0.25) = 0.5 s. Needs at least one repeatInfo
 			// entry.
@@ -194,6 +196,8 @@ public class QteAction : TableItem
 		switch(mode)
 		{
 			case Mode.Repeat:
+				while(timer > itemEnd && itemIdx < repeatInfo.Count - 1)
+					itemEnd += repeatInfo[++itemIdx].duration;
 				if(pressTimer > timeToAction) {
 					// Fails when the gap since the last press exceeds timeToAction. Progress is
 					// the share of duration done, so 1.5 of 3 s gives 0.5.

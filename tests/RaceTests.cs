@@ -68,6 +68,17 @@ public class RaceTests : EngineTest
         return StagesManager.CurrentStages().Contains(stage);
     }
 
+    // The level's race, played to its end against an opponent who finishes at the given distance
+    // (the player at 30).
+    internal static RaceOver PlayRace(float opponentFinish)
+    {
+        var over = Stage<RaceOver>(null);
+        var race = Stage<RaceStage>(over, Ctrl<StarterController>("player"), Ctrl<StarterController>("opponent1"));
+        StartRace(race, Car("player"), Car("opponent1", false, opponentFinish));
+        Assert.True(EngineLoop.RunUntil(() => Running(over), 400));
+        return over;
+    }
+
     static void Click(UIButton button)
     {
         button.SendMessage("OnClick");
@@ -154,6 +165,32 @@ public class RaceTests : EngineTest
         Assert.False(RaceStats.Instance.GetCarStats("player").success);
         Assert.Same(over.failFollower, over.StageFollower(0));
         Assert.True(over.failFollower.enabled);
+    }
+
+    [Fact]
+    public void J31_J14_OnlyARaceWonByTheWinRulesOpensTheNextLevel()
+    {
+        var settings = StartSettings();
+        var chapter = Make<LevelsSequence>("Chapter1");
+        Object.DontDestroyOnLoad(chapter.gameObject);
+        foreach (var name in new[] { "Ladder1_1", "Ladder1_2" })
+        {
+            var level = new GameObject(name).AddComponent<LevelData>();
+            level.transform.parent = chapter.transform;
+            chapter.levelsSequence.Add(level);
+        }
+
+        ActionButton.LoadScene("Race", chapter.levelsSequence[0]);
+        var ui = new GameObject("UI").AddComponent<ScreenController>();
+        PlayRace(10f);
+        Assert.True(RaceStats.Instance.GetCarStats("player").success);
+        Assert.False(ui.GetScreen<ResultScreen>().raceResult);
+        Assert.False(settings.profile.Stats["Ladder1_1"].IsWon);
+        Assert.False(chapter.LevelIsAvailable("Ladder1_2"));
+
+        ActionButton.LoadScene("Race", chapter.levelsSequence[0]);
+        PlayRace(50f);
+        Assert.True(chapter.LevelIsAvailable("Ladder1_2"));
     }
 
     [Fact]

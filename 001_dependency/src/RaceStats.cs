@@ -64,7 +64,8 @@ public class RaceStats : MonoBehaviour
 		NetworkModel.LevelStats levelStats;
 		if (!profile.Stats.TryGetValue(level.name, out levelStats))
 			profile.Stats[level.name] = levelStats = new NetworkModel.LevelStats();
-		levelStats.IsWon |= GetCarStats("player").success;
+		var win = dependency.DependencyInjectionExt.ResolveType<WinConditionalController>(this, string.Empty, true);
+		levelStats.IsWon |= win ? win.CheckWinConditionals() : GetCarStats("player").success;
 		levelStats.LastDate = Notifications.GetGlobalTime();
 		Settings.Instance.SaveProfile();
 	}

@@ -330,20 +330,26 @@ public class ShopTests : EngineTest
 
     static BlackMarketPack Crate(int count, int gold) => new BlackMarketPack { count = count, price = new Money(0, gold), priceType = Money.Type.Premium };
 
-    // The garage scene: the offer manager with a first-chapter upgrade lure (two race cards, money, a
-    // race mod) and the garage screen with the lure's button.
+    // The first chapter's mission lost in its race, then the garage scene: the offer manager with a
+    // first-chapter upgrade lure (two race cards, money, a race mod) and the garage screen with the
+    // lure's button.
     static OfferUpgradeCarLure Lure(out ScreenController screens, out UpgradeCarLureButton button)
     {
         StartSettings();
+        var chapter = Make<LevelsSequence>("Chapter1");
+        Object.DontDestroyOnLoad(chapter.gameObject);
+        var mission = Child<LevelData>(chapter, "Ladder1_1");
+        mission.carClass = InfoCarData.CarClass.Chapter1;
+        chapter.levelsSequence.Add(mission);
+        ActionButton.LoadScene("Race", mission);
+        RaceTests.PlayRace(10f);
         SceneManager.LoadScene("Garage");
-        Settings.Instance.profile.Stats["Ladder1_1"] = new NetworkModel.LevelStats();
         var manager = new GameObject("OfferManager");
         manager.SetActive(false);
         var offers = Child<OfferUpgradeCar>(manager.AddComponent<OfferManager>(), "UpgradeCar");
         manager.GetComponent<OfferManager>().offerUpgradeCarLure = offers;
         var lure = Child<OfferUpgradeCarLure>(offers, "lure_chapter1");
-        lure.mission = Child<LevelData>(new GameObject("Chapter1").transform, "Ladder1_1");
-        lure.mission.carClass = InfoCarData.CarClass.Chapter1;
+        lure.mission = mission;
         lure.timeLimitation = 3600;
         lure.product = Child<ShopProduct>(lure, "Product");
         lure.product.productMarketId = "upgrade_lure";

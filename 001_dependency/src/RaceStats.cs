@@ -66,7 +66,7 @@ public class RaceStats : MonoBehaviour
 			profile.Stats[level.name] = levelStats = new NetworkModel.LevelStats();
 		var win = dependency.DependencyInjectionExt.ResolveType<WinConditionalController>(this, string.Empty, true);
 		levelStats.IsWon |= win ? win.CheckWinConditionals() : GetCarStats("player").success;
-		levelStats.LastDate = Notifications.GetGlobalTime();
+		levelStats.LastDate = UnbiasedTime.Instance.Now().ToUniversalTime().Ticks;
 		Settings.Instance.SaveProfile();
 	}
 }

@@ -292,10 +292,15 @@ public class TrackTests : EngineTest
         pool.ReleaseInstance(c);
         Assert.Same(look, pool.GetInstance(proto).Data);
 
-        var queued = pool.GetInstance(proto);
-        pool.ReleaseInstance(c);
+        Track(0, Lane("lane", Vector3.zero, new Vector3(0, 0, 100)));
+        var gone = Make<TrafficAgent>("traffic1", t => t.visual = proto);
         EngineLoop.Frame();
-        Assert.Same(look, queued.Data);
+        var freed = gone.GetComponentInChildren<TrafficAgentSubPart>();
+        var next = Make<TrafficAgent>("traffic2", t => t.visual = proto);
+        UnityEngine.Object.Destroy(gone.gameObject);
+        EngineLoop.Frame();
+        Assert.Same(next.transform, freed.transform.parent);
+        Assert.True(freed.gameObject.activeSelf);
     }
 
     [Fact]

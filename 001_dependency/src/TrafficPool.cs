@@ -309,6 +309,7 @@ public class TrafficPool : MonoBehaviour {
 				}
 				else {
 					_sub.transform.parent = _parent;
+					_sub.gameObject.SetActive(true);
 					ResetLocalTransform(_sub.transform);
 				}
 			}

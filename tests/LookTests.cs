@@ -9,7 +9,7 @@ public class LookTests : EngineTest
         { ""name"": ""body"", ""components"": [{ ""type"": ""MeshRenderer"", ""sharedMaterials"": [{}] }, { ""type"": ""CarStaticPaintMap"" },
             { ""type"": ""CarPaint"", ""_staticPaintMap"": ""#body"", ""_carPaintFillMeshCompact"": {}, ""_decalFillMeshCompact"": {} }] },
         { ""name"": ""windows"", ""components"": [{ ""type"": ""CarWindows"" }] },
-        { ""name"": ""wheels"", ""components"": [{ ""type"": ""CarWheels"" }] } ] }";
+        { ""name"": ""wheels"", ""components"": [{ ""type"": ""MeshFilter"" }, { ""type"": ""CarCompactMeshComponent"", ""compactMesh"": {} }, { ""type"": ""CarWheels"" }] } ] }";
 
     // Stock preset 1 paints red; race preset 2 paints blue on sport rims.
     static CarVisualSettings Looks(string car)
@@ -103,18 +103,25 @@ public class LookTests : EngineTest
     [Fact]
     public void J24_PresetPicksPaintAndRimsOnTheCarsOwnCopyOfItsLooks()
     {
-        var looks = Looks("car_a");
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type != LogType.Log) errors.Add(text); };
+        Application.logMessageReceived += log;
+        var looks = CarVisualSettings.LoadSettingsByCarName("nissan_gtr");
         var visual = Car(looks);
         Assert.NotSame(looks, visual.settings);
         EngineLoop.Frame();
-        Assert.Equal(Color.red, visual.settings.Paint.palette[0]);
+        Assert.Equal(looks.GetCarPaintById(1).palette[0], visual.settings.Paint.palette[0]);
         Assert.NotNull(visual.carPaint.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_PaintMap"));
 
         visual.ApplyPreset(2);
-        Assert.Equal(Color.blue, visual.settings.Paint.palette[0]);
-        Assert.Equal("sport", visual.carWheels.rimId);
-        Assert.Equal(Color.black, visual.carWheels.color);
+        Assert.Equal(looks.GetCarPaintById(2).palette[0], visual.settings.Paint.palette[0]);
+        Assert.Equal("sport_01", visual.carWheels.rimId);
+        Assert.Equal(looks.WheelPaints[1].Color, visual.carWheels.color);
         Assert.Equal(1, looks.PaintId);
+        visual.carWheels.raceRims = true;
+        visual.ApplyPreset(2);
+        Application.logMessageReceived -= log;
+        Assert.Empty(errors);
 
         visual.ApplyPreset(77);
         Assert.Equal(2, visual.settings.PaintId);

@@ -270,8 +270,6 @@ public class ShopTests : EngineTest
     public void J21_CarListShowsTheCarsByClassAndAClickSelectsOne()
     {
         StartSettings();
-        foreach (var name in new[] { "ford_focus_rs", "nissan_gtr" })
-            CarVisualSettings.LoadSettingsByCarName(name, true);
         var list = Build<CarList>(null, "CarList");
         var center = list.transform.Find("grid").gameObject.AddComponent<UICenterOnChild>();
         var proto = new GameObject("Car");
@@ -280,28 +278,31 @@ public class ShopTests : EngineTest
         proto.AddComponent<UICenterOnClick>();
         Fill(proto.AddComponent<CarListElement>(), 2);
         Set(list, "childProto", proto);
+        Set(list, "shopItem", new GameObject("Shop"));
         Set(list, "centerOnChild", center);
         int selected = 0, clicked = 0;
         list.selectedCarDelegates.Add(new EventDelegate(() => selected++));
         list.onClick += () => clicked++;
         list.gameObject.SetActive(true);
 
-        list.cars = new System.Collections.Generic.List<CarList.CarData> { new CarList.CarData("nissan_gtr", 1), new CarList.CarData("ford_focus_rs", 1) };
-        list.SelectCar("ford_focus_rs");
+        list.cars = new System.Collections.Generic.List<CarList.CarData> { new CarList.CarData("nissan_gtr", 1), new CarList.CarData("ford_focus_rs", 1), new CarList.CarData("golf_gti", 1) };
         EngineLoop.Frames(2);
+        list.SelectCar("golf_gti");
         var icons = list.GetComponentsInChildren<CarListElement>();
-        Assert.Equal(new[] { "ford_focus_rs", "nissan_gtr" }, System.Array.ConvertAll(icons, i => i.carInfo.id));
-        Assert.Equal("ford_focus_rs", list.currentCar.name);
+        Assert.Equal(new[] { "ford_focus_rs", "golf_gti", "nissan_gtr" }, System.Array.ConvertAll(icons, i => i.carInfo.id));
+        Assert.Equal(new[] { "Ford Focus RS", "Volkswagen Golf GTI", "Nissan GT-R" }, System.Array.ConvertAll(icons, i => i.carNameLabel.text));
+        Assert.Equal("Shop", list.transform.Find("grid").GetChild(3).name);
+        Assert.Equal("golf_gti", list.currentCar.name);
         Assert.True(icons[0].iconSelectShow);
-        Assert.False(icons[1].iconSelectShow);
-        Assert.Equal("200", icons[1].carRaitingLabel.label.text);
-        Assert.Equal("nissan_gtr_1", icons[1].icon.mainTexture.name);
+        Assert.False(icons[2].iconSelectShow);
+        Assert.Equal("200", icons[2].carRaitingLabel.label.text);
+        Assert.Equal("nissan_gtr_1", icons[2].icon.mainTexture.name);
 
-        Click(icons[1]);
-        Assert.Equal("nissan_gtr", list.currentCar.name);
+        Click(icons[0]);
+        Assert.Equal("ford_focus_rs", list.currentCar.name);
         Assert.Equal(2, selected);
         Assert.Equal(1, clicked);
-        Click(icons[1]);
+        Click(icons[0]);
         Assert.Equal(2, selected);
     }
 
@@ -322,10 +323,14 @@ public class ShopTests : EngineTest
         Assert.Equal("225", ((CarRaitingLabel)Get(stock, "maxRaiting")).label.text);
         Assert.Equal("170", ((CarRaitingLabel)Get(race, "stockRaiting")).label.text);
         var view = (CarParamsView)Get(stock, "carParams");
-        Assert.Equal("1100", view.weightLabel.text);
-        Assert.Equal("120", view.torqueLabel.text);
+        Assert.Equal("247", view.powerLabel.text);
+        Assert.Equal("350", view.torqueLabel.text);
+        Assert.Equal("1370", view.weightLabel.text);
         var raced = (CarParamsView)Get(race, "carParams");
         Assert.Contains(" > ", raced.torqueLabel.text + raced.weightLabel.text);
+
+        stock.SetCar("no_such_car");
+        Assert.Equal("", view.torqueLabel.text + view.weightLabel.text + view.powerLabel.text);
     }
 
     static BlackMarketPack Crate(int count, int gold) => new BlackMarketPack { count = count, price = new Money(0, gold), priceType = Money.Type.Premium };

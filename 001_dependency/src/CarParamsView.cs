@@ -14,7 +14,11 @@ public class CarParamsView : MonoBehaviour
 
 	public Car carDesc
 	{
-		set { stock = Copy(value); }
+		set
+		{
+			stock = Copy(value);
+			Repaint();
+		}
 	}
 
 	public Car newCarDesc

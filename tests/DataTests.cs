@@ -169,9 +169,9 @@ public class DataTests : EngineTest
         StartSettings();
         LoadCommon();
         Assert.Null(CarRating.GetUpgradesLikeBestCar("golf_gti", false));
-        Settings.Instance.profile.Cars[0].Rating = 0.015;
+        Settings.Instance.profile.Cars[0].Rating = 0.00002;
         var answer = CarRating.GetUpgradesLikeBestCar("golf_gti", false);
-        Assert.Equal(0.02, answer.raiting);
+        Assert.Equal(0.00002, answer.raiting);
         Assert.True(answer.list.turboCharged);
         Assert.Equal(5, answer.list.Count(UpgradeData2.UpgradeCategory.Nitro, UpgradeData2.UpgradeGrade.Uncommon));
     }

@@ -106,10 +106,40 @@ public class RaceTests : EngineTest
         Assert.Empty(Race.Instance.enabledControls);
     }
 
+    // A quarter mile from the race scene with the player's current car: its time at the finish.
+    static float QuarterMile()
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Race");
+        new GameObject("UI").AddComponent<ScreenController>();
+        var car = Car("player", true, Opponents.Distance.Lengths[2]);
+        var over = Stage<RaceOver>(null);
+        StartRace(Stage<RaceStage>(over, Ctrl<StarterController>("player")), car);
+        Assert.True(EngineLoop.RunUntil(() => Running(over), 2000));
+        return RaceStats.Instance.GetCarStats("player").time;
+    }
+
+    [Fact]
+    public void J31_AnUpgradeOrABetterCarRunsTheRaceFaster()
+    {
+        var settings = StartSettings();
+        var stock = QuarterMile();
+        var upgrades = new UpgradeData2.UpgradeList(settings.currentCar.Upgrades);
+        upgrades.SetUpgrade(UpgradeData2.UpgradeCategory.Engine, UpgradeData2.UpgradeGrade.Street, 0);
+        settings.SetupUpgrades(settings.currentCar.Model, upgrades, Settings.TimeType.Basic);
+        var upgraded = QuarterMile();
+        settings.AddCar("nissan_gtr", 1);
+        settings.profile.CurrentCar = "nissan_gtr";
+        var better = QuarterMile();
+
+        Assert.True(upgraded < stock, upgraded + " < " + stock);
+        Assert.True(better < upgraded, better + " < " + upgraded);
+    }
+
     [Fact]
     public void J31_TimeRunningOutSkipsToRaceOverAsALoss()
     {
-        StartSettings();
+        var settings = StartSettings();
+        settings.levelData = Make<LevelData>("level", l => l.opponentData.Add(new LevelData.OpponentCar("opponent1", "golf_gti", "Rival")));
         var ui = new GameObject("UI").AddComponent<ScreenController>();
         var start = Time.time;
         var car = Car("player", true, 1000f);
@@ -334,6 +364,18 @@ public class RaceTests : EngineTest
         EngineLoop.Frames(3);
         Assert.Equal(0f, charges[charges.Count - 1]);
         Assert.True(car.rigidbody.velocity.y > 0f);
+
+        Make<TrackControl>("Track", t => t.tracks = new[] { Lane("left", 0), Lane("right", 5) });
+        var rival = Car("opponent1", false);
+        rival.transform.position = new Vector3(5, 0, 10);
+        EngineLoop.Frame();
+        var aligner = Ctrl<TrackAligner>("opponent1");
+        aligner.asCarObstacle = true;
+        aligner.SetActive(true);
+        aligner.OnRaceStart();
+        EngineLoop.Frame();
+        Assert.Equal(1, rival.desiredTrack.trackId);
+        Assert.Equal(0f, rival.pelvaLix.steer, 3);
     }
 
     [Fact]
@@ -457,14 +499,11 @@ public class RaceTests : EngineTest
     public void J43_SplitRaceStartsWithTwoProfileCars()
     {
         var settings = StartSettings();
-        foreach (var model in new[] { "carA", "carB" })
-        {
-            var cards = new List<NetworkModel.UpgradeCard>();
-            var upgrades = new NetworkModel.Upgrades { Engine = cards, Induction = cards, Drivetrain = cards, Intake = cards, Tires = cards, Weight = cards, Nitro = cards };
-            settings.profile.Cars.Add(new NetworkModel.Car(model, 2, upgrades, new List<NetworkModel.DragTime> { new NetworkModel.DragTime() }, 150));
-        }
+        settings.AddCar("nissan_gtr", 2);
+        var gtr = settings.GetMyCar("nissan_gtr");
+        Assert.True(EngineLoop.RunUntil(() => gtr.Rating > 0, 10));
         var level = Make<LevelData>("level", l => l.sceneName = "SplitRace");
-        Make<SplitRaceStarter>("starter", s => { s.car1 = "carA"; s.car2 = "carB"; s.levelData = level; });
+        Make<SplitRaceStarter>("starter", s => { s.car1 = "ford_focus_rs"; s.car2 = "nissan_gtr"; s.levelData = level; });
         EngineLoop.Frame();
 
         Assert.Equal("SplitRace", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -473,8 +512,8 @@ public class RaceTests : EngineTest
         Assert.True(split);
         Assert.True(Settings.SplitScreen);
         Assert.Equal(new[] { "player1", "player2" }, split.playerData.ConvertAll(p => p.playerName));
-        Assert.Equal("carB", split.playerData[1].carName);
+        Assert.Equal("nissan_gtr", split.playerData[1].carName);
         Assert.Equal(2, split.playerData[1].PresetId);
-        Assert.Equal(150f, split.playerData[1].RuntimeRating);
+        Assert.Equal(gtr.Rating, split.playerData[1].RuntimeRating);
     }
 }

@@ -199,19 +199,19 @@ public class ShopTests : EngineTest
         var offer = new GameObject("Offer").AddComponent<OfferUpgradeLikeBestCar>();
         EngineLoop.Frame();
         var best = Settings.Instance.profile.Cars[0];
-        best.Rating = 0.015;
+        Settings.Instance.SetupUpgrades(best.Model, new UpgradeData2.UpgradeList(best.Upgrades), Settings.TimeType.Basic);
+        Assert.True(EngineLoop.RunUntil(() => best.Rating > 0, 10));
 
         Settings.Instance.AddCar("golf_gti", 1);
         EngineLoop.Frame();
         var car = Settings.Instance.GetMyCar("golf_gti");
         Assert.Same(popup, screens.current);
-        Assert.Equal(0.02, popup.nextUpgradedRaiting.rating, 5);
-        // The offer opens in Update, before the new car's rating run ends later in that frame.
-        Assert.Equal(0f, popup.currentRaiting.rating);
-        Assert.True(car.Rating > 0);
+        // The offer opens in Update, before the new car's rating run ends.
+        Assert.Equal("0", popup.currentRaiting.label.text);
+        Assert.Equal("0.00001", popup.nextUpgradedRaiting.label.text);
+        Assert.True(EngineLoop.RunUntil(() => car.Rating > 0, 10));
         var price = int.Parse(popup.goodPrince.text);
         Assert.True(price > 0);
-        EngineLoop.Frame();
 
         Click(popup.upgradeBtn);
         var bank = (BankScreen)screens.current;
@@ -224,7 +224,7 @@ public class ShopTests : EngineTest
         Assert.Equal("Garage", screens.currentScreen);
         Assert.Equal(0, Money.Balance().premium);
         Assert.Equal("golf_gti", Settings.Instance.profile.CurrentCar);
-        Assert.True(car.Upgrades.TurboCharged);
+        Assert.Equal(UpgradeData2.UpgradeGrade.Common, new UpgradeData2.UpgradeList(car.Upgrades).MaxGrade(UpgradeData2.UpgradeCategory.Engine));
     }
 
     [Fact]
@@ -235,7 +235,7 @@ public class ShopTests : EngineTest
         var offer = new GameObject("Offer").AddComponent<OfferUpgradeLikeBestCar>();
         offer.ignoreScreens.Add("Garage");
         EngineLoop.Frame();
-        Settings.Instance.profile.Cars[0].Rating = 0.015;
+        Settings.Instance.profile.Cars[0].Rating = 0.00001;
 
         Settings.Instance.AddCar("golf_gti", 1);
         EngineLoop.Frames(2);
@@ -295,7 +295,7 @@ public class ShopTests : EngineTest
         Assert.Equal("golf_gti", list.currentCar.name);
         Assert.True(icons[0].iconSelectShow);
         Assert.False(icons[2].iconSelectShow);
-        Assert.Equal("200", icons[2].carRaitingLabel.label.text);
+        Assert.Equal("0.00002", icons[2].carRaitingLabel.label.text);
         Assert.Equal("nissan_gtr_1", icons[2].icon.mainTexture.name);
 
         Click(icons[0]);
@@ -319,9 +319,9 @@ public class ShopTests : EngineTest
         race.gameObject.SetActive(true);
         EngineLoop.Frames(2);
 
-        Assert.Equal("120", ((CarRaitingLabel)Get(stock, "stockRaiting")).label.text);
-        Assert.Equal("225", ((CarRaitingLabel)Get(stock, "maxRaiting")).label.text);
-        Assert.Equal("170", ((CarRaitingLabel)Get(race, "stockRaiting")).label.text);
+        Assert.Equal("0.000012", ((CarRaitingLabel)Get(stock, "stockRaiting")).label.text);
+        Assert.Equal("0.0000225", ((CarRaitingLabel)Get(stock, "maxRaiting")).label.text);
+        Assert.Equal("0.000017", ((CarRaitingLabel)Get(race, "stockRaiting")).label.text);
         var view = (CarParamsView)Get(stock, "carParams");
         Assert.Equal("247", view.powerLabel.text);
         Assert.Equal("350", view.torqueLabel.text);

@@ -1,7 +1,9 @@
 // Plain stand-in for the game's drag-race car (physics, sound and effects are not simulated): it
 // holds the physics car, the rpm interpolator, the driver and track state the callers read, and
 // each physics step moves the car straight ahead, its speed growing with throttle and falling
-// with brake.
+// with brake. The level's opponent of its driver's name, or the player's current car, gives it its
+// own upgraded description, and its acceleration comes from that as RaceSimulator works it out.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -72,6 +74,18 @@ public class CarDragRace : MonoBehaviour
 		if (!rigidbody)
 			rigidbody = gameObject.GetOrCreate<Rigidbody>();
 		holder.Register(this, driverName);
+	}
+
+	IEnumerator Start()
+	{
+		if (TrackControl.Instance)
+			startedAt.track = TrackControl.Instance.GetTrack(transform.position, -1)._1;
+		var own = Settings.Instance.opponents.Find(o => o.id == driverName);
+		if (own != null)
+			yield return RaceSimulator.LoadCar(own.carName, own.upgrades ?? new UpgradeData2.UpgradeList(false), pelvaLix.SetCarDesc);
+		else if (isPlayerCar)
+			yield return RaceSimulator.LoadCar(Settings.Instance.currentCar.Model, new UpgradeData2.UpgradeList(Settings.Instance.currentCar.Upgrades), pelvaLix.SetCarDesc);
+		acceleration = RaceSimulator.Acceleration(pelvaLix.carDesc);
 	}
 
 	void OnDestroy()

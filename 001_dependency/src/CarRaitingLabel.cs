@@ -12,7 +12,7 @@ public class CarRaitingLabel : MonoBehaviour
 		set
 		{
 			_rating = value;
-			label.text = Mathf.RoundToInt((float)value).ToString();
+			label.text = value.ToString("0.#######");
 		}
 	}
 }

@@ -206,6 +206,7 @@ public class RaceTests : EngineTest
         foreach (var name in new[] { "Ladder1_1", "Ladder1_2" })
         {
             var level = new GameObject(name).AddComponent<LevelData>();
+            level.opponentData.Add(new LevelData.OpponentCar("opponent1", "golf_gti", "Rival"));
             level.transform.parent = chapter.transform;
             chapter.levelsSequence.Add(level);
         }

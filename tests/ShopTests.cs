@@ -345,6 +345,7 @@ public class ShopTests : EngineTest
         Object.DontDestroyOnLoad(chapter.gameObject);
         var mission = Child<LevelData>(chapter, "Ladder1_1");
         mission.carClass = InfoCarData.CarClass.Chapter1;
+        mission.opponentData.Add(new LevelData.OpponentCar("opponent1", "golf_gti", "Rival"));
         chapter.levelsSequence.Add(mission);
         ActionButton.LoadScene("Race", mission);
         RaceTests.PlayRace(10f);

@@ -74,12 +74,9 @@ public class ScreenController : MonoBehaviour
 		var prefab = Resources_Load(screenName) as GameObject;
 		if (prefab == null)
 			return null;
-		// Loaded hidden, so the screen wakes up only when it is pushed.
-		bool wasActive = prefab.activeSelf;
-		prefab.SetActive(false);
 		var go = Instantiate(prefab, transform);
-		prefab.SetActive(wasActive);
 		go.name = screenName;
+		go.SetActive(false);
 		return go.GetComponent<IScreen>();
 	}
 

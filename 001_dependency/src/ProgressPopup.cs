@@ -14,7 +14,6 @@ public class ProgressPopup : IScreen
 
 	public static void Hide()
 	{
-		if (ScreenController.instance.current is ProgressPopup)
-			ScreenController.instance.PopScreen();
+		ScreenController.instance.RemoveScreenFromStack(typeof(ProgressPopup).Name);
 	}
 }

@@ -326,21 +326,11 @@ public class ProgressTests : EngineTest
         Assert.Equal("UndergroundScreen", screens.currentScreen);
     }
 
-    static MsgBox Box(ScreenController screens)
-    {
-        var box = Child<MsgBox>(screens, "MsgBox", false);
-        box.label = Child<UILabel>(box, "Text");
-        box.button = Button(box, "Ok");
-        return box;
-    }
-
     static LadderInit Ladder(ScreenController screens)
     {
         new GameObject("Social").AddComponent<SocialHelper>();
-        var ladder = screens.GetScreen<LadderInit>(true);
-        ladder.gameObject.SetActive(true);
-        ladder.gameObject.SetActive(false);
-        return ladder;
+        screens.PushScreen<MapScreen>(true);
+        return screens.GetScreen<LadderInit>(true);
     }
 
     static bool Wait(Func<bool> done)
@@ -371,8 +361,6 @@ public class ProgressTests : EngineTest
             server.LadderOpponents.Add((TMemoryBuffer.SerializeCompact(new NetworkModel.OnlineOpponentInfo("Rival", settings.currentCar, "", "")), 12345));
         }
         var screens = Screens();
-        Screen(screens, "MapScreen");
-        screens.PushScreen("MapScreen");
         var ladder = Ladder(screens);
         var rank = (int)server.LadderPlayer(settings.profile.Version.OnlineUid).Rank;
 
@@ -399,8 +387,14 @@ public class ProgressTests : EngineTest
         settings.levelData = level;
         LadderInit.selectedInfo = new LadderInit.SelectedLevelInfo { selectedLevel = level };
         var context = info.Selected;
+        settings.profile.Inventory.Gas = 0;
         Click(ladder.raceButton);
+        Assert.IsType<GasPopup>(screens.current);
+        Assert.Same(context, info.Selected);
+        InfoCarData.instance.gasData.RefillGas();
+        EngineLoop.Frame();
         Assert.Null(info.Selected);
+        Assert.Equal(9, settings.profile.Inventory.Gas);
         Assert.Same(context, OnlineLadderController.ladderInfo);
         var opponent = settings.levelData.opponentData.Single();
         Assert.Equal(("opponent1", "Rival", 12.345f), (opponent.id, opponent.playerName, opponent.Time));
@@ -413,13 +407,11 @@ public class ProgressTests : EngineTest
         var settings = StartSettings();
         var server = Servers.GameServer.Start();
         var screens = Screens();
-        var box = Box(screens);
-        Screen(screens, "MapScreen");
-        screens.PushScreen("MapScreen");
         var ladder = Ladder(screens);
 
         ladder.PrepareScreen();
-        Assert.True(Wait(() => screens.current == box));
+        Assert.True(Wait(() => screens.current is MsgBox));
+        var box = (MsgBox)screens.current;
         Assert.Equal(ladder.errorText, box.label.text);
         Click(box.button);
 

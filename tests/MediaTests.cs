@@ -148,10 +148,7 @@ public class MediaTests : EngineTest
     {
         new GameObject("Social").AddComponent<SocialHelper>();
         var screens = new GameObject("UI").AddComponent<ScreenController>();
-        var box = Child<MsgBox>(screens, "MsgBox");
-        box.gameObject.SetActive(false);
-        box.label = Child<UILabel>(box, "Text");
-        box.button = Child<UIButton>(box, "Ok");
+        screens.PushScreen(Child<IScreen>(screens, "Garage"), false, false);
         var button = new GameObject("Connect").AddComponent<UIButton>();
         var connect = Make<ConnectToSocial>("ConnectToSocial", c =>
         {
@@ -165,10 +162,12 @@ public class MediaTests : EngineTest
         button.SendMessage("OnClick");
         EngineLoop.Frames(2);
 
-        Assert.Equal("MsgBox", screens.currentScreen);
+        var box = Assert.IsType<MsgBox>(screens.current);
         Assert.Equal("Could not sign in", box.label.text);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<ProgressPopup>());
+        Assert.False(screens.ScreenInStack<ProgressPopup>());
         Assert.True(button.gameObject.activeSelf);
+        box.button.SendMessage("OnClick");
+        Assert.Equal("Garage", screens.currentScreen);
 
         var other = Make<ConnectToSocial>("Other", c =>
         {

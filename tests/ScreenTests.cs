@@ -58,22 +58,21 @@ public class ScreenTests : EngineTest
     {
         var screens = Make<ScreenController>("Screens");
         var garage = Screen(screens, "Garage");
-        var box = Child<MsgBox>(screens, "MsgBox");
-        box.gameObject.SetActive(false);
-        box.label = Child<UILabel>(box, "Text");
-        box.button = Child<UIButton>(box, "Ok");
         screens.PushScreen("Garage");
         var seen = new List<string>();
+        MsgBox box = null;
 
         for (int i = 0; i < 2; i++)
         {
-            Assert.Same(box, MsgBox.ShowMsgBox("Saved " + i, new EventDelegate(() => seen.Add(screens.currentScreen))));
+            box = (MsgBox)MsgBox.ShowMsgBox("Saved " + i, new EventDelegate(() => seen.Add(screens.currentScreen)));
+            Assert.Same(box, screens.current);
             Assert.Equal("Saved " + i, box.label.text);
             Assert.False(garage.gameObject.activeSelf);
             Click(box.button);
         }
 
         Assert.Equal(new[] { "Garage", "Garage" }, seen);
+        Assert.Single(screens.GetComponentsInChildren<MsgBox>(true));
         Assert.False(box.gameObject.activeSelf);
         Assert.True(garage.gameObject.activeSelf);
     }

@@ -116,7 +116,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void J50_SupportCodeArrivesAndAStaleSolutionClearsIt()
+    public void J50_SupportCodeArrivesAStaleSolutionClearsItAndAConfirmedOneIsApplied()
     {
         StartSettings();
         var server = GameServer.Start();
@@ -129,6 +129,24 @@ public class ServiceTests : EngineTest
         server.Solutions[service.RequestId] = TMemoryBuffer.SerializeCompact(solution);
         SupportRequest.CheckForSolution();
         Assert.True(Wait(() => service.RequestId == null));
+
+        var screens = new GameObject("UI").AddComponent<ScreenController>();
+        new GameObject("Garage").AddComponent<GarageInitializer>();
+        SupportRequest.OnSendRequestNoParams();
+        Assert.True(Wait(() => service.RequestId != null));
+        solution.RequestUid = service.RequestId;
+        solution.Message = "Taken back";
+        solution.Actions = new System.Collections.Generic.List<NetworkModel.Support.SolutionAction> { new NetworkModel.Support.SolutionAction { CommonDelta = -300 } };
+        server.Solutions[service.RequestId] = TMemoryBuffer.SerializeCompact(solution);
+        Money.AddIt(new Money(1200, 0));
+        var common = Money.Balance().common;
+        SupportRequest.CheckForSolution();
+        Assert.True(Wait(() => screens.current is ConfirmSolutionScreen));
+        Assert.Equal("Taken back", screens.current.GetComponentInChildren<UILabel>().text);
+        screens.current.transform.Find("Ok").SendMessage("OnClick");
+        Assert.Null(screens.current);
+        Assert.Equal(common - 300, Money.Balance().common);
+        Assert.Null(service.RequestId);
     }
 
     [Fact]

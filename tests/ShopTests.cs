@@ -98,7 +98,7 @@ public class ShopTests : EngineTest
         Assert.False(bank.isAnimated);
         Assert.Equal(-pages.pageWidth, pages.transform.localPosition.x);
 
-        bank.SendMessage("OnMoneyClicked");
+        Click(bank.transform.Find("CashTab"));
         Assert.Equal(Money.Type.Common, bank.moneyType);
         Assert.Equal("cash_small", bank.FirstBankElement.name);
         Assert.Equal(1, Count(GameEvents.Event.BankGoldTabOpen));

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Animation : Behaviour
     {
-        public string played;
+        public string played { get; private set; }
         public AnimationClip clip;
 
         public bool isPlaying => played != null;

@@ -196,6 +196,55 @@ public class TutorialTests : EngineTest
         Assert.False(Race.Instance.TutorUndergroundLaunch);
     }
 
+    // The garage scene: its set-up, the screens and the money desk whose bank button opens the bank.
+    CarInfoDesk Garage()
+    {
+        SceneManager.LoadScene("Garage");
+        StartSettings();
+        ui = new GameObject("UI").AddComponent<ScreenController>();
+        new GameObject("GarageInitializer").AddComponent<GarageInitializer>();
+        var desk = new GameObject("Desk").AddComponent<CarInfoDesk>();
+        desk.bankButton = new GameObject("Bank").AddComponent<UIButton>();
+        desk.bankButton.gameObject.AddComponent<AddMoney>();
+        return desk;
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void J59_BankGiftForAPlayerWhoNeverOpenedTheBankThenTheNextPinIsShown(bool blackMarket)
+    {
+        var desk = Garage();
+        var slalom = Make<LevelData>("Slalom1_1");
+        var gift = Make<MoneyPack>("Gift", p => { p.packName = "Gift"; p.currencyAmount = 1000; });
+        if (blackMarket)
+            Make<TutorialPresentAfterFirstSlalomWithBlackMarket>("Tutorial", t => { t.completedLevel = slalom; t.moneyPresent = gift; });
+        else
+            Make<TutorialPresentAfterFirstSlalom>("Tutorial", t => { t.completedLevel = slalom; t.moneyPresent = gift; });
+        Settings.Instance.profile.Stats[slalom.name] = new NetworkModel.LevelStats { IsWon = true };
+        var common = Money.Balance().common;
+        var map = ui.PushScreen<MapScreen>(true);
+
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_Bank", 100));
+        desk.bankButton.SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_BankPresent", 10));
+        var pack = ui.GetScreen<BankScreen>().transform.Find("Pages/Cash/cash_small").GetComponent<MoneyPackButton>();
+        Assert.Equal("Gift", pack.nameLabel.text);
+        Assert.True(pack.GetComponent<BoxCollider>().enabled);
+        pack.SendMessage("OnClick");
+        EngineLoop.Frames(3);
+        Assert.Equal(common + 1000, Money.Balance().common);
+        Assert.Equal("Cash 5 000", pack.nameLabel.text);
+        Assert.Contains("bankPresent", Tips);
+        Assert.True(map.raceButton.GetComponent<Animator>().GetBool("anim"));
+
+        var next = blackMarket ? "BlackMarketPin" : "UpgradeShop";
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_" + next, 10));
+        EngineLoop.Frame();
+        Assert.True(map.transform.Find("Maps/Chapter1/" + (blackMarket ? "BlackMarket" : "UpgradeShop")).GetComponent<BoxCollider>().enabled);
+        Assert.Equal(!blackMarket, map.raceButton.GetComponent<BoxCollider>().enabled);
+    }
+
     [Fact]
     public void J56_FirstRunWaitsForTheStartOrGarageAndIsSkippedForAnUnsupportedSave()
     {

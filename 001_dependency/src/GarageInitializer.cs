@@ -14,6 +14,12 @@ public class GarageInitializer : MonoBehaviour
 		destroyOnLoad.Clear();
 	}
 
+	void Start()
+	{
+		ScreenController.instance.FindScreen(ScreenController.BankScreenName, true);
+		ScreenController.instance.GetScreen<BlackMarketWinPopUp>(true);
+	}
+
 	void OnDestroy()
 	{
 		if (Instance == this)

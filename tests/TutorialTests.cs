@@ -25,7 +25,7 @@ public class TutorialTests : EngineTest
 
     // A race scene as the race stages build it: the HUD on screen, the player's car, Welcome (with a
     // camera flyover), Countdown, RaceStage and RaceOver. The race starts on the next frame.
-    Welcome RaceScene(LevelData.StartType start, float wheelTerm = 0f)
+    Welcome RaceScene(LevelData.StartType start, float wheelTerm = 0f, float opponentFinish = 0f)
     {
         SceneManager.LoadScene("Race");
         if (!Settings.Instance)
@@ -49,8 +49,17 @@ public class TutorialTests : EngineTest
             c.finishDistance = 30f;
         });
         proxy = Make<EventsProxy>("input");
-        var starter = Make<StarterController>("starter", c => { c.carName = "player"; c.raceController = true; });
-        var countdown = RaceTests.Stage<Countdown>(RaceTests.Stage<RaceStage>(RaceTests.Stage<RaceOver>(null), starter));
+        var starters = new List<CarController> { Make<StarterController>("starter", c => { c.carName = "player"; c.raceController = true; }) };
+        var opponent = opponentFinish > 0f ? Make<CarDragRace>("opponent1", c =>
+        {
+            c.gameObject.AddComponent<PelvaLix.Car>();
+            c.gameObject.AddComponent<CarRpmInterpolator>().optimal = 5000f;
+            c.driverName = "opponent1";
+            c.finishDistance = opponentFinish;
+        }) : null;
+        if (opponent)
+            starters.Add(Make<StarterController>("starter2", c => { c.carName = "opponent1"; c.raceController = true; }));
+        var countdown = RaceTests.Stage<Countdown>(RaceTests.Stage<RaceStage>(RaceTests.Stage<RaceOver>(null), starters.ToArray()));
         countdown.counerInitialValue = 3;
         var welcome = RaceTests.Stage<Welcome>(countdown);
         welcome.FollowerAccessor.gameObject.AddComponent<CutSceneCameraFlyover>().duration = 0.5f;
@@ -59,6 +68,8 @@ public class TutorialTests : EngineTest
         {
             r.MainCameras = new[] { cam };
             r.cars.Add(car);
+            if (opponent)
+                r.cars.Add(opponent);
             r.firstStage = welcome;
             r.gameObject.AddComponent<StagesManager>();
             r.gameObject.AddComponent<RaceStats>();
@@ -243,6 +254,58 @@ public class TutorialTests : EngineTest
         EngineLoop.Frame();
         Assert.True(map.transform.Find("Maps/Chapter1/" + (blackMarket ? "BlackMarket" : "UpgradeShop")).GetComponent<BoxCollider>().enabled);
         Assert.Equal(!blackMarket, map.raceButton.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void J58_MapTipPointsAtItsModeAndAReopenedMapTurnsToTheNewChapter()
+    {
+        for (int visit = 0; visit < 2; visit++)
+        {
+            Garage();
+            Make<TutorialGameMode>("TutorialGameMode", t => { t.tipType = MenuTips.TipType.Slalom; t.gameMode = MapPin.GameMode.Slalom; });
+            Make<TutorialNextMap>("TutorialNextMap");
+            var map = ui.PushScreen<MapScreen>(true);
+            var maps = map.mapSelector;
+            if (visit == 0)
+            {
+                Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_Slalom", 10));
+                EngineLoop.Frame();
+                Assert.Equal(MapPin.GameMode.Slalom, maps.currentMap.currentPin.gameMode);
+                Assert.False(maps.currentMap.currentPin.GetComponent<BoxCollider>().enabled);
+                Assert.True(map.raceButton.GetComponent<BoxCollider>().enabled);
+                Settings.Instance.profile.Stats["Race1_1"] = new NetworkModel.LevelStats { IsWon = true };
+                continue;
+            }
+            Assert.True(EngineLoop.RunUntil(() => maps.currentMap == maps.maps[1], 100));
+            Assert.True(MapScreen.initialSwipe);
+            Assert.Equal("MapScreen", ui.currentScreen);
+            Assert.Equal(1, Count("Slalom"));
+        }
+    }
+
+    [Fact]
+    public void J58_ResultTipsReactionAfterALaunchLostInATournamentAndUpgradeAfterAListedLevelWon()
+    {
+        StartSettings();
+        var data = Kept(Make<TournamentData>("tournament", t => t.freeRestart = 1));
+        Kept(Make<TutorialReactionTime>("TutorialReactionTime"));
+        Kept(Make<TutorialKristineLevel>("TutorialKristineLevel", t => t.levels = new List<LevelData> { Kept(Make<LevelData>("Race1")) }));
+        var shown = new[] { "ResultScreen", "MenuTips_ReactionTime", "MenuTips_ResultScreenUpgradeButton" };
+        for (int race = 0; race < 3; race++)
+        {
+            var welcome = RaceScene(LevelData.StartType.Launch, 0.5f, race == 1 ? 10f : 0f);
+            Settings.Instance.levelData.name = race == 0 ? "Race0" : "Race1";
+            Tournament.current = new Tournament { tournamentData = data };
+            EngineLoop.Frame();
+            proxy.Send(EventIds.GAS, true);
+            Assert.True(EngineLoop.RunUntil(() => Running(welcome.next.next), 300));
+            EngineLoop.Frames(10);
+            proxy.Send(EventIds.LAUNCH, true);
+            Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == shown[race], 400));
+            var result = ui.GetScreen<ResultScreen>();
+            Assert.Equal(race != 1, result.raceResult);
+            result.garageButton.SendMessage("OnClick");
+        }
     }
 
     [Fact]

@@ -223,15 +223,16 @@ public class TutorialTests : EngineTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void J59_BankGiftForAPlayerWhoNeverOpenedTheBankThenTheNextPinIsShown(bool blackMarket)
+    public void J59_GiftsTourGivesTheBankGiftToAPlayerWhoNeverOpenedTheBankThenLeadsOn(bool blackMarket)
     {
         var desk = Garage();
         var slalom = Make<LevelData>("Slalom1_1");
         var gift = Make<MoneyPack>("Gift", p => { p.packName = "Gift"; p.currencyAmount = 1000; });
+        var kit = Make<UpgradePack>("Kit", p => p.carClass = InfoCarData.CarClass.Chapter1);
         if (blackMarket)
             Make<TutorialPresentAfterFirstSlalomWithBlackMarket>("Tutorial", t => { t.completedLevel = slalom; t.moneyPresent = gift; });
         else
-            Make<TutorialPresentAfterFirstSlalom>("Tutorial", t => { t.completedLevel = slalom; t.moneyPresent = gift; });
+            Make<TutorialPresentAfterFirstSlalom>("Tutorial", t => { t.completedLevel = slalom; t.moneyPresent = gift; t.startUpgradePack = kit; });
         Settings.Instance.profile.Stats[slalom.name] = new NetworkModel.LevelStats { IsWon = true };
         var common = Money.Balance().common;
         var map = ui.PushScreen<MapScreen>(true);
@@ -254,6 +255,25 @@ public class TutorialTests : EngineTest
         EngineLoop.Frame();
         Assert.True(map.transform.Find("Maps/Chapter1/" + (blackMarket ? "BlackMarket" : "UpgradeShop")).GetComponent<BoxCollider>().enabled);
         Assert.Equal(!blackMarket, map.raceButton.GetComponent<BoxCollider>().enabled);
+        if (blackMarket)
+            return;
+
+        var shop = Make<UpgradeShop>("UpgradeShop", u =>
+        {
+            u.transform.SetParent(ui.transform, false);
+            u.uiPacks.Add(new UpgradeShop.UIPack { button = Make<UIButton>("Pack") });
+            u.packs.all.Add(Make<UpgradePack>("Stock", p => p.carClass = InfoCarData.CarClass.Chapter1));
+        });
+        ui.PushScreen(shop, false, false);
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_UpgradeShopPresent", 10));
+        shop.uiPacks[0].button.SendMessage("OnClick");
+        var show = ui.GetScreen<UpgradeShopShow>();
+        Assert.Same(kit, show.pack);
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_UpgradeShopGotoUpgrades", 200));
+        Assert.Equal("Stock", shop.packs.GetPackByClass(InfoCarData.CarClass.Chapter1)[0].name);
+        show.gotoUpgradeButton.SendMessage("OnClick");
+        Assert.Equal("UpgradeScreen", ui.currentScreen);
+        Assert.Contains("upgradeShopPresent", Tips);
     }
 
     [Fact]

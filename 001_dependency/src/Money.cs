@@ -83,7 +83,6 @@ public class Money {
 	}
 
 	static void Take(string ingameId, string boughtId, int amount, int ingame) {
-		amount = Math.Abs(amount);
 		int fromIngame = Math.Min(amount, ingame);
 		if (fromIngame > 0) {
 			StoreInventory.TakeItem(ingameId, fromIngame);

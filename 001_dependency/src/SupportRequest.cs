@@ -362,7 +362,7 @@ public class SupportRequest
 		{
 			return;
 		}
-		Money amount2 = ((!prem) ? new Money(amount, 0.0) : new Money(0.0, amount));
+		Money amount2 = ((!prem) ? new Money(Math.Abs(amount), 0.0) : new Money(0.0, Math.Abs(amount)));
 		if (amount > 0)
 		{
 			amount2.AddIt();

@@ -148,16 +148,19 @@ public class LookTests : EngineTest
     }
 
     [Fact]
-    public void J44_PlacerFixesTheGarageCameraOnItsFirstPointUntilDisabled()
+    public void J44_PlacerMovesTheGarageCameraThroughItsPointsUntilDisabled()
     {
         var cam = new GameObject("cam") { tag = "CameraController" }.AddComponent<GarageFreeViewCameraController>();
         var go = Prefab.Read(@"{ ""components"": [{ ""type"": ""CameraPlacer"", ""cameraPoints"": [
-            { ""Distance"": 5, ""Polar"": 90, ""Azimuth"": 0, ""Position"": { ""x"": 1, ""y"": 0, ""z"": 0 } }, { ""Distance"": 9 } ] }] }");
+            { ""Distance"": 9 }, { ""Distance"": 5, ""Polar"": 90, ""Azimuth"": 0, ""Position"": { ""x"": 1, ""y"": 0, ""z"": 0 } } ] }] }");
         var placer = ((GameObject)Object.Instantiate(go)).GetComponent<CameraPlacer>();
 
         Assert.True(cam.isFixed);
         Assert.Equal(5f, cam.distance);
         Assert.True(Vector3.Distance(new Vector3(1, 0, 5), cam.transform.position) < 1e-4f);
+        int finished = 0;
+        placer.PlaceCamera(() => finished++);
+        Assert.Equal(1, finished);
         placer.gameObject.SetActive(false);
         Assert.False(cam.isFixed);
     }

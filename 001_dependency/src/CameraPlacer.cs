@@ -112,5 +112,6 @@ public class CameraPlacer : MonoBehaviour
     private void PlaceCameraBySettings(CameraPlacerSettings settings, GarageCameraMover.OnMoverFinished onFinishedCallback)
     {
         cameraController.FixOnPosition(settings.Position, settings.Distance, settings.Polar, settings.Azimuth);
+        onFinishedCallback();
     }
 }

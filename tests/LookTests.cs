@@ -166,9 +166,27 @@ public class LookTests : EngineTest
     }
 
     [Fact]
-    public void J25_ShadowsMergeIntoOneMeshWithTheirStrengthInU()
+    public void J25_AmbientIsBakedFromTheRoadLayerAndShadowsMergeIntoOneMesh()
     {
-        CarAOManager.Init();
+        var lane = TrackTests.Lane("lane", Vector3.zero, new Vector3(0, 0, 100));
+        TrackTests.Track(1, lane);
+        var road = new GameObject("road") { layer = 8 };
+        var box = road.AddComponent<BoxCollider>();
+        box.center = new Vector3(0, -0.5f, 25);
+        box.size = new Vector3(10, 1, 50);
+        var roof = new GameObject("roof").AddComponent<BoxCollider>();
+        roof.center = new Vector3(0, 0.5f, 50);
+        roof.size = new Vector3(10, 0.1f, 100);
+        var albedo = new Texture2D(1, 1);
+        albedo.SetPixel(0, 0, new Color(0.5f, 1f, 0.5f));
+        var lightmap = new Texture2D(1, 1);
+        lightmap.SetPixel(0, 0, new Color(0.8f, 0.6f, 0.4f));
+        var ground = new Material((Shader)null) { mainTexture = albedo };
+        ground.SetTexture("_LightMap", lightmap);
+        road.AddComponent<RoadCollider>().meshRenderer = road.AddComponent<MeshRenderer>();
+        road.GetComponent<MeshRenderer>().sharedMaterial = ground;
+        Make<CarAmbientCache>("ambient").Build();
+
         var shadow = new GameObject("shadow");
         shadow.transform.position = new Vector3(0, 0, 10);
         shadow.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward }, uv = new[] { Vector2.zero, new Vector2(1, 0), new Vector2(0, 1) }, triangles = new[] { 0, 1, 2 } };
@@ -181,5 +199,21 @@ public class LookTests : EngineTest
         Assert.Equal(new Vector3(1, 0, 10), mesh.vertices[1]);
         Assert.Equal(57, Mathf.FloorToInt(mesh.uv[1].x));
         Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
+
+        var car = RaceTests.Car("player");
+        car.gameObject.AddComponent<BoxCollider>();
+        var paint = new Material((Shader)null);
+        paint.SetColor("_BottomAmbient", Color.gray);
+        car.gameObject.AddComponent<MeshRenderer>().sharedMaterial = paint;
+        car.transform.position = new Vector3(0, 0, 20);
+        var onTrack = TrackControl.Instance.GetTrack(car.transform.position, 0);
+        car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
+        car.gameObject.AddComponent<CarAmbient>();
+        Assert.True(Mathf.Abs(paint.GetColor("_BottomAmbient").g - 0.6f) < 0.01f);
+        car.transform.position = new Vector3(0, 0, 80);
+        onTrack = TrackControl.Instance.GetTrack(car.transform.position, 0);
+        car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
+        EngineLoop.Frames(30);
+        Assert.True(paint.GetColor("_BottomAmbient").b > 0.9f);
     }
 }

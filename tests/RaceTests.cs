@@ -15,7 +15,7 @@ public class RaceTests : EngineTest
         base.Dispose();
     }
 
-    static CarDragRace Car(string driver, bool player = true, float finish = 30f)
+    internal static CarDragRace Car(string driver, bool player = true, float finish = 30f)
     {
         return Make<CarDragRace>(driver, c =>
         {
@@ -328,8 +328,13 @@ public class RaceTests : EngineTest
         Assert.True(car.IsTurboChargeActive);
         EngineLoop.Frames(40);
         Assert.True(charges[charges.Count - 1] > 1f);
-        var ramp = new GameObject("ramp").AddComponent<BoxCollider>();
-        ramp.gameObject.layer = LayerMask.NameToLayer("JumpTrigger");
+        // The scene stores layer numbers: 8 is the project's RoadCollision layer, 9 its JumpTrigger.
+        var road = new GameObject("road") { layer = 8 }.AddComponent<BoxCollider>();
+        car.SendMessage("OnTriggerEnter", road);
+        EngineLoop.Frames(3);
+        Assert.True(charges[charges.Count - 1] > 1f);
+        Assert.Equal(0f, car.rigidbody.velocity.y);
+        var ramp = new GameObject("ramp") { layer = 9 }.AddComponent<BoxCollider>();
         car.SendMessage("OnTriggerEnter", ramp);
         EngineLoop.Frames(3);
         Assert.Equal(0f, charges[charges.Count - 1]);

@@ -13,7 +13,7 @@ public class TrackTests : EngineTest
         base.Dispose();
     }
 
-    static CachedSpline Lane(string name, params Vector3[] points)
+    internal static CachedSpline Lane(string name, params Vector3[] points)
     {
         var go = new GameObject(name);
         var spline = go.AddComponent<Spline>();
@@ -24,7 +24,7 @@ public class TrackTests : EngineTest
         return cached;
     }
 
-    static TrackControl Track(int direction, params CachedSpline[] lanes)
+    internal static TrackControl Track(int direction, params CachedSpline[] lanes)
     {
         return Make<TrackControl>("Track", t => { t.tracks = lanes; t.direction = direction; });
     }

@@ -33,6 +33,13 @@ public abstract class EngineTest : IDisposable
         return Settings.Instance;
     }
 
+    // Runs frames until the loading screen that a scene change brought up is gone.
+    protected static bool LoadingDone()
+    {
+        var screen = UnityEngine.Object.FindObjectOfType<LoadingScreen>();
+        return screen && EngineLoop.RunUntil(() => !screen, 300);
+    }
+
     protected static T Make<T>(string name = null, Action<T> setup = null) where T : Component
     {
         var go = new GameObject(name ?? typeof(T).Name);

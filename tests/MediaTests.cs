@@ -286,21 +286,22 @@ public class MediaTests : EngineTest
     static Transform Part(LoadingScreen screen, string name) => screen.transform.Find("Camera/" + name);
 
     [Fact]
-    public void J27_LoadingScreenTellsTheComicsThenGoesToTheRace()
+    public void J27_LevelLoadTellsItsComicsAndAPlainLoadAPhraseFromTheTable()
     {
         StartSettings();
         SceneManager.LoadScene("Garage");
         int finished = 0;
         LoadingScreen.onLoadFinish = () => finished++;
-        LoadingScreen.StartLoading("Track1", "LoadingScreen");
+        var level = Make<LevelData>("Level", l => l.comics = new LevelData.Comics { showLastButton = true, phrases = { Phrase("Hi"), Phrase("Race me") } });
+        ActionButton.LoadScene("Track1", level);
         var screen = UnityEngine.Object.FindObjectOfType<LoadingScreen>();
-        screen.chapterName = "Chapter 1";
-        screen.comics = new LevelData.Comics { showLastButton = true, phrases = { Phrase("Hi"), Phrase("Race me") } };
         EngineLoop.Frames(30);
 
         Assert.True(LoadingScreen.loadingInProgress);
-        Assert.Equal("Chapter 1", Part(screen, "Chapter").GetComponent<UILabel>().text);
         Assert.Equal("Hi", Part(screen, "Text").GetComponent<UILabel>().text);
+        Assert.Equal("Monty", Part(screen, "Name").GetComponent<UILabel>().text);
+        Assert.Equal("Char_Monty", Part(screen, "Person").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("GUI_dialog_bkg_default", Part(screen, "Background").GetComponent<UITexture>().mainTexture.name);
         Assert.False(Part(screen, "RaceButton").gameObject.activeSelf);
         Part(screen, "Next").SendMessage("OnClick");
         EngineLoop.Frame();
@@ -318,6 +319,15 @@ public class MediaTests : EngineTest
         Assert.False(screen);
         Assert.False(LoadingScreen.loadingInProgress);
         Assert.Equal(1, finished);
+
+        ActionButton.LoadScene("Garage");
+        screen = UnityEngine.Object.FindObjectOfType<LoadingScreen>();
+        var phrases = new Dictionary<string, string> { ["Fetty Wap"] = "Shift in the green and the race is yours.", ["Monty"] = "Better tyres win the launch.", ["Underground"] = "Down here nobody waits for the lights." };
+        Assert.Equal(phrases[screen.nameLabel.text], screen.textLabel.text);
+        Assert.NotNull(screen.personTex.mainTexture);
+        Assert.Equal("GUI_dialog_bkg_lvl_01", screen.bkgTex.mainTexture.name);
+        Assert.True(EngineLoop.RunUntil(() => !screen, 200));
+        Assert.Equal("Garage", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

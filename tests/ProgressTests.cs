@@ -404,6 +404,7 @@ public class ProgressTests : EngineTest
         Assert.Same(context, OnlineLadderController.ladderInfo);
         var opponent = settings.levelData.opponentData.Single();
         Assert.Equal(("opponent1", "Rival", 12.345f), (opponent.id, opponent.playerName, opponent.Time));
+        Assert.True(LoadingDone());
         Assert.Equal("Ladder", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 

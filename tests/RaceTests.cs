@@ -225,7 +225,7 @@ public class RaceTests : EngineTest
         EngineLoop.Frames(200);
         Assert.True(Running(countdown));
         Click(screen.useBooster);
-        EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.False(Race.IsRace());
         Assert.Equal("Race", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
@@ -248,7 +248,7 @@ public class RaceTests : EngineTest
         Click(screen.payAndRelaunch);
         Assert.True(Tournament.current.LaunchRestart);
         Assert.Equal(premium - 3, global::Money.Balance().premium, 3);
-        EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.False(Race.IsRace());
 
         countdown = LaunchRace(out ui, out proxy, out over);
@@ -471,6 +471,7 @@ public class RaceTests : EngineTest
         var level = Make<LevelData>("level", l => l.sceneName = "SplitRace");
         Make<SplitRaceStarter>("starter", s => { s.car1 = "carA"; s.car2 = "carB"; s.levelData = level; });
         EngineLoop.Frame();
+        Assert.True(LoadingDone());
 
         Assert.Equal("SplitRace", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         var split = Settings.Instance.levelData;

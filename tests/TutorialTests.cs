@@ -82,6 +82,7 @@ public class TutorialTests : EngineTest
         StartSettings();
         var level = Kept(Make<LevelData>("Tutorial_1", l => l.sceneName = "Tutorial"));
         Make<TutorialFirst>("TutorialFirst", t => { t.firstTutorial = level; Object.DontDestroyOnLoad(t.gameObject); });
+        Assert.True(LoadingDone());
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
         Assert.Same(level, Settings.Instance.levelData);
 
@@ -207,6 +208,7 @@ public class TutorialTests : EngineTest
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         SceneManager.LoadScene("Garage");
         EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
 
         SceneManager.LoadScene("Start");

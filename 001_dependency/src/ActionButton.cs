@@ -11,12 +11,22 @@ public class ActionButton : MonoBehaviour
 	public static void LoadScene(string sceneName, LevelData levelData = null, LevelData.Comics comics = null)
 	{
 		if (levelData)
+		{
 			Settings.Instance.levelData = levelData;
-		SceneManager.LoadScene(sceneName);
+			if (comics == null)
+				comics = levelData.comics;
+		}
+		Load(sceneName, comics, comics == null ? "LoadingScreenDefault" : "LoadingScreen");
 	}
 
 	public static void Restart(bool showLoading)
 	{
-		LoadScene(SceneManager.GetActiveScene().name);
+		Load(SceneManager.GetActiveScene().name, null, showLoading ? "LoadingScreenDefault" : "LoadingScreen");
+	}
+
+	static void Load(string sceneName, LevelData.Comics comics, string screenName)
+	{
+		LoadingScreen.StartLoading(sceneName, screenName);
+		Object.FindObjectOfType<LoadingScreen>().comics = comics;
 	}
 }

@@ -15,7 +15,7 @@ public class RaceTests : EngineTest
         base.Dispose();
     }
 
-    static CarDragRace Car(string driver, bool player = true, float finish = 30f)
+    internal static CarDragRace Car(string driver, bool player = true, float finish = 30f)
     {
         return Make<CarDragRace>(driver, c =>
         {
@@ -300,7 +300,7 @@ public class RaceTests : EngineTest
         EngineLoop.Frames(200);
         Assert.True(Running(countdown));
         Click(screen.useBooster);
-        EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.False(Race.IsRace());
         Assert.Equal("Race", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
@@ -323,7 +323,7 @@ public class RaceTests : EngineTest
         Click(screen.payAndRelaunch);
         Assert.True(Tournament.current.LaunchRestart);
         Assert.Equal(premium - 3, global::Money.Balance().premium, 3);
-        EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.False(Race.IsRace());
 
         countdown = LaunchRace(out ui, out proxy, out over);
@@ -403,8 +403,13 @@ public class RaceTests : EngineTest
         Assert.True(car.IsTurboChargeActive);
         EngineLoop.Frames(40);
         Assert.True(charges[charges.Count - 1] > 1f);
-        var ramp = new GameObject("ramp").AddComponent<BoxCollider>();
-        ramp.gameObject.layer = LayerMask.NameToLayer("JumpTrigger");
+        // The scene stores layer numbers: 8 is the project's RoadCollision layer, 9 its JumpTrigger.
+        var road = new GameObject("road") { layer = 8 }.AddComponent<BoxCollider>();
+        car.SendMessage("OnTriggerEnter", road);
+        EngineLoop.Frames(3);
+        Assert.True(charges[charges.Count - 1] > 1f);
+        Assert.Equal(0f, car.rigidbody.velocity.y);
+        var ramp = new GameObject("ramp") { layer = 9 }.AddComponent<BoxCollider>();
         car.SendMessage("OnTriggerEnter", ramp);
         EngineLoop.Frames(3);
         Assert.Equal(0f, charges[charges.Count - 1]);
@@ -561,6 +566,7 @@ public class RaceTests : EngineTest
         var level = Make<LevelData>("level", l => l.sceneName = "SplitRace");
         Make<SplitRaceStarter>("starter", s => { s.car1 = "ford_focus_rs"; s.car2 = "nissan_gtr"; s.levelData = level; });
         EngineLoop.Frame();
+        Assert.True(LoadingDone());
 
         Assert.Equal("SplitRace", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         var split = Settings.Instance.levelData;

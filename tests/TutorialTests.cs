@@ -93,6 +93,7 @@ public class TutorialTests : EngineTest
         StartSettings();
         var level = Kept(Make<LevelData>("Tutorial_1", l => l.sceneName = "Tutorial"));
         Make<TutorialFirst>("TutorialFirst", t => { t.firstTutorial = level; Object.DontDestroyOnLoad(t.gameObject); });
+        Assert.True(LoadingDone());
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
         Assert.Same(level, Settings.Instance.levelData);
 
@@ -339,6 +340,7 @@ public class TutorialTests : EngineTest
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         SceneManager.LoadScene("Garage");
         EngineLoop.Frame();
+        Assert.True(LoadingDone());
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
 
         SceneManager.LoadScene("Start");

@@ -212,6 +212,7 @@ public class RaceTests : EngineTest
         }
 
         ActionButton.LoadScene("Race", chapter.levelsSequence[0]);
+        Assert.True(LoadingDone());
         var ui = new GameObject("UI").AddComponent<ScreenController>();
         PlayRace(10f);
         Assert.True(RaceStats.Instance.GetCarStats("player").success);
@@ -220,6 +221,7 @@ public class RaceTests : EngineTest
         Assert.False(chapter.LevelIsAvailable("Ladder1_2"));
 
         ActionButton.LoadScene("Race", chapter.levelsSequence[0]);
+        Assert.True(LoadingDone());
         PlayRace(50f);
         Assert.True(chapter.LevelIsAvailable("Ladder1_2"));
     }

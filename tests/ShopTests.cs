@@ -348,6 +348,7 @@ public class ShopTests : EngineTest
         mission.opponentData.Add(new LevelData.OpponentCar("opponent1", "golf_gti", "Rival"));
         chapter.levelsSequence.Add(mission);
         ActionButton.LoadScene("Race", mission);
+        Assert.True(LoadingDone());
         RaceTests.PlayRace(10f);
         SceneManager.LoadScene("Garage");
         var manager = new GameObject("OfferManager");

@@ -294,11 +294,11 @@ public class ProgressTests : EngineTest
     {
         var settings = StartSettings();
         var screens = Screens();
-        Screen(screens, "MapScreen");
-        Child<UndergroundScreen>(screens, "UndergroundScreen", false);
-        Screen(screens, ScreenController.BankScreenName);
+        new GameObject("Garage").AddComponent<GarageInitializer>();
+        new GameObject("Desk").AddComponent<CarInfoDesk>();
         var screen = RestoreScreen(screens);
-        screens.PushScreen("MapScreen");
+        EngineLoop.Frame();
+        screens.PushScreen<MapScreen>(true);
         settings.profile.CurrentTournament = new NetworkModel.TournamentProgress();
         var premium = global::Money.Balance().premium;
 

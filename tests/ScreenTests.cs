@@ -218,31 +218,20 @@ public class ScreenTests : EngineTest
     public void J26_TipAnchorsToThePinOfItsModeOnceItIsCurrent()
     {
         var controller = new GameObject("UI").AddComponent<ScreenController>();
-        var map = new GameObject("MapScreen");
-        map.transform.SetParent(controller.transform);
-        var screen = map.AddComponent<MapScreen>();
-        screen.mapSelector = map.AddComponent<MapSelector>();
-        screen.mapSelector.currentMap = map.AddComponent<MapLevelSelector>();
-        var pin = new GameObject("pin").AddComponent<MapPin>();
-        pin.gameMode = MapPin.GameMode.Slalom;
-        pin.locator = new GameObject("locator").transform;
-        pin.locator.SetParent(pin.transform);
-        var icon = new GameObject("icon").AddComponent<UISprite>();
-        icon.transform.SetParent(pin.transform);
-        icon.width = 65;
-        screen.mapSelector.currentMap.currentPin = pin;
         var tip = new GameObject("tip");
         var widget = tip.AddComponent<UIWidget>();
-        tip.AddComponent<TipLocator>().gameMode = MapPin.GameMode.Story;
+        tip.AddComponent<TipLocator>().gameMode = MapPin.GameMode.Slalom;
 
         EngineLoop.Frames(10);
         Assert.Null(widget.leftAnchor.target);
 
-        pin.gameMode = MapPin.GameMode.Story;
+        var map = controller.GetScreen<MapScreen>().mapSelector.currentMap;
+        map.SelectPinByMode(MapPin.GameMode.Slalom);
         EngineLoop.Frames(10);
-        Assert.Same(pin.locator, widget.leftAnchor.target);
-        Assert.Same(pin.locator, widget.topAnchor.target);
-        Assert.Equal(33, widget.width);
-        Assert.Equal(33, widget.height);
+        Assert.Equal("Slalom", map.currentPin.name);
+        Assert.Same(map.currentPin.locator, widget.leftAnchor.target);
+        Assert.Same(map.currentPin.locator, widget.topAnchor.target);
+        Assert.Equal(50, widget.width);
+        Assert.Equal(50, widget.height);
     }
 }

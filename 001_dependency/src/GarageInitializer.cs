@@ -18,6 +18,7 @@ public class GarageInitializer : MonoBehaviour
 	{
 		ScreenController.instance.FindScreen(ScreenController.BankScreenName, true);
 		ScreenController.instance.GetScreen<BlackMarketWinPopUp>(true);
+		ScreenController.instance.GetScreen<UndergroundScreen>(true);
 	}
 
 	void OnDestroy()

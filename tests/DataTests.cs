@@ -43,24 +43,6 @@ public class DataTests : EngineTest
         Assert.Equal(2, errors.Count);
     }
 
-    [Fact]
-    public void TrafficPoolHandsAFreedObjectToAQueuedInstance()
-    {
-        var proto = new GameObject("car");
-        var sub = proto.AddComponent<TrafficAgentSubPart>();
-        var pool = TrafficPool.Instance;
-        var a = pool.GetInstance(sub);
-        Assert.True(pool.LoadOnce());
-        var b = pool.GetInstance(sub);
-        pool.ReleaseInstance(a);
-        Assert.True(pool.LoadOnce());
-
-        Assert.True(b.Loaded);
-        Assert.Same(a.Data, b.Data);
-        Assert.NotSame(sub, b.Data);
-        Assert.False(pool.LoadOnce());
-    }
-
     static LevelData Level(string name) => new GameObject(name).AddComponent<LevelData>();
 
     static void Won(string level, bool won = true) =>

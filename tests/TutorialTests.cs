@@ -30,7 +30,12 @@ public class TutorialTests : EngineTest
         SceneManager.LoadScene("Race");
         if (!Settings.Instance)
             StartSettings();
-        Settings.Instance.levelData = Make<LevelData>("level", l => l.startType = start);
+        Settings.Instance.levelData = Make<LevelData>("level", l =>
+        {
+            l.startType = start;
+            if (opponentFinish > 0f)
+                l.opponentData.Add(new LevelData.OpponentCar("opponent1", "golf_gti", "Rival"));
+        });
         ui = new GameObject("UI").AddComponent<ScreenController>();
         hud = new GameObject("HudParts").AddComponent<HudParts>();
         hud.transform.parent = ui.transform;

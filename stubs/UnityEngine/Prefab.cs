@@ -33,7 +33,7 @@ namespace UnityEngine
             asset.name = name;
             foreach (var p in e.EnumerateObject().Where(p => p.Name != "type"))
             {
-                var f = Serialization.Fields(type).FirstOrDefault(x => x.Name == p.Name) ?? throw new Exception(typeName + " has no serialized field " + p.Name);
+                var f = SerializedField(type, p.Name);
                 f.SetValue(asset, Convert(p.Value, f.FieldType, null));
             }
             return ScriptableObject.Enable(asset);
@@ -55,7 +55,7 @@ namespace UnityEngine
                     var c = type == typeof(Transform) ? go.transform : go.Attach(type);
                     foreach (var p in ce.EnumerateObject().Where(p => p.Name != "type"))
                     {
-                        var f = Serialization.Fields(type).FirstOrDefault(x => x.Name == p.Name) ?? throw new Exception(typeName + " has no serialized field " + p.Name);
+                        var f = SerializedField(type, p.Name);
                         var value = p.Value;
                         fixups.Add(root => f.SetValue(c, Convert(value, f.FieldType, root)));
                     }
@@ -64,6 +64,11 @@ namespace UnityEngine
                 foreach (var ch in v.EnumerateArray())
                     Build(ch, fixups).transform.SetParent(go.transform, false);
             return go;
+        }
+
+        static FieldInfo SerializedField(Type type, string name)
+        {
+            return Serialization.Fields(type).FirstOrDefault(x => x.Name == name) ?? throw new Exception(type.Name + " has no serialized field " + name);
         }
 
         internal static Type FindType(string name)

@@ -330,6 +330,27 @@ public class MediaTests : EngineTest
     }
 
     [Fact]
+    public void J27_StoryPinsRaceShowsItsChapterWhileLoadingTheLevelsSceneWithItsOpponent()
+    {
+        StartSettings();
+        SceneManager.LoadScene("Garage");
+        var ui = new GameObject("UI").AddComponent<ScreenController>();
+        var map = ui.PushScreen<MapScreen>(true);
+        EngineLoop.Frame();
+        map.transform.Find("Maps/Chapter1/Slalom").SendMessage("OnClick");
+        map.transform.Find("Maps/Chapter1/Story").SendMessage("OnClick");
+        map.raceButton.SendMessage("OnClick");
+        var screen = UnityEngine.Object.FindObjectOfType<LoadingScreen>();
+        EngineLoop.Frame();
+
+        Assert.Equal("Chapter 1", Part(screen, "Chapter").GetComponent<UILabel>().text);
+        Assert.True(LoadingDone());
+        Assert.Equal("Race", SceneManager.GetActiveScene().name);
+        Assert.Equal("Race1_1", Settings.Instance.levelData.name);
+        Assert.Equal(("opponent1", "golf_gti"), (Settings.Instance.opponents[0].id, Settings.Instance.opponents[0].carName));
+    }
+
+    [Fact]
     public void LoadingScreenWorksThroughQueuedScenesAndStartsRacesWithoutComicsAtOnce()
     {
         StartSettings();

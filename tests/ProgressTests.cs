@@ -32,32 +32,6 @@ public class ProgressTests : EngineTest
         return button;
     }
 
-    static MapScreen Map(ScreenController screens, params LevelsSequence[] chapters)
-    {
-        var map = Child<MapScreen>(screens, "MapScreen", false);
-        map.mapSelector = map.gameObject.AddComponent<MapSelector>();
-        foreach (var chapter in chapters)
-        {
-            var page = Child<MapLevelSelector>(map, "Map" + chapter.chapter);
-            var pin = Child<MapPin>(page, "Story");
-            pin.levels = chapter;
-            page.pins.Add(pin);
-            map.mapSelector.maps.Add(page);
-        }
-        return map;
-    }
-
-    static LevelsSequence Chapter(int number, LevelsSequence previous, params string[] levels)
-    {
-        var sequence = Child<LevelsSequence>(null, "Chapter" + number);
-        sequence.chapter = number;
-        foreach (var level in levels)
-            sequence.levelsSequence.Add(Child<LevelData>(sequence, level));
-        if (previous)
-            sequence.previousSequences.Add(previous);
-        return sequence;
-    }
-
     static void Win(Settings settings, string level) => settings.profile.Stats[level] = new NetworkModel.LevelStats { IsWon = true };
 
     [Fact]
@@ -104,42 +78,6 @@ public class ProgressTests : EngineTest
         Assert.Equal("Garage", screens.currentScreen);
     }
 
-    static UndegroundPrizeBox Box(Component parent)
-    {
-        var box = Child<UndegroundPrizeBox>(parent, "Box", false);
-        box.animator = box.gameObject.AddComponent<Animator>();
-        box.upgradePart = Child<UpgradePart>(box, "Part");
-        box.upgradePart.label = Child<UILabel>(box.upgradePart, "Label");
-        box.moneyLabel = Child<UILabel>(box, "Money");
-        box.premiumLabel = Child<UILabel>(box, "Premium");
-        box.gameObject.SetActive(true);
-        return box;
-    }
-
-    static BlackMarketRewardScreen RewardScreen(ScreenController screens, params int[] layouts)
-    {
-        var screen = Child<BlackMarketRewardScreen>(screens, "BlackMarketRewardScreen", false);
-        foreach (var size in layouts)
-        {
-            var root = Child<UIWidget>(screen, "Layout" + size);
-            var list = new BlackMarketRewardScreen.RewardList { root = root.gameObject, boxList = new List<UndegroundPrizeBox>() };
-            for (int i = 0; i < size; i++)
-                list.boxList.Add(Box(root));
-            screen.rewardList.Add(list);
-        }
-        screen.groupBlackMarket = new List<UIWidget> { Child<UIWidget>(screen, "Market") };
-        screen.groupQuestReward = new List<UIWidget> { Child<UIWidget>(screen, "Quest") };
-        screen.moneyTxt = Child<UILabel>(screen, "Price");
-        screen.moneyTxtGold = Child<UILabel>(screen, "PriceGold");
-        screen.countAgainTxt = Child<UILabel>(screen, "Again");
-        screen.countBoxTxt = Child<UILabel>(screen, "Boxes");
-        screen.questDescription = Child<UILabel>(screen, "Quest");
-        screen.questProgress = Child<UILabel>(screen, "Progress");
-        screen.btnAgain = Button(screen, "BuyAgain");
-        screen.btnComplete = Button(screen, "Complete");
-        return screen;
-    }
-
     static bool RunUntil(Func<bool> done, int frames = 2000)
     {
         for (int i = 0; i < frames && !done(); i++)
@@ -147,33 +85,57 @@ public class ProgressTests : EngineTest
         return done();
     }
 
-    [Fact]
-    public void J46_BlackMarketRevealOpensEveryBoxThenBuysAgainOrGoesToUpgrades()
+    // The garage with the shipped map on screen, whose black-market pin opens the shipped market.
+    static BlackMarketScreen Market(ScreenController screens)
     {
-        StartSettings();
-        var screens = Screens();
-        Map(screens, Chapter(1, null, "Race1_1"));
-        var screen = RewardScreen(screens, 1, 7);
-        screens.PushScreen("MapScreen");
-        screens.PushScreen("BlackMarketRewardScreen");
-        BlackMarketPack again = null;
-        screen.OnAgainBtnClick += pack => again = pack;
-        screen.rewards = Enumerable.Range(1, 7).Select(i => Money(10 * i)).ToList();
-        screen.pack = new BlackMarketPack { priceType = global::Money.Type.Common, price = new global::Money(500, 0), count = 7, showCratesCount = 10 };
+        new GameObject("Garage").AddComponent<GarageInitializer>();
+        new GameObject("Desk").AddComponent<CarInfoDesk>().backButton = new GameObject("Back").AddComponent<UIButton>();
+        var map = screens.PushScreen<MapScreen>(true);
+        EngineLoop.Frame();
+        Click(map.blackMarketPin);
+        EngineLoop.Frame();
+        return (BlackMarketScreen)screens.current;
+    }
 
-        screen.Repaint();
+    // A crate bought on the shipped market; the draw is seeded so that the pool gives a known reward.
+    static BlackMarketRewardScreen BuyCrate(BlackMarketScreen market, int seed)
+    {
+        UnityEngine.Random.InitState(seed);
+        market.ironX1Pack.button.SendMessage("OnClick");
+        return ScreenController.instance.current as BlackMarketRewardScreen;
+    }
+
+    [Fact]
+    public void J46_CrateIsPaidDrawnFromThePoolRevealedBoughtAgainAndCompletedToTheUpgrades()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        var market = Market(screens);
+        Assert.Null(BuyCrate(market, 14));
+        Assert.IsType<BankScreen>(screens.current);
+        Assert.Equal(global::Money.Type.Common, ((BankScreen)screens.current).moneyType);
+        screens.PopScreen();
+
+        global::Money.AddIt(new global::Money(1000, 0));
+        var screen = BuyCrate(market, 14);
+        var money = screen.rewards.Single();
+        Assert.Equal((Reward.Type.Money, 250f), (money.type, (float)money.money));
+        Assert.Equal(950, global::Money.Balance().common);
         Assert.False(screen.btnAgain.isEnabled);
         Assert.True(RunUntil(() => !screen.isPlaying));
+        var box = screen.rewardList[0].boxList[0];
+        Assert.True(box.opened && box.animator.GetBool("opened"));
+        Assert.Equal("$250", box.moneyLabel.text);
+        Assert.Equal(new[] { "300", "x1", "x1" }, new[] { screen.moneyTxt.text, screen.countAgainTxt.text, screen.countBoxTxt.text });
 
-        var boxes = screen.rewardList[1].boxList;
-        Assert.All(boxes, box => Assert.True(box.opened && box.animator.GetBool("opened")));
-        Assert.Equal("$70", boxes[6].moneyLabel.text);
-        Assert.False(screen.rewardList[0].root.activeSelf);
-        Assert.Equal(BlackMarketScreen.PackType.IronPack, BlackMarketScreen.selectPackOnStart);
-        Assert.Equal(new[] { "500", "x10", "x7" }, new[] { screen.moneyTxt.text, screen.countAgainTxt.text, screen.countBoxTxt.text });
+        UnityEngine.Random.InitState(2);
         Click(screen.btnAgain);
-        Assert.Equal(10, again.count);
-        Assert.Equal(7, screen.pack.count);
+        var part = screen.rewards.Single();
+        Assert.Equal(Reward.Type.UpgradePart, part.type);
+        Assert.Equal(650, global::Money.Balance().common);
+        Assert.Single(settings.profile.Inventory.UpgradeCardsByClass["Chapter1"]);
+        Assert.True(RunUntil(() => !screen.isPlaying));
+        Assert.Equal("Chapter1 " + part.upgradeGrade + " " + part.upgradeCategory, box.upgradePart.label.text);
 
         Click(screen.btnComplete);
         Assert.Equal("UpgradeScreen", screens.currentScreen);
@@ -185,15 +147,12 @@ public class ProgressTests : EngineTest
     {
         var settings = StartSettings();
         var screens = Screens();
-        Map(screens, Chapter(1, null, "Race1_1"));
-        var blueprint = new Reward(Reward.Type.Blueprint);
-        blueprint.Apply();
+        var market = Market(screens);
+        global::Money.AddIt(new global::Money(300, 0));
+        var screen = BuyCrate(market, 4);
+        var blueprint = screen.rewards.Single();
         Assert.Equal(("golf_gti", 1, false), (blueprint.carName, blueprint.bluePrintsCollectedCount, blueprint.isGoldBluePrint));
 
-        var screen = RewardScreen(screens, 1);
-        screens.PushScreen("BlackMarketRewardScreen");
-        screen.rewards = new List<Reward> { blueprint };
-        screen.Repaint();
         Assert.True(RunUntil(() => screens.current is BlackMarketWinPopUp));
         var popup = (BlackMarketWinPopUp)screens.current;
         Assert.Equal("golf_gti", popup.carName.text);
@@ -215,11 +174,7 @@ public class ProgressTests : EngineTest
     {
         var settings = StartSettings();
         var screens = Screens();
-        var first = Chapter(1, null, "Race1_1", "Race1_2");
-        var second = Chapter(2, first, "Race2_1");
-        var hidden = Chapter(3, second, "Race3_1");
-        hidden.hidden = true;
-        var map = Map(screens, first, second, hidden).mapSelector;
+        var map = screens.PushScreen<MapScreen>(true).mapSelector;
 
         Assert.Equal(0, map.maxAvailableMap);
         Assert.Equal(0, BlackMarketInfo.GetWeightForCarClassUpgradeParts(InfoCarData.CarClass.Chapter2));
@@ -231,9 +186,6 @@ public class ProgressTests : EngineTest
         }
 
         Win(settings, "Race1_1");
-        Assert.Equal(0, map.maxAvailableMap);
-        Win(settings, "Race1_2");
-        Win(settings, "Race2_1");
         Assert.Equal(1, map.maxAvailableMap);
         Assert.Equal(InfoCarData.CarClass.Chapter2, BlackMarketInfo.maxAvailableCarClass);
         Assert.Equal(60, BlackMarketInfo.GetWeightForCarClassUpgradeParts(InfoCarData.CarClass.Chapter2));
@@ -326,11 +278,14 @@ public class ProgressTests : EngineTest
         Assert.Equal("UndergroundScreen", screens.currentScreen);
     }
 
-    static LadderInit Ladder(ScreenController screens)
+    // The shipped map with its ladder pin chosen; Race asks the server for the ladder.
+    static MapScreen LadderPin(ScreenController screens)
     {
         new GameObject("Social").AddComponent<SocialHelper>();
-        screens.PushScreen<MapScreen>(true);
-        return screens.GetScreen<LadderInit>(true);
+        var map = screens.PushScreen<MapScreen>(true);
+        EngineLoop.Frame();
+        map.transform.Find("Maps/Chapter1/OnlineLadder").SendMessage("OnClick");
+        return map;
     }
 
     static bool Wait(Func<bool> done)
@@ -361,11 +316,12 @@ public class ProgressTests : EngineTest
             server.LadderOpponents.Add((TMemoryBuffer.SerializeCompact(new NetworkModel.OnlineOpponentInfo("Rival", settings.currentCar, "", "")), 12345));
         }
         var screens = Screens();
-        var ladder = Ladder(screens);
+        var map = LadderPin(screens);
         var rank = (int)server.LadderPlayer(settings.profile.Version.OnlineUid).Rank;
 
-        ladder.PrepareScreen();
+        Click(map.raceButton);
         Assert.True(Wait(() => screens.current is LadderInit));
+        var ladder = (LadderInit)screens.current;
         Assert.Equal("MapScreen", screens.previousScreen);
         Assert.Equal(rank.ToString(), ladder.place.text);
         Assert.Equal(("Rival", (rank - 1).ToString()), (ladder.opponents[0].playerName.text, ladder.opponents[0].place.text));
@@ -382,10 +338,6 @@ public class ProgressTests : EngineTest
         Assert.Equal(1, (int)server.LadderPlayer(settings.profile.Version.OnlineUid).AttemptsPurchasesThisDay);
         Assert.Equal("LadderInit", screens.currentScreen);
 
-        var level = Child<LevelData>(null, "Ladder1_1");
-        level.sceneName = "Ladder";
-        settings.levelData = level;
-        LadderInit.selectedInfo = new LadderInit.SelectedLevelInfo { selectedLevel = level };
         var context = info.Selected;
         settings.profile.Inventory.Gas = 0;
         Click(ladder.raceButton);
@@ -396,6 +348,7 @@ public class ProgressTests : EngineTest
         Assert.Null(info.Selected);
         Assert.Equal(9, settings.profile.Inventory.Gas);
         Assert.Same(context, OnlineLadderController.ladderInfo);
+        Assert.Equal("Ladder1_1", settings.levelData.name);
         var opponent = settings.levelData.opponentData.Single();
         Assert.Equal(("opponent1", "Rival", 12.345f), (opponent.id, opponent.playerName, opponent.Time));
         Assert.True(LoadingDone());
@@ -408,17 +361,18 @@ public class ProgressTests : EngineTest
         var settings = StartSettings();
         var server = Servers.GameServer.Start();
         var screens = Screens();
-        var ladder = Ladder(screens);
+        var map = LadderPin(screens);
 
-        ladder.PrepareScreen();
+        Click(map.raceButton);
         Assert.True(Wait(() => screens.current is MsgBox));
         var box = (MsgBox)screens.current;
+        var ladder = screens.GetScreen<LadderInit>();
         Assert.Equal(ladder.errorText, box.label.text);
         Click(box.button);
 
         Social.signedInForTest = true;
         server.LadderPlayer(settings.profile.Version.OnlineUid).Cheater = true;
-        ladder.PrepareScreen();
+        Click(map.raceButton);
         Assert.True(Wait(() => screens.current == box));
         Assert.Equal(ladder.modifiedSaveText, box.label.text);
         Assert.Null(settings.profile.ProgressEvents.OnlineLadder.Selected);

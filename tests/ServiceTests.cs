@@ -116,7 +116,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void J50_SupportCodeArrivesAStaleSolutionClearsItAndAConfirmedOneIsApplied()
+    public void J50_SupportCodeArrivesAStaleSolutionClearsItAndTheNextSessionsGarageOffersOrAppliesIt()
     {
         StartSettings();
         var server = GameServer.Start();
@@ -130,23 +130,47 @@ public class ServiceTests : EngineTest
         SupportRequest.CheckForSolution();
         Assert.True(Wait(() => service.RequestId == null));
 
-        var screens = new GameObject("UI").AddComponent<ScreenController>();
-        new GameObject("Garage").AddComponent<GarageInitializer>();
-        SupportRequest.OnSendRequestNoParams();
-        Assert.True(Wait(() => service.RequestId != null));
-        solution.RequestUid = service.RequestId;
-        solution.Message = "Taken back";
-        solution.Actions = new System.Collections.Generic.List<NetworkModel.Support.SolutionAction> { new NetworkModel.Support.SolutionAction { CommonDelta = -300 } };
-        server.Solutions[service.RequestId] = TMemoryBuffer.SerializeCompact(solution);
         Money.AddIt(new Money(1200, 0));
         var common = Money.Balance().common;
-        SupportRequest.CheckForSolution();
-        Assert.True(Wait(() => screens.current is ConfirmSolutionScreen));
+        solution.Message = "Taken back";
+        solution.Actions = new System.Collections.Generic.List<NetworkModel.Support.SolutionAction> { new NetworkModel.Support.SolutionAction { CommonDelta = -300 } };
+        var screens = SolutionInTheNextSessionsGarage(server, solution);
+        Assert.IsType<ConfirmSolutionScreen>(screens.current);
         Assert.Equal("Taken back", screens.current.GetComponentInChildren<UILabel>().text);
+        Assert.Equal(common, Money.Balance().common);
         screens.current.transform.Find("Ok").SendMessage("OnClick");
         Assert.Null(screens.current);
         Assert.Equal(common - 300, Money.Balance().common);
-        Assert.Null(service.RequestId);
+        Assert.Null(Settings.Instance.profile.ServiceData.RequestId);
+
+        solution.Forced = true;
+        screens = SolutionInTheNextSessionsGarage(server, solution);
+        Assert.Null(screens.current);
+        Assert.Equal(common - 600, Money.Balance().common);
+        Assert.Null(Settings.Instance.profile.ServiceData.RequestId);
+    }
+
+    // A support request answered by the solution, then the next session: Settings asks for the
+    // solution at its start, before any garage, and the garage scene follows.
+    static ScreenController SolutionInTheNextSessionsGarage(GameServer server, NetworkModel.Support.Solution solution)
+    {
+        var service = Settings.Instance.profile.ServiceData;
+        SupportRequest.OnSendRequestNoParams();
+        Assert.True(Wait(() => service.RequestId != null));
+        solution.RequestUid = service.RequestId;
+        server.Solutions[service.RequestId] = TMemoryBuffer.SerializeCompact(solution);
+        EngineLoop.Frame();
+        SceneManager.LoadScene("Start");
+        UnityEngine.Object.Destroy(Settings.Instance.gameObject);
+        StartSettings();
+        var received = typeof(SupportRequest).GetField("solutionReceived", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        Assert.True(Wait(() => received.GetValue(null) != null));
+
+        SceneManager.LoadScene("Garage");
+        var screens = new GameObject("UI").AddComponent<ScreenController>();
+        new GameObject("GarageInitializer").AddComponent<GarageInitializer>();
+        EngineLoop.Frame();
+        return screens;
     }
 
     [Fact]

@@ -223,6 +223,7 @@ public class TutorialTests : EngineTest
         var desk = new GameObject("Desk").AddComponent<CarInfoDesk>();
         desk.bankButton = new GameObject("Bank").AddComponent<UIButton>();
         desk.bankButton.gameObject.AddComponent<AddMoney>();
+        desk.backButton = new GameObject("Back").AddComponent<UIButton>();
         return desk;
     }
 
@@ -232,7 +233,7 @@ public class TutorialTests : EngineTest
     public void J59_GiftsTourGivesTheBankGiftToAPlayerWhoNeverOpenedTheBankThenLeadsOn(bool blackMarket)
     {
         var desk = Garage();
-        var slalom = Make<LevelData>("Slalom1_1");
+        var slalom = Resources.Load<LevelsSequence>("Levels/Slalom1").levelsSequence[0];
         var gift = Make<MoneyPack>("Gift", p => { p.packName = "Gift"; p.currencyAmount = 1000; });
         var kit = Make<UpgradePack>("Kit", p => p.carClass = InfoCarData.CarClass.Chapter1);
         if (blackMarket)
@@ -259,27 +260,67 @@ public class TutorialTests : EngineTest
         var next = blackMarket ? "BlackMarketPin" : "UpgradeShop";
         Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_" + next, 10));
         EngineLoop.Frame();
-        Assert.True(map.transform.Find("Maps/Chapter1/" + (blackMarket ? "BlackMarket" : "UpgradeShop")).GetComponent<BoxCollider>().enabled);
+        var pin = map.transform.Find("Maps/Chapter1/" + (blackMarket ? "BlackMarket" : "UpgradeShop"));
+        Assert.True(pin.GetComponent<BoxCollider>().enabled);
         Assert.Equal(!blackMarket, map.raceButton.GetComponent<BoxCollider>().enabled);
+        pin.SendMessage("OnClick");
         if (blackMarket)
-            return;
-
-        var shop = Make<UpgradeShop>("UpgradeShop", u =>
         {
-            u.transform.SetParent(ui.transform, false);
-            u.uiPacks.Add(new UpgradeShop.UIPack { button = Make<UIButton>("Pack") });
-            u.packs.all.Add(Make<UpgradePack>("Stock", p => p.carClass = InfoCarData.CarClass.Chapter1));
-        });
-        ui.PushScreen(shop, false, false);
+            BlackMarketTour();
+            return;
+        }
+
+        map.raceButton.SendMessage("OnClick");
         Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_UpgradeShopPresent", 10));
+        var shop = ui.GetScreen<UpgradeShop>();
         shop.uiPacks[0].button.SendMessage("OnClick");
         var show = ui.GetScreen<UpgradeShopShow>();
         Assert.Same(kit, show.pack);
         Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_UpgradeShopGotoUpgrades", 200));
-        Assert.Equal("Stock", shop.packs.GetPackByClass(InfoCarData.CarClass.Chapter1)[0].name);
+        Assert.Equal("Street", shop.packs.GetPackByClass(InfoCarData.CarClass.Chapter1)[0].name);
         show.gotoUpgradeButton.SendMessage("OnClick");
         Assert.Equal("UpgradeScreen", ui.currentScreen);
         Assert.Contains("upgradeShopPresent", Tips);
+    }
+
+    // Runs frames until done, closing each blueprint popup of a crate's reveal as a player does.
+    bool Reveal(System.Func<bool> done) => EngineLoop.RunUntil(() =>
+    {
+        if (ui.current is BlackMarketWinPopUp popup)
+            popup.okButton.SendMessage("OnClick");
+        return done();
+    }, 600);
+
+    // The market opened from its pin: one crate bought, Again twice, then Complete to the upgrades.
+    void BlackMarketTour()
+    {
+        Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_BlackMarket", 10));
+        var market = ui.GetScreen<BlackMarketScreen>();
+        Assert.True(market.forTutor);
+        var common = Money.Balance().common;
+        market.ironX1Pack.button.SendMessage("OnClick");
+        var reward = ui.GetScreen<BlackMarketRewardScreen>();
+        Assert.Same(reward, ui.current);
+        var bought = new List<Reward>(reward.rewards);
+        for (int again = 0; again < 2; again++)
+        {
+            Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketRewardAgain" && reward.btnAgain.isEnabled));
+            Assert.False(reward.btnComplete.isEnabled);
+            reward.btnAgain.SendMessage("OnClick");
+            Assert.DoesNotContain(reward.rewards[0], bought);
+            bought.Add(reward.rewards[0]);
+        }
+        Assert.Contains("blackMarket", Tips);
+        Assert.Equal(common - 900 + 250 * bought.FindAll(r => r.type == Reward.Type.Money).Count, Money.Balance().common);
+
+        Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketComplete" && reward.btnComplete.isEnabled));
+        Assert.False(reward.btnAgain.isEnabled);
+        reward.btnComplete.SendMessage("OnClick");
+        Assert.Equal("UpgradeScreen", ui.currentScreen);
+        Assert.Equal("MapScreen", ui.previousScreen);
+        EngineLoop.Frame();
+        Assert.False(market.forTutor || reward.forTutor);
+        Assert.True(CarInfoDesk.Instance.bankButtonEnable);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class BlackMarketScreen : IScreen
@@ -29,5 +30,31 @@ public class BlackMarketScreen : IScreen
 	public void StartTimersFromTutor()
 	{
 		timersStarted = true;
+	}
+
+	void Start()
+	{
+		ironX1Pack.button.GetComponent<UIButton>().AddOnClick(new EventDelegate(() => Buy(GetComponent<BlackMarketPacks>().ironX1)));
+		ScreenController.instance.GetScreen<BlackMarketRewardScreen>(true).OnAgainBtnClick += Buy;
+	}
+
+	public void Buy(BlackMarketPack pack)
+	{
+		if (!pack.price.SpendIt(Money.SpendType.BlackMarketPack))
+		{
+			ScreenController.instance.ShowBank("BlackMarket", pack.priceType);
+			return;
+		}
+		var pool = GetComponent<BlackMarketRewards>();
+		var rewards = new List<Reward>();
+		for (int i = 0; i < pack.count; i++)
+			rewards.Add(pool.Get(UnityEngine.Random.Range(0, pool.Count)).Copy());
+		LevelData.ApplyRewards(rewards);
+		pack.showCratesCount = pack.count;
+		var screen = ScreenController.instance.GetScreen<BlackMarketRewardScreen>();
+		screen.pack = pack;
+		screen.rewards = rewards;
+		ScreenController.instance.PushScreen(screen, false, false);
+		screen.Repaint();
 	}
 }

@@ -19,6 +19,8 @@ public class GarageInitializer : MonoBehaviour
 		ScreenController.instance.FindScreen(ScreenController.BankScreenName, true);
 		ScreenController.instance.GetScreen<BlackMarketWinPopUp>(true);
 		ScreenController.instance.GetScreen<UndergroundScreen>(true);
+		ScreenController.instance.GetScreen<BlackMarketScreen>(true);
+		SupportRequest.CheckSolution();
 	}
 
 	void OnDestroy()

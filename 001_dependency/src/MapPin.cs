@@ -23,4 +23,12 @@ public class MapPin : MonoBehaviour
 	{
 		get { return levels && levels.ChapterIsCompleted(); }
 	}
+
+	void OnClick()
+	{
+		if (GetComponentInParent<MapScreen>().blackMarketPin == this)
+			ScreenController.instance.PushScreen<BlackMarketScreen>(true);
+		else
+			GetComponentInParent<MapLevelSelector>().currentPin = this;
+	}
 }

@@ -19,4 +19,31 @@ public class MapScreen : IScreen
 			return level == null || level.carClass == InfoCarData.CarClass.NothingCarClass || level.carClass == InfoCarData.CurrentCarClass();
 		}
 	}
+
+	void Start()
+	{
+		raceButton.AddOnClick(new EventDelegate(OnRace));
+	}
+
+	void OnRace()
+	{
+		var pin = mapSelector.currentMap.currentPin;
+		if (pin.gameMode == MapPin.GameMode.UpgradeShop)
+		{
+			ScreenController.instance.PushScreen<UpgradeShop>(true);
+			return;
+		}
+		var level = pin.levels.LastAvailableLevel();
+		if (!level)
+			return;
+		if (pin.gameMode == MapPin.GameMode.OnlineLadder)
+		{
+			LadderInit.selectedInfo = new LadderInit.SelectedLevelInfo { selectedChapter = pin.levels.chapter, selectedLevel = level, selectedSequence = pin.levels };
+			// The ladder's race takes the sequence of the current level.
+			Settings.Instance.levelData = level;
+			ScreenController.instance.GetScreen<LadderInit>(true).PrepareScreen();
+		}
+		else
+			ActionButton.LoadScene(level.sceneName, level);
+	}
 }

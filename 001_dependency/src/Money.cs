@@ -17,7 +17,8 @@ public class Money {
 		RefreshOnlineLadder,
 		AttempOnlineLadder,
 		SupportSolution,
-		UpgradePack
+		UpgradePack,
+		BlackMarketPack
 	}
 
 	public const string CommonId = "currency_common";

@@ -78,13 +78,6 @@ public class ProgressTests : EngineTest
         Assert.Equal("Garage", screens.currentScreen);
     }
 
-    static bool RunUntil(Func<bool> done, int frames = 2000)
-    {
-        for (int i = 0; i < frames && !done(); i++)
-            EngineLoop.Frame();
-        return done();
-    }
-
     // The garage with the shipped map on screen, whose black-market pin opens the shipped market.
     static BlackMarketScreen Market(ScreenController screens)
     {
@@ -122,7 +115,7 @@ public class ProgressTests : EngineTest
         Assert.Equal((Reward.Type.Money, 250f), (money.type, (float)money.money));
         Assert.Equal(950, global::Money.Balance().common);
         Assert.False(screen.btnAgain.isEnabled);
-        Assert.True(RunUntil(() => !screen.isPlaying));
+        Assert.True(EngineLoop.RunUntil(() => !screen.isPlaying, 2000));
         var box = screen.rewardList[0].boxList[0];
         Assert.True(box.opened && box.animator.GetBool("opened"));
         Assert.Equal("$250", box.moneyLabel.text);
@@ -134,7 +127,7 @@ public class ProgressTests : EngineTest
         Assert.Equal(Reward.Type.UpgradePart, part.type);
         Assert.Equal(650, global::Money.Balance().common);
         Assert.Single(settings.profile.Inventory.UpgradeCardsByClass["Chapter1"]);
-        Assert.True(RunUntil(() => !screen.isPlaying));
+        Assert.True(EngineLoop.RunUntil(() => !screen.isPlaying, 2000));
         Assert.Equal("Chapter1 " + part.upgradeGrade + " " + part.upgradeCategory, box.upgradePart.label.text);
 
         Click(screen.btnComplete);
@@ -153,13 +146,13 @@ public class ProgressTests : EngineTest
         var blueprint = screen.rewards.Single();
         Assert.Equal(("golf_gti", 1, false), (blueprint.carName, blueprint.bluePrintsCollectedCount, blueprint.isGoldBluePrint));
 
-        Assert.True(RunUntil(() => screens.current is BlackMarketWinPopUp));
+        Assert.True(EngineLoop.RunUntil(() => screens.current is BlackMarketWinPopUp, 2000));
         var popup = (BlackMarketWinPopUp)screens.current;
         Assert.Equal("golf_gti", popup.carName.text);
         EngineLoop.Frames(100);
         Assert.True(screen.isPlaying);
         Click(popup.okButton);
-        Assert.True(RunUntil(() => !screen.isPlaying));
+        Assert.True(EngineLoop.RunUntil(() => !screen.isPlaying, 2000));
         Assert.True(screen.rewardList[0].boxList[0].animator.GetBool("blueprint_silver"));
 
         settings.AddCar("golf_gti", 1);

@@ -136,6 +136,47 @@ public class ProgressTests : EngineTest
     }
 
     [Fact]
+    public void J46_TenPlatinumCratesArePaidInPremiumAndRevealedInTwoRows()
+    {
+        var settings = StartSettings();
+        var screens = Screens();
+        var market = Market(screens);
+        market.platinumX10Pack.button.SendMessage("OnClick");
+        Assert.Equal(global::Money.Type.Premium, Assert.IsType<BankScreen>(screens.current).moneyType);
+        screens.PopScreen();
+
+        global::Money.AddIt(new global::Money(0, 100));
+        var before = global::Money.Balance();
+        UnityEngine.Random.InitState(7);
+        market.platinumX10Pack.button.SendMessage("OnClick");
+        var screen = Assert.IsType<BlackMarketRewardScreen>(screens.current);
+        var rewards = screen.rewards;
+        Assert.Equal(10, rewards.Count);
+        int Drawn(Reward.Type type) => rewards.Count(r => r.type == type);
+        Assert.Equal(before + new global::Money(250 * Drawn(Reward.Type.Money), Drawn(Reward.Type.Premium) - 90), global::Money.Balance());
+        Assert.Equal(Drawn(Reward.Type.UpgradePart), settings.profile.Inventory.UpgradeCardsByClass.Values.Sum(cards => cards.Count));
+        Assert.Equal(Drawn(Reward.Type.Blueprint), rewards.Where(r => r.type == Reward.Type.Blueprint).Select(r => r.carName).Distinct().Sum(CarBlueprints.GetBlueprintPartsCollected));
+
+        var boxes = screen.rewardList[1].boxList;
+        Assert.True(screen.rewardList[1].root.activeSelf && !screen.rewardList[0].root.activeSelf);
+        // Frames run with each blueprint popup closed as a player does.
+        bool Reveal(Func<bool> done) => EngineLoop.RunUntil(() =>
+        {
+            if (screens.current is BlackMarketWinPopUp popup)
+                Click(popup.okButton);
+            return done();
+        }, 2000);
+        // Box i of the upper row opens with box i+5 of the lower one.
+        Assert.True(Reveal(() => boxes[5].opened));
+        Assert.True(boxes[0].opened && !boxes[1].opened);
+        Assert.True(Reveal(() => !screen.isPlaying));
+        Assert.All(boxes, box => Assert.True(box.opened));
+        Assert.True(screen.moneyTxtGold.gameObject.activeSelf && !screen.moneyTxt.gameObject.activeSelf);
+        Assert.Equal(new[] { "90", "x10" }, new[] { screen.moneyTxtGold.text, screen.countBoxTxt.text });
+        Assert.Equal(BlackMarketScreen.PackType.PlatinumPack, BlackMarketScreen.selectPackOnStart);
+    }
+
+    [Fact]
     public void J46_BlueprintIsShownInItsPopupAndTurnsGoldForAnOwnedCar()
     {
         var settings = StartSettings();

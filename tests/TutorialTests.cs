@@ -267,6 +267,12 @@ public class TutorialTests : EngineTest
         if (blackMarket)
         {
             BlackMarketTour();
+            // The desk's Back (wired in the garage scene) leads from the upgrades to the map again.
+            ui.PopScreen();
+            var slalomPin = map.transform.Find("Maps/Chapter1/Slalom");
+            Assert.True(slalomPin.GetComponent<BoxCollider>().enabled);
+            slalomPin.SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_Slalom2", 10));
             return;
         }
 

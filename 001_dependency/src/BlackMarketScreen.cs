@@ -19,6 +19,9 @@ public class BlackMarketScreen : IScreen
 	public static PackType selectPackOnStart;
 
 	public PackView ironX1Pack = new PackView();
+	public PackView ironX10Pack = new PackView();
+	public PackView platinumX1Pack = new PackView();
+	public PackView platinumX10Pack = new PackView();
 	public bool forTutor;
 	public bool timersStarted;
 
@@ -34,8 +37,17 @@ public class BlackMarketScreen : IScreen
 
 	void Start()
 	{
-		ironX1Pack.button.GetComponent<UIButton>().AddOnClick(new EventDelegate(() => Buy(GetComponent<BlackMarketPacks>().ironX1)));
+		var packs = GetComponent<BlackMarketPacks>();
+		Sell(ironX1Pack, packs.ironX1);
+		Sell(ironX10Pack, packs.ironX10);
+		Sell(platinumX1Pack, packs.platinumX1);
+		Sell(platinumX10Pack, packs.platinumX10);
 		ScreenController.instance.GetScreen<BlackMarketRewardScreen>(true).OnAgainBtnClick += Buy;
+	}
+
+	void Sell(PackView view, BlackMarketPack pack)
+	{
+		view.button.GetComponent<UIButton>().AddOnClick(new EventDelegate(() => Buy(pack)));
 	}
 
 	public void Buy(BlackMarketPack pack)

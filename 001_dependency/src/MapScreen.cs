@@ -25,6 +25,12 @@ public class MapScreen : IScreen
 		raceButton.AddOnClick(new EventDelegate(OnRace));
 	}
 
+	public override void Activate()
+	{
+		base.Activate();
+		ScreenInputSupport.SetInput(this, true);
+	}
+
 	void OnRace()
 	{
 		var pin = mapSelector.currentMap.currentPin;

@@ -33,6 +33,14 @@ public abstract class EngineTest : IDisposable
         return Settings.Instance;
     }
 
+    // Runs frames until done, closing each blueprint popup of a crate's reveal as a player does.
+    protected static bool Reveal(Func<bool> done, int maxFrames) => EngineLoop.RunUntil(() =>
+    {
+        if (ScreenController.instance.current is BlackMarketWinPopUp popup)
+            popup.okButton.SendMessage("OnClick");
+        return done();
+    }, maxFrames);
+
     // Runs frames until the loading screen that a scene change brought up is gone.
     protected static bool LoadingDone()
     {

@@ -159,17 +159,10 @@ public class ProgressTests : EngineTest
 
         var boxes = screen.rewardList[1].boxList;
         Assert.True(screen.rewardList[1].root.activeSelf && !screen.rewardList[0].root.activeSelf);
-        // Frames run with each blueprint popup closed as a player does.
-        bool Reveal(Func<bool> done) => EngineLoop.RunUntil(() =>
-        {
-            if (screens.current is BlackMarketWinPopUp popup)
-                Click(popup.okButton);
-            return done();
-        }, 2000);
         // Box i of the upper row opens with box i+5 of the lower one.
-        Assert.True(Reveal(() => boxes[5].opened));
+        Assert.True(Reveal(() => boxes[5].opened, 2000));
         Assert.True(boxes[0].opened && !boxes[1].opened);
-        Assert.True(Reveal(() => !screen.isPlaying));
+        Assert.True(Reveal(() => !screen.isPlaying, 2000));
         Assert.All(boxes, box => Assert.True(box.opened));
         Assert.True(screen.moneyTxtGold.gameObject.activeSelf && !screen.moneyTxt.gameObject.activeSelf);
         Assert.Equal(new[] { "90", "x10" }, new[] { screen.moneyTxtGold.text, screen.countBoxTxt.text });

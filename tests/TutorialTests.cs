@@ -289,14 +289,6 @@ public class TutorialTests : EngineTest
         Assert.Contains("upgradeShopPresent", Tips);
     }
 
-    // Runs frames until done, closing each blueprint popup of a crate's reveal as a player does.
-    bool Reveal(System.Func<bool> done) => EngineLoop.RunUntil(() =>
-    {
-        if (ui.current is BlackMarketWinPopUp popup)
-            popup.okButton.SendMessage("OnClick");
-        return done();
-    }, 600);
-
     // The market opened from its pin: one crate bought, Again twice, then Complete to the upgrades.
     void BlackMarketTour()
     {
@@ -310,7 +302,7 @@ public class TutorialTests : EngineTest
         var bought = new List<Reward>(reward.rewards);
         for (int again = 0; again < 2; again++)
         {
-            Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketRewardAgain" && reward.btnAgain.isEnabled));
+            Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketRewardAgain" && reward.btnAgain.isEnabled, 600));
             Assert.False(reward.btnComplete.isEnabled);
             reward.btnAgain.SendMessage("OnClick");
             Assert.DoesNotContain(reward.rewards[0], bought);
@@ -319,7 +311,7 @@ public class TutorialTests : EngineTest
         Assert.Contains("blackMarket", Tips);
         Assert.Equal(common - 900 + 250 * bought.FindAll(r => r.type == Reward.Type.Money).Count, Money.Balance().common);
 
-        Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketComplete" && reward.btnComplete.isEnabled));
+        Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketComplete" && reward.btnComplete.isEnabled, 600));
         Assert.False(reward.btnAgain.isEnabled);
         reward.btnComplete.SendMessage("OnClick");
         Assert.Equal("UpgradeScreen", ui.currentScreen);

@@ -33,13 +33,26 @@ public abstract class EngineTest : IDisposable
         return Settings.Instance;
     }
 
-    // Runs frames until done, closing each blueprint popup of a crate's reveal as a player does.
-    protected static bool Reveal(Func<bool> done, int maxFrames) => EngineLoop.RunUntil(() =>
+    // Runs frames until done, closing each blueprint popup of a crate's reveal as a player does:
+    // closeAfter seconds after it shows, when its button takes touches. Done waits for it to close.
+    protected static bool Reveal(Func<bool> done, int maxFrames, float closeAfter = 0)
     {
-        if (ScreenController.instance.current is BlackMarketWinPopUp popup)
-            popup.okButton.SendMessage("OnClick");
-        return done();
-    }, maxFrames);
+        var shownAt = float.NaN;
+        return EngineLoop.RunUntil(() =>
+        {
+            var popup = ScreenController.instance.FindScreen("BlackMarketWinPopUp", false) as BlackMarketWinPopUp;
+            if (!popup || !popup.isShowed)
+                return done();
+            if (float.IsNaN(shownAt))
+                shownAt = Time.time;
+            if (Time.time - shownAt >= closeAfter && popup.okButton.isEnabled)
+            {
+                popup.okButton.SendMessage("OnClick");
+                shownAt = float.NaN;
+            }
+            return false;
+        }, maxFrames);
+    }
 
     // Runs frames until the loading screen that a scene change brought up is gone.
     protected static bool LoadingDone()

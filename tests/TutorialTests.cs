@@ -290,28 +290,32 @@ public class TutorialTests : EngineTest
     }
 
     // The market opened from its pin: one crate bought, Again twice, then Complete to the upgrades.
+    // The draw is seeded so that all three crates are blueprints, and the player reads each
+    // blueprint popup for 1.5 s before closing it.
     void BlackMarketTour()
     {
         Assert.True(EngineLoop.RunUntil(() => ui.currentScreen == "MenuTips_BlackMarket", 10));
         var market = ui.GetScreen<BlackMarketScreen>();
         Assert.True(market.forTutor);
         var common = Money.Balance().common;
+        UnityEngine.Random.InitState(8);
         market.ironX1Pack.button.SendMessage("OnClick");
         var reward = ui.GetScreen<BlackMarketRewardScreen>();
         Assert.Same(reward, ui.current);
         var bought = new List<Reward>(reward.rewards);
         for (int again = 0; again < 2; again++)
         {
-            Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketRewardAgain" && reward.btnAgain.isEnabled, 600));
+            Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketRewardAgain" && reward.btnAgain.isEnabled, 600, 1.5f));
             Assert.False(reward.btnComplete.isEnabled);
             reward.btnAgain.SendMessage("OnClick");
             Assert.DoesNotContain(reward.rewards[0], bought);
             bought.Add(reward.rewards[0]);
         }
+        Assert.All(bought, r => Assert.Equal(Reward.Type.Blueprint, r.type));
         Assert.Contains("blackMarket", Tips);
-        Assert.Equal(common - 900 + 250 * bought.FindAll(r => r.type == Reward.Type.Money).Count, Money.Balance().common);
+        Assert.Equal(common - 900, Money.Balance().common);
 
-        Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketComplete" && reward.btnComplete.isEnabled, 600));
+        Assert.True(Reveal(() => ui.currentScreen == "MenuTips_BlackMarketComplete" && reward.btnComplete.isEnabled, 600, 1.5f));
         Assert.False(reward.btnAgain.isEnabled);
         reward.btnComplete.SendMessage("OnClick");
         Assert.Equal("UpgradeScreen", ui.currentScreen);

@@ -228,9 +228,10 @@ public class BlackMarketRewardScreen : IScreen
 			{
 				yield return null;	
 			}
-			// Input is switched off again after each popup, so the reveal cannot be interrupted
-			// until Show finishes.
-			ScreenInputSupport.SetInput(this, false);
+			// Outside a tutorial, input is switched off again after each popup, so the reveal
+			// cannot be interrupted until Show finishes; in a tutorial its steps set the input.
+			if (!forTutor)
+				ScreenInputSupport.SetInput(this, false);
 		}
 	}
 

@@ -520,16 +520,7 @@ public class RaceTests : EngineTest
         Assert.Equal(10f, car.rigidbody.velocity.magnitude, 1);
     }
 
-    static CachedSpline Lane(string name, float x)
-    {
-        var go = new GameObject(name);
-        var spline = go.AddComponent<Spline>();
-        spline.AddSplineNode().transform.position = new Vector3(x, 0, 0);
-        spline.AddSplineNode().transform.position = new Vector3(x, 0, 100);
-        var cached = go.AddComponent<CachedSpline>();
-        cached.CreateCache(null, true);
-        return cached;
-    }
+    static CachedSpline Lane(string name, float x) => TrackTests.Lane(name, new Vector3(x, 0, 0), new Vector3(x, 0, 100));
 
     [Fact]
     public void J42_AlternativeFinishMarksSuccessAndFailBranches()

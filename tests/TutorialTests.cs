@@ -55,13 +55,7 @@ public class TutorialTests : EngineTest
         });
         proxy = Make<EventsProxy>("input");
         var starters = new List<CarController> { Make<StarterController>("starter", c => { c.carName = "player"; c.raceController = true; }) };
-        var opponent = opponentFinish > 0f ? Make<CarDragRace>("opponent1", c =>
-        {
-            c.gameObject.AddComponent<PelvaLix.Car>();
-            c.gameObject.AddComponent<CarRpmInterpolator>().optimal = 5000f;
-            c.driverName = "opponent1";
-            c.finishDistance = opponentFinish;
-        }) : null;
+        var opponent = opponentFinish > 0f ? RaceTests.Car("opponent1", false, opponentFinish) : null;
         if (opponent)
             starters.Add(Make<StarterController>("starter2", c => { c.carName = "opponent1"; c.raceController = true; }));
         var countdown = RaceTests.Stage<Countdown>(RaceTests.Stage<RaceStage>(RaceTests.Stage<RaceOver>(null), starters.ToArray()));

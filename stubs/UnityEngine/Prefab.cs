@@ -131,8 +131,7 @@ namespace UnityEngine
             }
             if (typeof(Object).IsAssignableFrom(type) && v.ValueKind == JsonValueKind.String)
                 return Resources.Load(v.GetString(), type);
-            var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
-                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            var obj = Serialization.New(type);
             foreach (var p in v.EnumerateObject())
             {
                 var f = type.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

@@ -244,9 +244,18 @@ public class TrackTests : EngineTest
         var spots = new List<StuffingInstance>();
         foreach (var z in new[] { 300, 100, 400, 200 })
             spots.Add(Make<StuffingInstance>("spot" + z, s => { s.prefab = tree; s.transform.position = new Vector3(3, 0, z); }));
-        var manager = Make<StuffingManager>("stuffing", m => m.staffing.Add(new StuffingManager.StaffingInfo { prefab = tree, instanciesNum = 2, instancies = new List<StuffingInstance>(spots) }));
+        var cone = new GameObject("cone");
+        var row = new List<StuffingInstance>();
+        foreach (var z in new[] { 600.9f, 600.6f, 600.3f, 600f })
+            row.Add(Make<StuffingInstance>("cone" + z, s => { s.prefab = cone; s.transform.position = new Vector3(3, 0, z); }));
+        var manager = Make<StuffingManager>("stuffing", m =>
+        {
+            m.staffing.Add(new StuffingManager.StaffingInfo { prefab = tree, instanciesNum = 2, instancies = new List<StuffingInstance>(spots) });
+            m.staffing.Add(new StuffingManager.StaffingInfo { prefab = cone, instanciesNum = 2, instancies = new List<StuffingInstance>(row) });
+        });
         EngineLoop.Frames(2);
         Assert.Equal(new[] { false, true, false, true }, spots.ConvertAll(s => s.InstanceSet));
+        Assert.Equal(new[] { false, false, true, true }, row.ConvertAll(s => s.InstanceSet));
         Assert.Equal(0.1f, spots[1].AtProgress, 3);
 
         runner.Place(0, 0.26f, false);
@@ -301,6 +310,19 @@ public class TrackTests : EngineTest
         EngineLoop.Frame();
         Assert.Same(next.transform, freed.transform.parent);
         Assert.True(freed.gameObject.activeSelf);
+
+        var other = Make<TrafficAgentSubPart>("other");
+        var d = pool.GetInstance(other);
+        EngineLoop.Frame();
+        var e = pool.GetInstance(other);
+        e.AttachTo(parent);
+        var otherLook = d.Data;
+        pool.ReleaseInstance(d);
+        EngineLoop.Frame();
+        Assert.Same(otherLook, e.Data);
+        Assert.True(otherLook.gameObject.activeSelf);
+        pool.ReleaseInstance(e);
+        Assert.True(pool.GetInstance(other).Loaded);
     }
 
     [Fact]

@@ -39,7 +39,7 @@ public class AcceleratedRotation {
             ang += 360f;
 
         float newAccel = ang < 0 ? -angAccel : angAccel;
-        float newSpeed = ang + currentSpeed * timeDelta;
+        float newSpeed = ang - currentSpeed * timeDelta;
         // This is the distance full acceleration covers in one frame, a·dt²/2. With dt 0.02 and a
         // 100 that is 0.02 degrees. A predicted offset inside it snaps to the target.
         float halfSpeed = timeDelta * timeDelta * angAccel / 2;

@@ -62,6 +62,6 @@ public class ComponentsDisabler : MonoBehaviour
         {
             container.Rollback(rid);
         }
-        lastProcessed = -1;
+        lastProcessed = int.MinValue;
     }
 }

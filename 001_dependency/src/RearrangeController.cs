@@ -232,6 +232,7 @@ public class RearrangeController : MonoBehaviour
         {
             camHolder.Stop(controlled.playerCarId);
             camUpdater.gameObject.SetActive(false);
+            Destroy(camUpdater.gameObject);
         }
 
         if (onFinish != null) onFinish();

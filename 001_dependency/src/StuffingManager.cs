@@ -173,9 +173,7 @@ public class StuffingManager : MonoBehaviour
 			foreach(var inst in stuff.instancies)
 				inst.Init(track);
 			stuff.sorted = new List<StuffingInstance>(stuff.instancies);
-			// The difference is scaled by 1000 and truncated, so progresses less than 0.001 apart
-			// compare equal; 0.1234 and 0.1238 give (int)-0.4 = 0.
-			stuff.sorted.Sort((a,b) => (int) ((a.AtProgress - b.AtProgress)*1000));
+			stuff.sorted.Sort((a,b) => a.AtProgress.CompareTo(b.AtProgress));
 			stuff.freeInsts = new List<GameObject>();
 			for(int i = 0; i < stuff.instanciesNum; i++)
 			{

@@ -174,6 +174,31 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
+    public void J50_RequestEndsWhenTheServerClosesBeforeTheWholeAnswer()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        new Thread(() =>
+        {
+            using (var client = listener.AcceptTcpClient())
+            {
+                var stream = client.GetStream();
+                for (int read = 0; read < 7; )
+                    read += stream.Read(new byte[7], 0, 7 - read);
+                stream.Write(new byte[] { 0, 0, 0, 100, 1, 2, 3 });
+            }
+        }) { IsBackground = true }.Start();
+        bool answered = false;
+        byte[] response = new byte[0];
+        var request = new TcpRequest("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+        CoroutineStarter.StartCoroutine(request.DoRequest(new byte[] { 1, 2, 3 }, true, false, r => { answered = true; response = r; }));
+
+        Assert.True(Wait(() => answered));
+        Assert.Null(response);
+        listener.Stop();
+    }
+
+    [Fact]
     public void J52_PushedEventIsCountedAndReachesTheAnalyticsServer()
     {
         StartSettings();

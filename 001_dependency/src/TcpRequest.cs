@@ -54,14 +54,12 @@ public class TcpRequest
 		int readed = 0;
 		while (readed < len)
 		{
-			if (stream.DataAvailable)
+			int count = stream.Read(buff, readed, len - readed);
+			if (count <= 0)
 			{
-				readed += stream.Read(buff, readed, len - readed);
+				throw new Exception("Connection closed");
 			}
-			if (readed < len)
-			{
-				Thread.Sleep(10);
-			}
+			readed += count;
 		}
 		return buff;
 	}
@@ -99,6 +97,7 @@ public class TcpRequest
 			if (mClient0 == null || (!mClient0.Connected || !mStream0.CanWrite))
 			{
 				mClient0 = new TcpClient(addr, port);
+				mClient0.ReceiveTimeout = 10000;
 				mStream0 = mClient0.GetStream();
 
 				if (leaveConnection)

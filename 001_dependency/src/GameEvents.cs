@@ -50,9 +50,8 @@ public class GameEvents : MonoBehaviour
         if (!_instance)
         {
             _instance = this;
+            workerUid = 0;
         }
-
-        workerUid = 0;
     }
 
     /// <summary>

@@ -129,13 +129,16 @@ public class JAnalytics : MonoBehaviour
                     establishing = false;
                 }
                 tcpConnected = true;
-                if (readerIdx == writerIdx)
+                lock (queue)
+                {
+                    sendInProgress = readerIdx != writerIdx;
+                }
+                if (!sendInProgress)
                 {
                     Thread.Sleep(100);
                     continue;
                 }
 
-                sendInProgress = true;
                 //build data package
                 int dataSize = 0;
                 num = 0;
@@ -387,31 +390,34 @@ public class JAnalytics : MonoBehaviour
 		else
 		if (!queueWasProcessed)
 		{
-			if (sendInProgress)
+			lock (queue)
 			{
-				return;
-			}
-			queueWasProcessed = true;
-            //dispatch queue: persist monetization events and last event
-			var storage = Settings.Instance.profile.Analytics;
-			int i = readerIdx;
-			while (i != writerIdx)
-			{
-				var msg = queue[i];
-				i = (i + 1) % queueSize;
-				if (msg.Action != null)
+				if (sendInProgress)
 				{
-                    if (isMoneyEvt((GameEvents.Event)msg.Action.Action))
-                    {
-                        storage.MonetizationAction.Add(msg.Action);
-                    }
-                    else
-                    {
-                        storage.LastAction = msg.Action;
-                    }
+					return;
 				}
+				queueWasProcessed = true;
+                //dispatch queue: persist monetization events and last event
+				var storage = Settings.Instance.profile.Analytics;
+				int i = readerIdx;
+				while (i != writerIdx)
+				{
+					var msg = queue[i];
+					i = (i + 1) % queueSize;
+					if (msg.Action != null)
+					{
+                        if (isMoneyEvt((GameEvents.Event)msg.Action.Action))
+                        {
+                            storage.MonetizationAction.Add(msg.Action);
+                        }
+                        else
+                        {
+                            storage.LastAction = msg.Action;
+                        }
+					}
+				}
+				writerIdx = readerIdx;
 			}
-			writerIdx = readerIdx;
 		}
 	}
 

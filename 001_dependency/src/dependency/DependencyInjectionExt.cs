@@ -48,7 +48,7 @@ namespace dependency
             }
             dependencies2name.Remove(di);
             if (defaultInjections == di)
-                di = null;
+                defaultInjections = null;
         }
 
         /// <summary>

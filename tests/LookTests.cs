@@ -222,5 +222,10 @@ public class LookTests : EngineTest
         car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
         EngineLoop.Frames(30);
         Assert.True(paint.GetColor("_BottomAmbient").b > 0.9f);
+        car.transform.position = new Vector3(0, 0, 49.5f);
+        onTrack = TrackControl.Instance.GetTrack(car.transform.position, 0);
+        car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
+        EngineLoop.Frames(30);
+        Assert.InRange(paint.GetColor("_BottomAmbient").b, 0.3f, 0.45f);
     }
 }

@@ -172,7 +172,8 @@ public class CarAmbientCache : MonoBehaviour
 		{
 			for (int j = 0; j < SampleRate; ++j)
 			{				
-				if (RayCast(position, out hit))
+				var offset = new Vector3((i + 0.5f) / SampleRate - 0.5f, 0.0f, (j + 0.5f) / SampleRate - 0.5f) * SampleSize;
+				if (RayCast(position + offset, out hit))
 				{					
 					Texture2D albedoTexture = null;
 					var rend = hit.collider.GetComponent<RoadCollider>().meshRenderer;

@@ -176,5 +176,15 @@ public class DataTests : EngineTest
         Assert.True(first.Rating > 0);
         Assert.True(second.Rating > 0);
         Assert.Equal(Opponents.Distance.Lengths.Length, second.DragTimes.Count);
+
+        first.Upgrades.NitroSystem = true;
+        first.Rating = 0;
+        second.Rating = 0;
+        rating.StartCoroutine(rating.UpdateRatingAsync(first, Settings.TimeType.Half, -1));
+        rating.StartCoroutine(rating.UpdateRatingAsync(second, Settings.TimeType.Basic, -1));
+        for (int i = 0; i < 10; i++)
+            EngineLoop.Frame();
+        Assert.Equal(0, first.Rating);
+        Assert.True(second.Rating > 0);
     }
 }

@@ -37,7 +37,8 @@ public class CarRating : MonoBehaviour
 
     public IEnumerator PelvaLixProfileRun(Car carModel)
     {
-        // Waits for any rating update, because this run replaces the shared simulator field.
+        // Waits for any rating update to finish. This run keeps its own simulator, so a rating
+        // update started meanwhile does not drive it.
         while (IsRatingUpdating)
         {
             yield return null;
@@ -56,7 +57,7 @@ public class CarRating : MonoBehaviour
             }
         }
 
-        simulator = new RaceSimulator(-1, false, -1, 1, 0.02f);
+        var simulator = new RaceSimulator(-1, false, -1, 1, 0.02f);
         simulator.Start(maxDistance, carModel.Model, new UpgradeData2.UpgradeList(carModel.Upgrades),
             new BoosterData.BoostersContainer(), true);
         while (!simulator.Finished)
@@ -73,6 +74,7 @@ public class CarRating : MonoBehaviour
     {
         public float minTime;
         public float minTimeQ;
+        public bool aborted;
     }
 
     private IEnumerator ProcessSwitches(Car carModel, Tuple<AiDrag.SwitchState, int>[] switches, int distance,
@@ -85,6 +87,7 @@ public class CarRating : MonoBehaviour
         {
             if (currRequest != requestId)
             {
+                result.aborted = true;
                 yield break;
             }
             simulator.SetNitroGear(AiDrag.ToExtGear(info._2, info._1));
@@ -242,6 +245,12 @@ public class CarRating : MonoBehaviour
 
                     yield return StartCoroutine(
                         ProcessSwitches(carModel, switches, distance, result, boosters, rid));
+                    // A newer request stopped the runs early, so the partial result is not posted.
+                    if (result.aborted)
+                    {
+                        simulator.Release();
+                        yield break;
+                    }
                     if (part == 0)
                     {
                         // A faster time gives a higher rating: minTime 10 s gives 0.00001. If

@@ -120,8 +120,11 @@ public class LookTests : EngineTest
         Assert.Equal(1, looks.PaintId);
         visual.carWheels.raceRims = true;
         visual.ApplyPreset(2);
+        var rims = ScriptableObject.CreateInstance<CarRimsAsset>();
+        rims.Init(null, new CarCompactMesh(new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward }, triangles = new[] { 0, 1, 2 } }, new Bounds(Vector3.zero, Vector3.one * 2)));
         Application.logMessageReceived -= log;
         Assert.Empty(errors);
+        Assert.Equal(3, rims.rimsData.mesh.vertices.Length);
 
         visual.ApplyPreset(77);
         Assert.Equal(2, visual.settings.PaintId);

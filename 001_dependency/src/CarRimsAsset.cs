@@ -14,6 +14,7 @@ public class CarRimsAsset : ScriptableObject
 	{
 		_materialSetuperAsset = materialSetuperAsset;
 		_compactMesh = compactMesh;
+		OnEnable();
 	}
 
 	public CarRimsData rimsData
@@ -27,6 +28,11 @@ public class CarRimsAsset : ScriptableObject
     /// </summary>
     void OnEnable()
 	{
+		// An asset made at run time is enabled before Init gives it a mesh; Init builds the data then.
+		if (_compactMesh == null)
+		{
+			return;
+		}
         _compactMesh.PreserveMeshDataForRead();
 
         _carRimsData = new CarRimsData();

@@ -131,6 +131,9 @@ public class LookTests : EngineTest
         visual.ApplyCustomWheels();
         Assert.Equal(Settings.customPresetId, visual.settings.WheelPaintId);
         Assert.Equal("", visual.carWheels.rimId);
+        var paintMap = visual.carPaint.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_PaintMap");
+        Object.Destroy(visual.gameObject);
+        Assert.True(paintMap == null);
     }
 
     [Fact]

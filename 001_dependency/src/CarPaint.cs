@@ -233,6 +233,7 @@ public class CarPaint: MonoBehaviour, ICopyConstructible<CarPaint>
 		{
 			_decalFillMeshCompact.CleanUp();
 		}
+		DestroyImmediate(_paintMap);
 		
 		if (_precomputedAerographyLayer != null)
 			Debug.LogError("EndColorEdit should be called in pair with BeginColorEdit");

@@ -334,8 +334,14 @@ public class CarList : MonoBehaviour {
 		RebuildIcons();
 	}
 	
+	private Coroutine rebuildIcons;
+
 	void RebuildIcons() {
-		StartCoroutine(RebuildIconsEnumerator());
+		// A rebuild still waiting for the shop item's removal is replaced, so icons are appended once.
+		if(rebuildIcons != null) {
+			StopCoroutine(rebuildIcons);
+		}
+		rebuildIcons = StartCoroutine(RebuildIconsEnumerator());
 	}
 	
 	/// <summary>

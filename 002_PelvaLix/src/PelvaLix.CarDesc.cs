@@ -416,7 +416,12 @@ namespace PelvaLix
             transmission.transmissionLossCoef = from.transmission.transmissionLossCoef;
             transmission.clutchMaxTorque = from.transmission.clutchMaxTorque;
             transmission.clutchMapCurveSamples = new ClutchMapCurveSample[from.transmission.clutchMapCurveSamples.Length];
-            from.transmission.clutchMapCurveSamples.CopyTo(transmission.clutchMapCurveSamples, 0);
+            for (int i = 0; i < from.transmission.clutchMapCurveSamples.Length; ++i)
+            {
+                transmission.clutchMapCurveSamples[i] = new ClutchMapCurveSample();
+                transmission.clutchMapCurveSamples[i].clutchPedal = from.transmission.clutchMapCurveSamples[i].clutchPedal;
+                transmission.clutchMapCurveSamples[i].clutchPedalRemap = from.transmission.clutchMapCurveSamples[i].clutchPedalRemap;
+            }
 
             engine.maxTorque = from.engine.maxTorque;
             engine.maxTorqueRPM = from.engine.maxTorqueRPM;

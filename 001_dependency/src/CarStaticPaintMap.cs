@@ -9,8 +9,8 @@ public class CarStaticPaintMap : MonoBehaviour, ICopyConstructible<CarStaticPain
     [SerializeField] private Shader _staticPaintMapWithDecalsShader;
 
     /// <summary>
-    /// These are shared by every instance and created on first use. Clear only drops the
-    /// references, and the next applyForAllParts builds new ones.
+    /// These are shared by every instance and created on first use. Clear destroys them, and the
+    /// next applyForAllParts builds new ones.
     /// </summary>
     private static Material _staticPaintMapMaterial;
     private static Material _staticPaintMapWithDecalsMaterial;
@@ -25,6 +25,8 @@ public class CarStaticPaintMap : MonoBehaviour, ICopyConstructible<CarStaticPain
 
     public static void Clear()
     {
+        DestroyImmediate(_staticPaintMapMaterial);
+        DestroyImmediate(_staticPaintMapWithDecalsMaterial);
         _staticPaintMapMaterial = null;
         _staticPaintMapWithDecalsMaterial = null;
     }

@@ -44,6 +44,7 @@ public class UIWebTexture : MonoBehaviour
         {
 			Debug.LogError(www.error);
 			loaded = false;
+			www.Dispose();
 			yield break;
         }
 		if (loadingLabel)
@@ -51,10 +52,13 @@ public class UIWebTexture : MonoBehaviour
 			loadingLabel.gameObject.SetActive(false);
 		}
 
-		// This will use the downloaded Texture without storing it as an asset
-		texture.width = www.texture.width;
-		texture.height = www.texture.height;
-		texture.mainTexture = www.texture;
+		// This will use the downloaded Texture without storing it as an asset; each read of
+		// www.texture makes a new one, so it is read once.
+		Texture2D image = www.texture;
+		www.Dispose();
+		texture.width = image.width;
+		texture.height = image.height;
+		texture.mainTexture = image;
 		loaded = true;
 	}
 }

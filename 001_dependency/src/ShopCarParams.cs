@@ -27,7 +27,7 @@ public class ShopCarParams : MonoBehaviour {
 	/// </summary>
 	public void SetCar(string name) {
 		carName = name;
-		if(gameObject.activeSelf) {
+		if(gameObject.activeInHierarchy) {
 			StopAllCoroutines();
 			StartCoroutine(_Update());
 		}

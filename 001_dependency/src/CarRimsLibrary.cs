@@ -73,7 +73,7 @@ public class CarRimsLibrary : MonoBehaviour
 
 	    foreach (CarRimItem rim in _rims)
 	    {
-		    CarRimItem oldRim = oldRims.Find(p => p.rimId == rim.rimId);
+		    CarRimItem oldRim = rim == null ? null : oldRims.Find(p => p != null && p.rimId == rim.rimId);
 		    if (oldRim != null && rim != null)
 		    {
 			    rim.price = oldRim.price;

@@ -120,14 +120,20 @@ public class LookTests : EngineTest
         Assert.Equal(1, looks.PaintId);
         visual.carWheels.raceRims = true;
         visual.ApplyPreset(2);
+        var rims = ScriptableObject.CreateInstance<CarRimsAsset>();
+        rims.Init(null, new CarCompactMesh(new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward }, triangles = new[] { 0, 1, 2 } }, new Bounds(Vector3.zero, Vector3.one * 2)));
         Application.logMessageReceived -= log;
         Assert.Empty(errors);
+        Assert.Equal(3, rims.rimsData.mesh.vertices.Length);
 
         visual.ApplyPreset(77);
         Assert.Equal(2, visual.settings.PaintId);
         visual.ApplyCustomWheels();
         Assert.Equal(Settings.customPresetId, visual.settings.WheelPaintId);
         Assert.Equal("", visual.carWheels.rimId);
+        var paintMap = visual.carPaint.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_PaintMap");
+        Object.Destroy(visual.gameObject);
+        Assert.True(paintMap == null);
     }
 
     [Fact]
@@ -222,5 +228,10 @@ public class LookTests : EngineTest
         car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
         EngineLoop.Frames(30);
         Assert.True(paint.GetColor("_BottomAmbient").b > 0.9f);
+        car.transform.position = new Vector3(0, 0, 49.5f);
+        onTrack = TrackControl.Instance.GetTrack(car.transform.position, 0);
+        car.SetTrackId(onTrack._1, onTrack._2, onTrack._3);
+        EngineLoop.Frames(30);
+        Assert.InRange(paint.GetColor("_BottomAmbient").b, 0.3f, 0.45f);
     }
 }

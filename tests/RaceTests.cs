@@ -160,8 +160,12 @@ public class RaceTests : EngineTest
         over.FollowerAccessor = null;
         var after = Stage<RaceStage>(over);
         var race = Stage<RaceStage>(after, Ctrl<StarterController>("player"), Ctrl<StarterController>("opponent1"));
-        race.gameObject.AddComponent<TimeLimit>().data.timeout = 2f;
+        var limit = race.gameObject.AddComponent<TimeLimit>();
+        limit.data.timeout = 2f;
+        limit.isMainTimeLimit = true;
         StartRace(race, car, opponent);
+        limit.enabled = false;
+        limit.enabled = true;
 
         Assert.True(EngineLoop.RunUntil(() => Running(over), 200));
         Assert.False(Running(after));
@@ -474,8 +478,17 @@ public class RaceTests : EngineTest
 
         var hold = new QteAction(new QteAction { mode = QteAction.Mode.LongPress, duration = 5f, longPressureTime = 1f });
         hold.Start(actor);
+        Assert.Equal(QteAction.State.Active, hold.Update(1.5f));
+        hold.ProcessPress(Race.Controls.GAS, true, 1f);
+        Assert.Equal(QteAction.State.Active, hold.Update(0.5f));
+        hold.ProcessPress(Race.Controls.GAS, false, 0f);
+        Assert.Equal(QteAction.State.Active, hold.Update(0.6f));
+        hold.ProcessPress(Race.Controls.GAS, true, 1f);
         Assert.Equal(QteAction.State.Active, hold.Update(0.5f));
         Assert.Equal(QteAction.State.Success, hold.Update(0.6f));
+        var idle = new QteAction { mode = QteAction.Mode.LongPress, duration = 1f, longPressureTime = 0.5f };
+        idle.Start(actor);
+        Assert.Equal(QteAction.State.Fail, idle.Update(1.5f));
         var timed = new QteAction { duration = 1f };
         timed.Start(actor);
         Assert.Equal(QteAction.State.Fail, timed.Update(1.5f));

@@ -210,10 +210,23 @@ public class ServiceTests : EngineTest
     [Fact]
     public void J30_RaceVibrationOnlyWhileVibrationIsEnabled()
     {
+        // A phone without a vibration motor: a pause stops nothing. Then a run on a phone with one.
+        var exceptions = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+        StartSettings();
+        Debug.unityLogger.logEnabled = true;
+        Application.logMessageReceived += log;
+        EngineLoop.ApplicationPause(true);
+        EngineLoop.ApplicationPause(false);
+        Application.logMessageReceived -= log;
+        Assert.Empty(exceptions);
+        EngineLoop.Frames(10);
+        EngineLoop.Reset();
         AndroidDevice.vibraState = 2;
         AndroidDevice.vibrations.Clear();
         try
         {
+            Make<HapticIntegration>("haptics", h => h.vibraMode = HapticIntegration.VibraMode.Patterns);
             var settings = StartSettings();
             var api = new HapticIntegration.VehicleVibrationApi();
             settings.vibraEnabled = true;
@@ -230,6 +243,9 @@ public class ServiceTests : EngineTest
             HapticIntegration.SetEvent(HapticIntegration.GameEvent.Collision, true);
             EngineLoop.Frames(40);
             Assert.Equal(new[] { "vibrate 15", "stopVibrate" }, AndroidDevice.vibrations);
+            HapticIntegration.SetEvent(HapticIntegration.GameEvent.Slip, true);
+            EngineLoop.Frame();
+            Assert.Equal("vibratePattern 0,[1,40,1,140]", AndroidDevice.vibrations.Last());
         }
         finally
         {

@@ -184,7 +184,7 @@ public partial class HapticIntegration : MonoBehaviour
 			if (vibraState == 2) {
 				vibraProxyClazz.CallStatic("stopVibrate");
 			}
-			else {
+			else if (vibraState == 1) {
 				AndroidJNI.CallStaticVoidMethod(vibraProxy, j_stopVibrate, j_args0);
 			}
 		}
@@ -201,6 +201,7 @@ public partial class HapticIntegration : MonoBehaviour
 				j_args2[0].i = repeatFrom;
 				j_args2[1].l = AndroidJNI.ToIntArray(pattern);
 				AndroidJNI.CallStaticVoidMethod(vibraProxy, j_vibratePattern, j_args2);
+				AndroidJNI.DeleteLocalRef(j_args2[1].l);
 			}
 		}
 
@@ -554,6 +555,9 @@ public partial class HapticIntegration : MonoBehaviour
 			
 	private void CheckPattern(GameEvent gevt, ref int[] millis, ref int[] millisHi, ref int repeat)
 	{
+		if (millisHi == null)
+			millisHi = new int[0];
+
 		if (millis.Length != millisHi.Length) {
 			Debug.Log("Wrong size for vibra descr " + gevt.ToString());
 		}

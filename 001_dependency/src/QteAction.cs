@@ -102,6 +102,7 @@ public class QteAction : TableItem
 		this.repeatInfo = (src.repeatInfo == null) ? new List<RepeatInfo>() : new List<RepeatInfo>(src.repeatInfo);
 		this.finishVolume = src.finishVolume;
 		this.longPressureTime = src.longPressureTime;
+		this.onFail = src.onFail;
 	}
 		
 	float timer, pressTimer;
@@ -112,6 +113,7 @@ public class QteAction : TableItem
 	float itemEnd;
 	float timeToAction;
 	bool finishedByVolume;
+	bool pressed;
 
 	public Collider Actor { get{return actor;}}
 	public QteAction Next { get {return next;}}
@@ -127,6 +129,8 @@ public class QteAction : TableItem
 
 	State Finish(State s, float progress)
 	{
+		if(finishVolume != null)	TriggerExt.UnsetupTriggerReaction(actor, OnActorVolume);
+
 		if(callback != null) {
 			callback.OnFinish(this, s, progress);
 		}
@@ -205,17 +209,18 @@ public class QteAction : TableItem
 				}
 				break;
 			case Mode.LongPress:
-				// ProcessPress never resets pressTimer in this mode, so success comes once
-				// longPressureTime has elapsed.
-				if(pressTimer > longPressureTime) {
+				// ProcessPress restarts pressTimer on each press or release, so success comes once
+				// a control has been held for longPressureTime.
+				if(pressed && pressTimer > longPressureTime) {
 					return Finish(State.Success, 1);
 				}
 				break;
 		}
 
 		if(timer > duration) {
-			// On timeout only Simple fails; Dummy, Repeat and LongPress succeed.
-			return Finish((mode == Mode.Simple) ? State.Fail : State.Success, 1);
+			// On timeout Simple fails, and LongPress unless a control is held; Dummy and Repeat
+			// succeed.
+			return Finish((mode == Mode.Simple || (mode == Mode.LongPress && !pressed)) ? State.Fail : State.Success, 1);
 		}
 
 		return State.Active;
@@ -238,6 +243,8 @@ public class QteAction : TableItem
 				timeToAction = 1f / repeatInfo[itemIdx].frequency;
 				break;
 			case Mode.LongPress:
+				pressed = isPressed;
+				pressTimer = 0;
 				break;
 		}
 		return State.Active;

@@ -43,7 +43,7 @@ public class TimeLimit : MonoBehaviour
             // Chains the main limit across stages: this stage's timeout is added to the shared
             // data and elapsed carries over. Example: timeout 60 and elapsed 50, plus 30, leaves
             // 40 s.
-            if (mainTimeLimit != null && !resetMainTimeLimit)
+            if (mainTimeLimit != null && mainTimeLimit != data && !resetMainTimeLimit)
             {
                 mainTimeLimit.timeout += data.timeout;
                 data = mainTimeLimit;

@@ -63,6 +63,8 @@ public class TurboJump : CarController
         else
         {
             proxy.Remove(EventIds.TURBO, OnTurbo);
+
+            car.UnsetupTriggerReaction(OnTrigger, OnEndTrigger);
         }
     }
 

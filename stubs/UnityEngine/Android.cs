@@ -113,6 +113,8 @@ namespace UnityEngine
 
         public static IntPtr ToIntArray(int[] array) => Ref(array);
 
+        public static void DeleteLocalRef(IntPtr obj) => refs[(int)obj] = null;
+
         public static void CallStaticVoidMethod(IntPtr clazz, IntPtr methodID, jvalue[] args)
         {
             var method = (string)refs[(int)methodID];

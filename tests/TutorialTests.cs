@@ -96,6 +96,11 @@ public class TutorialTests : EngineTest
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
         Assert.Same(level, Settings.Instance.levelData);
 
+        // A lost tutorial race leads back to the garage, and the tutorial is loaded again.
+        ActionButton.LoadScene("Garage");
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Garage", 300));
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Tutorial", 300) && LoadingDone());
+
         Settings.Instance.profile.Stats[level.name] = new NetworkModel.LevelStats { IsWon = true };
         EngineLoop.Frame();
 
@@ -190,7 +195,7 @@ public class TutorialTests : EngineTest
     public void J57_LaunchTipsComeOnlyInLaunchRacesAndEndAfterTwoShowings()
     {
         StartSettings();
-        Kept(Make<TutorialLaunch>("TutorialLaunch", t => t.blackWhitePostProcess = new PostProcessorParams()));
+        Kept(Make<TutorialLaunch>("TutorialLaunch", t => { t.blackWhitePostProcess = new PostProcessorParams(); t.launchArrowColors.Add(Color.red); }));
         Assert.False(TipsDuringRace(LevelData.StartType.Countdown));
         Assert.False(Race.Instance.TutorUndergroundLaunch);
         Assert.Equal(3, Race.Instance.enabledControls.Count);
@@ -377,7 +382,7 @@ public class TutorialTests : EngineTest
         SceneManager.LoadScene("Intro");
         StartSettings();
         var level = Kept(Make<LevelData>("Tutorial_1", l => l.sceneName = "Tutorial"));
-        Make<TutorialFirst>("TutorialFirst", t => { t.firstTutorial = level; Object.DontDestroyOnLoad(t.gameObject); });
+        var first = Make<TutorialFirst>("TutorialFirst", t => { t.firstTutorial = level; Object.DontDestroyOnLoad(t.gameObject); });
         EngineLoop.Frames(3);
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         SceneManager.LoadScene("Garage");
@@ -385,6 +390,8 @@ public class TutorialTests : EngineTest
         Assert.True(LoadingDone());
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
 
+        // A new run, whose save is unsupported.
+        Object.DestroyImmediate(first.gameObject);
         SceneManager.LoadScene("Start");
         Settings.SetUnsupportedSave();
         Make<TutorialFirst>("TutorialFirst", t => t.firstTutorial = level);

@@ -184,7 +184,7 @@ public class LadderInit : IScreen
                 "Purchase", (info.Selected.Player.AttemptsPurchasesThisDay + 1).ToString(),
                 "Amount", "one"); 
             // The price is already spent at this point. The server call only adds the attempts.
-            StartCoroutine(PurcahseRequest(1, money));
+            CoroutineStarterLocal.StartCoroutine(PurcahseRequest(1, money));
         }
         else
         {
@@ -205,7 +205,7 @@ public class LadderInit : IScreen
             GameEvents.Push(GameEvents.Event.OnlineLadderAttempPurchase,
                 "Purchase", (info.Selected.Player.AttemptsPurchasesThisDay + 1).ToString(),
                 "Amount", "pack");
-            StartCoroutine(PurcahseRequest(packSize, money));
+            CoroutineStarterLocal.StartCoroutine(PurcahseRequest(packSize, money));
         }
         else
         {
@@ -661,12 +661,14 @@ public class LadderInit : IScreen
 
         try
         {
-            var tp = new THttpClient(new Uri(serverAddr));
-            var proto = new TCompactProtocol(tp);
-            var service = new OnlineLadderService.Client(proto);
+            using (var tp = new THttpClient(new Uri(serverAddr)))
+            {
+                var proto = new TCompactProtocol(tp);
+                var service = new OnlineLadderService.Client(proto);
 
-            tp.Open();
-            result.data = service.racePrepare(request);
+                tp.Open();
+                result.data = service.racePrepare(request);
+            }
         }
         catch (ServiceException e)
         {
@@ -734,12 +736,14 @@ public class LadderInit : IScreen
 
         try
         {
-            var tp = new THttpClient(new Uri(serverAddr));
-            var proto = new TCompactProtocol(tp);
-            var service = new OnlineLadderService.Client(proto);
+            using (var tp = new THttpClient(new Uri(serverAddr)))
+            {
+                var proto = new TCompactProtocol(tp);
+                var service = new OnlineLadderService.Client(proto);
 
-            tp.Open();
-            result.data = service.purchaseAttempts(request);
+                tp.Open();
+                result.data = service.purchaseAttempts(request);
+            }
         }
         catch (ServiceException e)
         {

@@ -417,8 +417,12 @@ public class LoadingScreen : MonoBehaviour {
         if (raceLabel)
             raceLabel.text = raceName;
 
+        // Each queued scene runs this again, so the listeners of the last one are replaced.
         if (nextBtn)
+        {
+            nextBtn.onClick.Clear();
             nextBtn.onClick.Add(new EventDelegate(()=>{NextPhrase();}));
+        }
         // The first call moves phraseIdx from -1 to 0.
         NextPhrase();
         if (comics != null)
@@ -433,6 +437,7 @@ public class LoadingScreen : MonoBehaviour {
 
         if (raceBtn)
         {
+            raceBtn.onClick.Clear();
             raceBtn.onClick.Add(new EventDelegate(()=>{GoToRace();}));
             var text = raceBtn.GetComponentInChildren<UILabel>();
             if (text)
@@ -490,8 +495,8 @@ public class LoadingScreen : MonoBehaviour {
                 }
                 prevProgress = operation.progress;
             }
-            ++checkC;
         }
+        ++checkC;
     }
 
     void Update()

@@ -184,6 +184,7 @@ public class MusicPlayer : MusicController
 		this.musicClips = new List<AudioClip>(ctrl.musicClips);
 
 		this.fadeOut = ctrl.fadeOut;
+		this.fadeIn = ctrl.fadeIn;
 		this.longCarFadeOut = ctrl.longCarFadeOut;
 		this.carFadeIn = ctrl.carFadeIn;
 		this.pitchFade = ctrl.pitchFade;

@@ -46,7 +46,8 @@ public class TutorialFirst : TutorialBase
                 String currentSceneName = activeScene.name;
 
                 // Set once the load is requested so the loop does not request it again every frame
-                // while the scene changes.
+                // while the scene changes, and cleared once another scene is active, so a lost
+                // tutorial is loaded again on the return to the Start or Garage scene.
                 if (!loadRequested)
                 {
                     //TUTORIAL
@@ -72,6 +73,10 @@ public class TutorialFirst : TutorialBase
                             loadRequested = true;
                         }
                     }
+                }
+                else if (currentSceneName != "Start" && currentSceneName != "Garage")
+                {
+                    loadRequested = false;
                 }
                 yield return null;
             }

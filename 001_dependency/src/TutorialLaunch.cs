@@ -77,9 +77,9 @@ public class TutorialLaunch : TutorialBase
 					if ((tipArrow != false) && launchArrowColors.Count > 0) {
 						// t runs from 1 at the start of the countdown down to 0. With 4 colors and
 						// t = 0.5, Lerp gives 2.5, so index 2 is used. Lerp never goes below 1, so
-						// index 0 is never picked.
+						// index 0 is picked only as the sole color; at t = 1 the last color is used.
 						float t = countdown.Counter / countdown.counerInitialValue;
-						int colorIdx = Mathf.FloorToInt(Mathf.Lerp(1, launchArrowColors.Count, t));
+						int colorIdx = Mathf.Min(Mathf.FloorToInt(Mathf.Lerp(1, launchArrowColors.Count, t)), launchArrowColors.Count - 1);
 						Color color = launchArrowColors[colorIdx];
 						tipArrow.GetComponent<AnimatedColor>().color = color;
 					}

@@ -293,6 +293,7 @@ public class TutorialPresentAfterFirstSlalomWithBlackMarket : TutorialBase
 		{
 			yield return null;
 		}
+		blackMarketRewardScreen.btnComplete.RemoveOnClick(completeEventHandler);
 
 		BlackMarketScreen blackMarketScreen = ScreenController.instance.GetScreen<BlackMarketScreen>();
 		blackMarketScreen.forTutor = false;

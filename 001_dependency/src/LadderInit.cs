@@ -661,14 +661,12 @@ public class LadderInit : IScreen
 
         try
         {
-            using (var tp = new THttpClient(new Uri(serverAddr)))
-            {
-                var proto = new TCompactProtocol(tp);
-                var service = new OnlineLadderService.Client(proto);
+            var tp = new THttpClient(new Uri(serverAddr));
+            var proto = new TCompactProtocol(tp);
+            var service = new OnlineLadderService.Client(proto);
 
-                tp.Open();
-                result.data = service.racePrepare(request);
-            }
+            tp.Open();
+            result.data = service.racePrepare(request);
         }
         catch (ServiceException e)
         {
@@ -736,14 +734,12 @@ public class LadderInit : IScreen
 
         try
         {
-            using (var tp = new THttpClient(new Uri(serverAddr)))
-            {
-                var proto = new TCompactProtocol(tp);
-                var service = new OnlineLadderService.Client(proto);
+            var tp = new THttpClient(new Uri(serverAddr));
+            var proto = new TCompactProtocol(tp);
+            var service = new OnlineLadderService.Client(proto);
 
-                tp.Open();
-                result.data = service.purchaseAttempts(request);
-            }
+            tp.Open();
+            result.data = service.purchaseAttempts(request);
         }
         catch (ServiceException e)
         {

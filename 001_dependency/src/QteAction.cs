@@ -176,7 +176,7 @@ public class QteAction : TableItem
 		}
 
 		finishedByVolume = false;
-		// Registered on the actor and removed once finishVolume is entered.
+		// Registered on the actor and removed once finishVolume is entered or the action finishes.
 		if(finishVolume != null)	TriggerExt.SetupTriggerReaction(actor, OnActorVolume);
 	}
 
